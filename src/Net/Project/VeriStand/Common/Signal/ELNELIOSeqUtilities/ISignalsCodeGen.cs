@@ -1,0 +1,8 @@
+namespace ASAM.XIL.Implementation.VeriStand.TestBench.Common.Signal.ELNELIOSeqUtilities
+{
+    internal interface ISignalCodeGen : ICodeGen
+    {
+        string ActiveVarName { get; }
+        string ActiveSignalsCount { set; get; }
+    }
+}

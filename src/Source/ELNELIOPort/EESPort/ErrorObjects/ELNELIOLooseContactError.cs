@@ -1,0 +1,81 @@
+using System;
+using System.Collections.Generic;
+using ASAM.XIL.Interfaces.Testbench.EESPort.Enum;
+using ASAM.XIL.Interfaces.Testbench.EESPort.ErrorObjects;
+
+namespace ASAM.XIL.Implementation.VeriStand.TestBench.EESPort.ErrorObjects
+{
+   internal class ELNELIOLooseContactError : ELNELIODynamicError, ILooseContactError, IEquatable<ILooseContactError>
+   {
+      public override ErrorType ErrorType => ErrorType.LOOSE_CONTACT_ERROR;
+
+      /// <summary>
+      /// Constructor for ELNELIOLooseContactError
+      /// </summary>
+      /// <param name="ownerErrorConfiguration">The ELNELIOErrorConfiguration object that created this error</param>
+      /// <param name="errorCategory">The <see cref="ErrorCategory"/> of this error</param>
+      /// <param name="position">The interrupt position of this error</param>
+      /// <param name="loads">List of <see cref="LoadType"/> for each signal in Signal </param>
+      /// <param name="potentialType">The potential type of this error</param>
+      /// <param name="signal">List of signals to apply to this error</param>
+      /// <param name="duration">The duration of this error</param>
+      /// <param name="dutyCycle">Duty cycle of this error</param>
+      /// <param name="frequency">Frequency of this error</param>
+      internal ELNELIOLooseContactError(ELNELIOErrorConfiguration ownerErrorConfiguration, ErrorCategory errorCategory,
+         string position, IList<LoadType> loads, long potentialType, IList<string> signal, long duration,
+         double dutyCycle, double frequency) : base(ownerErrorConfiguration, errorCategory, position, loads,
+         potentialType, signal, duration)
+      {
+         DutyCycle = dutyCycle;
+         Frequency = frequency;
+      }
+
+      public double DutyCycle { get; private set; }
+
+      public double Frequency { get; private set; }
+
+      #region Overrides of object
+
+      public override bool Equals(object obj)
+      {
+         if (obj == null)
+         {
+            return false;
+         }
+
+         if (ReferenceEquals(this, obj))
+         {
+            return true;
+         }
+
+         return Equals(obj as ILooseContactError);
+      }
+
+      public bool Equals(ILooseContactError other)
+      {
+         if (other == null)
+         {
+            return false;
+         }
+
+         if (ReferenceEquals(this, other))
+         {
+            return true;
+         }
+
+         return DutyCycle == other.DutyCycle && Frequency == other.Frequency && base.Equals(other);
+      }
+
+      /// <summary>
+      /// Serves as a hash function for this instance.
+      /// </summary>
+      /// <returns>
+      /// A hash code for this instance, suitable for use in hashing algorithms and data structures like a hash table.
+      /// </returns>
+      public override int GetHashCode()
+      {
+         return base.GetHashCode();
+      }
+      #endregion
+   }
+}

@@ -1,0 +1,79 @@
+using System;
+using System.Collections.Generic;
+using ASAM.XIL.Interfaces.Testbench.EESPort.Enum;
+using ASAM.XIL.Interfaces.Testbench.EESPort.ErrorObjects;
+
+namespace ASAM.XIL.Implementation.VeriStand.TestBench.EESPort.ErrorObjects
+{
+   internal class ELNELIOLooseContactResistorError : ELNELIOLooseContactError, ILooseContactResistorError, IEquatable<ILooseContactResistorError>
+   {
+      public override ErrorType ErrorType => ErrorType.LOOSE_CONTACT_RESISTOR_ERROR;
+
+      /// <summary>
+      /// Constructor for ELNELIOLooseContactResistorError
+      /// </summary>
+      /// <param name="ownerErrorConfiguration">The ELNELIOErrorConfiguration object that created this error</param>
+      /// <param name="errorCategory">The <see cref="ErrorCategory"/> of this error</param>
+      /// <param name="position">The interrupt position of this error</param>
+      /// <param name="loads">List of <see cref="LoadType"/> for each signal in Signal </param>
+      /// <param name="potentialType">The potential type of this error</param>
+      /// <param name="signal">List of signals to apply to this error</param>
+      /// <param name="duration">The duration of this error</param>
+      /// <param name="dutyCycle">Duty cycle of this error</param>
+      /// <param name="frequency">Frequency of this error</param>
+      /// <param name="resistor">The resistor value of this error</param>
+      internal ELNELIOLooseContactResistorError(ELNELIOErrorConfiguration ownerErrorConfiguration, ErrorCategory errorCategory,
+         string position, IList<LoadType> loads, long potentialType, IList<string> signal, long duration,
+         double dutyCycle, double frequency, double resistor) : base(ownerErrorConfiguration, errorCategory, position, loads,
+         potentialType, signal, duration, dutyCycle, frequency)
+      {
+         Resistor = resistor;
+      }
+
+      public double Resistor { get; private set; }
+
+      #region Overrides of object
+
+      public override bool Equals(object obj)
+      {
+         if (obj == null)
+         {
+            return false;
+         }
+
+         if (ReferenceEquals(this, obj))
+         {
+            return true;
+         }
+
+         return Equals(obj as ILooseContactResistorError);
+      }
+
+      public bool Equals(ILooseContactResistorError other)
+      {
+         if (other == null)
+         {
+            return false;
+         }
+
+         if (ReferenceEquals(this, other))
+         {
+            return true;
+         }
+
+         return Resistor == other.Resistor && base.Equals(other);
+      }
+
+      /// <summary>
+      /// Serves as a hash function for this instance.
+      /// </summary>
+      /// <returns>
+      /// A hash code for this instance, suitable for use in hashing algorithms and data structures like a hash table.
+      /// </returns>
+      public override int GetHashCode()
+      {
+         return base.GetHashCode();
+      }
+      #endregion
+   }
+}

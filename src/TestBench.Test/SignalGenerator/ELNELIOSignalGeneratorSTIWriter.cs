@@ -1,0 +1,72 @@
+using ASAM.XIL.Implementation.Testbench.Common.Error;
+using ASAM.XIL.Implementation.VeriStand.TestBench.Common.Signal.STI;
+using ASAM.XIL.Interfaces.Testbench.Common.DocumentHandling;
+using ASAM.XIL.Interfaces.Testbench.Common.SignalGenerator;
+using System;
+using System.IO;
+using ASAM.XIL.Implementation.VeriStand.TestBench.Tools;
+
+namespace ASAM.XIL.Implementation.VeriStand.TestBench.Common.SignalGenerator
+{
+    /// <summary>
+    /// Signal generator STI writer implementation.
+    /// </summary>
+    internal class ELNELIOSignalGeneratorSTIWriter : ELNELIOSignalGeneratorWriter, ISignalGeneratorSTIWriter
+    {
+        /// <summary>
+        /// The name of the file.
+        /// </summary>
+        private string fileName;
+
+        /// <summary>
+        /// Initializes a new instance of the <see cref="ELNELIOSignalGeneratorSTIWriter"/> class.
+        /// </summary>
+        /// <param name="fileName">The name of the stimulus file used for output.</param>
+        public ELNELIOSignalGeneratorSTIWriter(string fileName)
+        {
+            FileName = fileName;
+        }
+
+        /// <summary>
+        /// Initializes a new instance of the <see cref="ELNELIOSignalGeneratorSTIWriter"/> class.
+        /// </summary>
+        public ELNELIOSignalGeneratorSTIWriter() : this(Path.GetTempFileName())
+        {
+        }
+
+        /// <inheritdoc />
+        public bool Overwrite { get => throw new NotImplementedException(); set => throw new NotImplementedException(); }
+
+        /// <inheritdoc />
+        public string FileName
+        {
+            get
+            {
+                return this.fileName;
+            }
+
+            set
+            {
+                if (value == null)
+                {
+                    throw new ArgumentNullException();
+                }
+
+                ELNELIOUtilities.ValidateFileName(value);
+
+                this.fileName = value;
+            }
+        }
+
+        /// <inheritdoc/>
+        public override void Save(ISignalGenerator signalGenerator)
+        {
+            if (File.Exists(fileName))
+            {
+                throw TestbenchPortExceptionFactory.Create_eCOMMON_OTHER_FAIL();
+            }
+
+            STIFileIO.Save(signalGenerator, FileName);
+        }
+    }
+}

@@ -1,0 +1,9 @@
+using ASAM.XIL.Interfaces.Testbench.Common.Symbol;
+
+namespace ASAM.XIL.Implementation.VeriStand.TestBench.Common.Symbol
+{
+    internal class ELNELIOStringSymbol : ELNELIOSymbol, IStringSymbol
+    {
+        public string Value { get; set; }
+    }
+}
