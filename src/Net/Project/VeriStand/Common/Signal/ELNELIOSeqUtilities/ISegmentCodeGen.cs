@@ -1,0 +1,6 @@
+namespace ASAM.XIL.Implementation.VeriStand.TestBench.Common.Signal.ELNELIOSeqUtilities
+{
+    internal interface ISegmentCodeGen : ICodeGen
+    {
+    }
+}
