@@ -41,7 +41,7 @@ namespace ASAM.XIL.Implementation.VeriStand.TestBench.EESPort
         {
             ValidateSignals(signal1, signal2);
             ValidateLoadTypes(load1, load2);
-            return CreateSpecificErrorFactoryCore(ErrorCategory.eSHORT_PIN_2_PIN, new List<string> { signal1, signal2 }, new List<LoadType> { load1, load2 });
+            return CreateSpecificErrorFactoryCore(ErrorCategory.PIN_2_PIN, new List<string> { signal1, signal2 }, new List<LoadType> { load1, load2 });
         }
 
         /// <inheritdoc />
@@ -49,7 +49,7 @@ namespace ASAM.XIL.Implementation.VeriStand.TestBench.EESPort
         {
             ValidateSignals(signal);
             ValidateLoadTypes(load);
-            return CreateSpecificErrorFactoryCore(ErrorCategory.eSHORT_TO_GROUND, new List<string> { signal }, new List<LoadType> { load });
+            return CreateSpecificErrorFactoryCore(ErrorCategory.SHORT_CIRCUIT_GROUND, new List<string> { signal }, new List<LoadType> { load });
         }
 
 
@@ -58,7 +58,7 @@ namespace ASAM.XIL.Implementation.VeriStand.TestBench.EESPort
         {
             ValidateSignals(signal);
             ValidateLoadTypes(load);
-            return CreateSpecificErrorFactoryCore(ErrorCategory.eSHORT_TO_POTENTIAL, new List<string> { signal }, new List<LoadType> { load }, potentialType);
+            return CreateSpecificErrorFactoryCore(ErrorCategory.SHORT_CIRCUIT_POTENTIAL, new List<string> { signal }, new List<LoadType> { load }, potentialType);
         }
 
         /// <inheritdoc />
@@ -66,7 +66,7 @@ namespace ASAM.XIL.Implementation.VeriStand.TestBench.EESPort
         {
             ValidateSignals(signal);
             ValidateLoadTypes(load);
-            return CreateSpecificErrorFactoryCore(ErrorCategory.eSHORT_TO_UBATT, new List<string> { signal }, new List<LoadType> { load });
+            return CreateSpecificErrorFactoryCore(ErrorCategory.SHORT_CIRCUIT_UBATT, new List<string> { signal }, new List<LoadType> { load });
         }
 
 
@@ -74,7 +74,7 @@ namespace ASAM.XIL.Implementation.VeriStand.TestBench.EESPort
         public ISpecificErrorFactory CreateInterruptError(string signal)
         {
             ValidateSignals(signal);
-            return CreateSpecificErrorFactoryCore(ErrorCategory.eCABLE_INTERRUPT, new List<string> { signal }, new List<LoadType> { LoadType.eWITH_LOAD });
+            return CreateSpecificErrorFactoryCore(ErrorCategory.INTERRUPT, new List<string> { signal }, new List<LoadType> { LoadType.eWITH_LOAD });
         }
 
         /// <inheritdoc />
@@ -85,7 +85,7 @@ namespace ASAM.XIL.Implementation.VeriStand.TestBench.EESPort
             ValidateArrayLengths(signals, loads);
             ValidateSignals(signals);
             ValidateLoadTypes(loads);
-            return CreateSpecificErrorFactoryCore(ErrorCategory.eSHORT_MULTI_PIN_2_PIN, signals, loads);
+            return CreateSpecificErrorFactoryCore(ErrorCategory.MULTI_PIN_2_PIN, signals, loads);
         }
 
         /// <inheritdoc />
@@ -96,7 +96,7 @@ namespace ASAM.XIL.Implementation.VeriStand.TestBench.EESPort
             ValidateSignals(signals);
             ValidateLoadTypes(loads);
             ValidateArrayLengths(signals, loads);
-            return CreateSpecificErrorFactoryCore(ErrorCategory.eSHORT_MULTI_TO_GROUND, signals, loads);
+            return CreateSpecificErrorFactoryCore(ErrorCategory.MULTI_SHORT_CIRCUIT_GROUND, signals, loads);
         }
 
         /// <inheritdoc />
@@ -107,7 +107,7 @@ namespace ASAM.XIL.Implementation.VeriStand.TestBench.EESPort
             ValidateArrayLengths(signals, loads);
             ValidateSignals(signals);
             ValidateLoadTypes(loads);
-            return CreateSpecificErrorFactoryCore(ErrorCategory.eSHORT_MULTI_TO_POTENTIAL, signals, loads, potentialType);
+            return CreateSpecificErrorFactoryCore(ErrorCategory.MULTI_SHORT_CIRCUIT_POTENTIAL, signals, loads, potentialType);
         }
 
         /// <inheritdoc />
@@ -118,7 +118,7 @@ namespace ASAM.XIL.Implementation.VeriStand.TestBench.EESPort
             ValidateArrayLengths(signals, loads);
             ValidateSignals(signals);
             ValidateLoadTypes(loads);
-            return CreateSpecificErrorFactoryCore(ErrorCategory.eSHORT_MULTI_TO_UBATT, signals, loads);
+            return CreateSpecificErrorFactoryCore(ErrorCategory.MULTI_SHORT_CIRCUIT_UBATT, signals, loads);
         }
 
         /// <inheritdoc />
@@ -126,14 +126,14 @@ namespace ASAM.XIL.Implementation.VeriStand.TestBench.EESPort
         {
             ValidateSignals(signal);
             ValidatePosition(position);
-            return CreateSpecificErrorFactoryCore(ErrorCategory.eCABLE_INTERRUPT_ON_POSITION, new List<string> { signal }, new List<LoadType> { LoadType.eWITH_LOAD }, 0, position);
+            return CreateSpecificErrorFactoryCore(ErrorCategory.INTERRUPT_AT_POSITION, new List<string> { signal }, new List<LoadType> { LoadType.eWITH_LOAD }, 0, position);
         }
 
         /// <inheritdoc />
         public IBaseErrorBuilder CreateErrorInterchangedPins(string signal1, string signal2)
         {
             ValidateSignals(signal1, signal2);
-            return new ELNELIOSimpleErrorBuilder(ownerErrorConfiguration, ErrorCategory.eCABLE_INTERCHANGED, new List<string> { signal1, signal2 }, new List<LoadType> { LoadType.eWITHOUT_LOAD, LoadType.eWITHOUT_LOAD }, 0, string.Empty);
+            return new ELNELIOSimpleErrorBuilder(ownerErrorConfiguration, ErrorCategory.INTERCHANGED, new List<string> { signal1, signal2 }, new List<LoadType> { LoadType.eWITHOUT_LOAD, LoadType.eWITHOUT_LOAD }, 0, string.Empty);
         }
 
         #endregion

@@ -1,4 +1,3 @@
-using ASAM.XIL.Implementation.Testbench.EESPort;
 using ASAM.XIL.Interfaces.Testbench.EESPort;
 
 namespace ASAM.XIL.Implementation.VeriStand.TestBench.EESPort

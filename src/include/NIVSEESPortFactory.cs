@@ -1,5 +1,3 @@
-using ASAM.XIL.Implementation.Testbench.EESPort;
-using ASAM.XIL.Implementation.VeriStand.TestBench.Common.Customization.Schema;
 using ASAM.XIL.Implementation.VeriStand.TestBench.EESPort.Error;
 using ASAM.XIL.Interfaces.Testbench.EESPort;
 

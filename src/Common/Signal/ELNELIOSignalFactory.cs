@@ -1,7 +1,6 @@
 namespace ASAM.XIL.Implementation.VeriStand.Testbench.Common.Signal
 {
     using System;
-    using ASAM.XIL.Enums;
     using ASAM.XIL.Implementation.Testbench.Common.Error;
     using ASAM.XIL.Implementation.VeriStand.TestBench.Common.Error;
     using ASAM.XIL.Implementation.VeriStand.TestBench.Common.Signal;
@@ -10,9 +9,6 @@ namespace ASAM.XIL.Implementation.VeriStand.Testbench.Common.Signal
     using ASAM.XIL.Interfaces.Testbench.Common.Symbol;
     using ASAM.XIL.Interfaces.Testbench.Common.ValueContainer;
     using ASAM.XIL.Interfaces.Testbench.Common.WatcherHandling;
-    using ASAM.XIL.Interfaces.Testbench.Error;
-    using ASAM.XIL.Interfaces.Testbench.MAPort.Error;
-    using ASAM.XIL.Interfaces.Testbench.MAPort.Job;
     using NationalInstruments.VeriStand.ClientAPI;
 
     /// <summary>

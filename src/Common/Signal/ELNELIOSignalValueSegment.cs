@@ -73,7 +73,7 @@ namespace ASAM.XIL.Implementation.VeriStand.Testbench.Common.Signal
         {
             get
             {
-                return SegmentTypes.SIGNAL_VALUE_SEGMENT;
+                return SegmentTypes.Sig;
             }
         }
     }

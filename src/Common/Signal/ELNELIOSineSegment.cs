@@ -125,7 +125,7 @@ namespace ASAM.XIL.Implementation.VeriStand.Testbench.Common.Signal
         /// </summary>
         public override SegmentTypes Type
         {
-            get { return SegmentTypes.SINE_SEGMENT; }
+            get { return SegmentTypes.Sine; }
         }
     }
 }

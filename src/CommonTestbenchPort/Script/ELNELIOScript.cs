@@ -39,7 +39,7 @@ namespace ASAM.XIL.Implementation.VeriStand.TestBench.Common.Script
             ELNELIOTrace.Instance.TraceMsg("Create ELNELIOScript");
             _gatewayBindingManager = gatewayBindingManager;
             _waitingForScriptStates = new List<WaitForScriptStateInfo>();
-            _scriptState = ScriptState.ScriptStateUnloaded;
+            _scriptState = ScriptState.Idle;
             _disposed = false;
             StimulusProfileSession = null;
             RealTimeSequence = null;
@@ -146,7 +146,7 @@ namespace ASAM.XIL.Implementation.VeriStand.TestBench.Common.Script
             lock (StateLock)
             {
                 CheckDisposed();
-                CheckState(ScriptState.ScriptStateUnloaded);
+                CheckState(ScriptState.Idle);
 
                 NationalInstruments.VeriStand.Error result = LoadToTargetInternal();
                 if (result.IsError)
@@ -155,7 +155,7 @@ namespace ASAM.XIL.Implementation.VeriStand.TestBench.Common.Script
                     throw TestbenchPortExceptionFactory.Create_eCOMMON_LOADTOTARGET_FAILED(result.Message);
                 }
 
-                ScriptState = ScriptState.ScriptStateGlobalPreparation;
+                ScriptState = ScriptState.Initialized;
             }
             ELNELIOTrace.Instance.TraceMsg("Exit LoadToTarget");
         }

@@ -1,4 +1,3 @@
-using ASAM.XIL.Implementation.VeriStand.TestBench.Testbench;
 using ASAM.XIL.Interfaces.Testbench.Common.Error;
 using ASAM.XIL.Interfaces.Testbench.Common.Signal;
 using NationalInstruments.VeriStand.RealTimeSequenceDefinitionApi;

@@ -173,11 +173,11 @@ namespace ASAM.XIL.Implementation.VeriStand.TestBench.Common.SignalGenerator
                             return SignalGeneratorState.Initialized;
                         case ScriptState.PrePocessed:
                             return SignalGeneratorState.PrePocessed;
-                        case ScriptState.Running:
+                        case ScriptState.ScriptStateRunning:
                             return SignalGeneratorState.Running;
-                        case ScriptState.Paused:
+                        case ScriptState.ScriptStatePaused:
                             return SignalGeneratorState.Paused;
-                        case ScriptState.Stopped:
+                        case ScriptState.ScriptStateStopped:
                             return SignalGeneratorState.Stopped;
                         default:
                             throw TestbenchPortExceptionFactory.Create_eCOMMON_OTHER_FAIL();

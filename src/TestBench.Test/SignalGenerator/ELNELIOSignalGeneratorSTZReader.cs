@@ -1,5 +1,4 @@
 using ASAM.XIL.Implementation.VeriStand.TestBench.Common.Signal.STI;
-using ASAM.XIL.Interfaces.Testbench.Common.DocumentHandling;
 using ASAM.XIL.Interfaces.Testbench.Common.SignalGenerator;
 using System;
 using System.IO;

@@ -1,6 +1,5 @@
 using ASAM.XIL.Implementation.Testbench.Common.Error;
 using ASAM.XIL.Implementation.VeriStand.TestBench.Common.Signal.STI;
-using ASAM.XIL.Interfaces.Testbench.Common.DocumentHandling;
 using ASAM.XIL.Interfaces.Testbench.Common.Script;
 using ASAM.XIL.Interfaces.Testbench.Common.SignalGenerator;
 

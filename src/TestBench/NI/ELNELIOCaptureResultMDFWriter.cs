@@ -199,7 +199,7 @@ namespace ASAM.XIL.Implementation.VeriStand.TestBench.Common.Capturing
                 {
                     var usiType = tUsiType.USI_DOUBLE;
                     if (ChannelDataTypeOverrides.TryGetValue(maPortVariableInfo.Name, out var dataType)
-                        && dataType == DataType.eINT32)
+                        && dataType == DataType.Int)
                     {
                         usiType = tUsiType.USI_INT32;
                     }

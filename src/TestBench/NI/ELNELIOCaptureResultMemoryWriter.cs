@@ -216,13 +216,13 @@ namespace ASAM.XIL.Implementation.VeriStand.TestBench.Common.Capturing
                     {
                         switch (dataType)
                         {
-                            case DataType.eBOOLEAN:
+                            case DataType.Bool:
                                 signalDataVec = new BooleanVectorValue(signalData.ConvertAll(dbl => Convert.ToBoolean(dbl, CultureInfo.InvariantCulture)));
                                 break;
-                            case DataType.eINT32:
+                            case DataType.Int:
                                 signalDataVec = new IntVectorValue(signalData.ConvertAll(dbl => Convert.ToInt64(dbl, CultureInfo.InvariantCulture)));
                                 break;
-                            case DataType.eUINT32:
+                            case DataType.Uint:
                                 signalDataVec = new UintVectorValue(signalData.ConvertAll(dbl => Convert.ToUInt64(dbl, CultureInfo.InvariantCulture)));
                                 break;
                             default:

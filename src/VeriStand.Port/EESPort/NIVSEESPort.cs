@@ -6,7 +6,6 @@ using System.Threading;
 using System.Xml.Serialization;
 
 using ASAM.XIL.Implementation.VeriStand.TestBench.EESPort.Util;
-using ASAM.XIL.Implementation.VeriStand.TestBench.EESUtility;
 using ASAM.XIL.Implementation.VeriStand.TestBench.ELNELIOPortConfiguration;
 using ASAM.XIL.Implementation.VeriStand.TestBench.Tools;
 
@@ -15,11 +14,9 @@ using ASAM.XIL.Implementation.Testbench.Common.Error;
 using ASAM.XIL.Implementation.VeriStand.TestBench.Common.Error;
 using ASAM.XIL.Implementation.VeriStand.TestBench.EESPort.Error;
 
-using ASAM.XIL.Implementation.VeriStand.TestBench.Gateway;
 
 using ASAM.XIL.Interfaces.Testbench.EESPort;
 using ASAM.XIL.Interfaces.Testbench.EESPort.Enum;
-using ASAM.XIL.Interfaces.Testbench.EESPort.Interface;
 
 using NationalInstruments.VeriStand;
 using NationalInstruments.VeriStand.ClientAPI;
@@ -349,7 +346,7 @@ namespace ASAM.XIL.Implementation.VeriStand.TestBench.EESPort
                 throw ELNELIOTestBenchPortExceptionFactory.Create_eCOMMON_OTHER_FAIL(null, Properties.Resources.TriggerOutOfBounds);
             }
 
-            if (nextErrorSetIndex >= ErrorConfiguration.Count || ErrorConfiguration.ErrorSets[nextErrorSetIndex].TriggerType != TriggerType.ManualChannelTrigger)
+            if (nextErrorSetIndex >= ErrorConfiguration.Count || ErrorConfiguration.ErrorSets[nextErrorSetIndex].TriggerType != TriggerType.MANUAL)
             {
                 throw ELNELIOTestBenchPortExceptionFactory.Create_eCOMMON_OTHER_FAIL(null, Properties.Resources.UnexpectedTriggerType);
             }
@@ -698,21 +695,21 @@ namespace ASAM.XIL.Implementation.VeriStand.TestBench.EESPort
                     TriggerChannelBase? trigger;
                     switch (vsErrorSet.TriggerType)
                     {
-                        case TriggerType.ManualChannelTrigger:
+                        case TriggerType.MANUAL:
                             if (!_manualTriggerChannels.TryGetValue(controllerName, out ManualTriggerChannelType manualTrigger))
                             {
                                 return new NationalInstruments.VeriStand.Error(ErrorCode.ConfigurationNotCorrect);
                             }
                             trigger = manualTrigger;
                             break;
-                        case TriggerType.HardwareTrigger:
+                        case TriggerType.HARDWARE:
                             if (!_hardwareTriggerChannels.TryGetValue(controllerName, out HWTriggerChannelType hwTrigger))
                             {
                                 return new NationalInstruments.VeriStand.Error(ErrorCode.ConfigurationNotCorrect);
                             }
                             trigger = hwTrigger;
                             break;
-                        case TriggerType.SoftwareTrigger:
+                        case TriggerType.SOFTWARE:
                             if (!_softwareTriggerChannels.TryGetValue(controllerName, out SWTriggerChannelType swTrigger))
                             {
                                 return new NationalInstruments.VeriStand.Error(ErrorCode.ConfigurationNotCorrect);

@@ -496,15 +496,15 @@ namespace ASAM.XIL.Implementation.VeriStand.TestBench
                     {
                         if (dim == null)
                         {
-                            channelVeristandType = DataType.eFLOAT;
+                            channelVeristandType = DataType.Float;
                         }
                         else if (dim[0] == 1 || dim[1] == 1)
                         {
-                            channelVeristandType = DataType.eFLOAT_VECTOR;
+                            channelVeristandType = DataType.FloatVector;
                         }
                         else
                         {
-                            channelVeristandType = DataType.eFLOAT_MATRIX;
+                            channelVeristandType = DataType.FloatMatrix;
                         }
                     }
 

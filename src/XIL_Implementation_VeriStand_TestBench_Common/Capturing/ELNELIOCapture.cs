@@ -5,7 +5,6 @@
 ///-------------------------------------------------------------------------------------------------
 
 using ASAM.XIL.Implementation.Testbench.Common.Error;
-using ASAM.XIL.Implementation.Testbench.Common.Error.VeriStand;
 using ASAM.XIL.Implementation.VeriStand.TestBench.Common.Capturing.PostProcessing;
 using ASAM.XIL.Implementation.VeriStand.TestBench.Common.CaptureResult;
 using ASAM.XIL.Implementation.VeriStand.TestBench.Common.WatcherHandling;
@@ -14,9 +13,7 @@ using ASAM.XIL.Interfaces.Testbench.Common.Capturing;
 using ASAM.XIL.Interfaces.Testbench.Common.Capturing.Enum;
 using ASAM.XIL.Interfaces.Testbench.Common.CaptureResult;
 using ASAM.XIL.Interfaces.Testbench.Common.Duration;
-using ASAM.XIL.Interfaces.Testbench.Common.FunctionHandling;
 using ASAM.XIL.Interfaces.Testbench.Common.WatcherHandling;
-using ASAM.XIL.Interfaces.Testbench.MAPort.IModel;
 using NationalInstruments.VeriStand;
 using NationalInstruments.VeriStand.ClientAPI.Logging;
 using System;
@@ -28,12 +25,9 @@ using System.Globalization;
 using ASAM.XIL.Implementation.VeriStand.TestBench.Common.Error;
 using ASAM.XIL.Implementation.VeriStand.TestBench.Properties;
 using NationalInstruments.VeriStand.VMWrapper;
-using ASAM.XIL.Interfaces.Testbench.MAPort.IModel.Exceptions;
 using ASAM.XIL.Interfaces.Testbench.MAPort;
 using ASAM.XIL.Interfaces.Testbench;
 using ASAM.XIL.Interfaces.Testbench.Common.Error;
-using ASAM.XIL.Interfaces.Testbench.MAPort.IModel.PortConfig;
-using ASAM.XIL.Interfaces.Testbench.MAPort.IModel.Exceptions.ModelCommon;
 using ASAM.XIL.Implementation.VeriStand.TestBench.Common.WatcherHandling.ConditionParsing;
 using System.IO.Compression;
 

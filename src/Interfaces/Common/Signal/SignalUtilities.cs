@@ -1,5 +1,3 @@
-using ASAM.XIL.Implementation.Testbench.Common.Base;
-using ASAM.XIL.Implementation.Testbench.Common.SignalGenerator;
 using ASAM.XIL.Interfaces.Testbench.Common.Signal;
 using ASAM.XIL.Interfaces.Testbench.Common.SignalGenerator;
 using ASAM.XIL.Interfaces.Testbench.Common.Symbol;
@@ -8,7 +6,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using ASAM.XIL.Interfaces.Testbench.Common.Variable;
 
 namespace ASAM.XIL.Implementation.VeriStand.TestBench.Common.Signal
 {

@@ -50,7 +50,7 @@ namespace ASAM.XIL.Implementation.VeriStand.Testbench.Common.Signal
 
         #region ISignalSegment Members
 
-        public override SegmentTypes Type => SegmentTypes.CONSTANT;
+        public override SegmentTypes Type => SegmentTypes.Const;
 
         #endregion
     }

@@ -104,7 +104,7 @@ namespace ASAM.XIL.Implementation.VeriStand.Testbench.Common.Signal
 
         #region ISignalSegment Members
 
-        public override SegmentTypes Type => SegmentTypes.DATAFILE;
+        public override SegmentTypes Type => SegmentTypes.DataFile;
 
         #endregion
     }

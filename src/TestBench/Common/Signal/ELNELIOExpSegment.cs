@@ -76,7 +76,7 @@ namespace ASAM.XIL.Implementation.VeriStand.Testbench.Common.Signal
 
         #region ISignalSegment Members
 
-        public override SegmentTypes Type => SegmentTypes.EXP;
+        public override SegmentTypes Type => SegmentTypes.Exp;
 
         #endregion
     }

@@ -45,7 +45,7 @@ namespace ASAM.XIL.Implementation.VeriStand.Testbench.Common.Signal
 
         #region ISignalSegment Members
 
-        public override SegmentTypes Type => SegmentTypes.IDLE;
+        public override SegmentTypes Type => SegmentTypes.Idle;
 
         #endregion
     }

@@ -89,7 +89,7 @@ namespace ASAM.XIL.Implementation.VeriStand.Testbench.Common.Signal
 
         #region ISignalSegment Members
 
-        public override SegmentTypes Type => SegmentTypes.LOOP;
+        public override SegmentTypes Type => SegmentTypes.Loop;
 
         #endregion
 

@@ -77,7 +77,7 @@ namespace ASAM.XIL.Implementation.VeriStand.Testbench.Common.Signal
 
         #region ISignalSegment Members
 
-        public override SegmentTypes Type => SegmentTypes.NOISE;
+        public override SegmentTypes Type => SegmentTypes.Noise;
 
         #endregion
     }

@@ -30,7 +30,7 @@ namespace ASAM.XIL.Implementation.VeriStand.Testbench.Common.Signal
 
         #region ISignalSegment Members
 
-        public override SegmentTypes Type => SegmentTypes.OPERATION;
+        public override SegmentTypes Type => SegmentTypes.Operation;
 
         #endregion
     }

@@ -121,7 +121,7 @@ namespace ASAM.XIL.Implementation.VeriStand.Testbench.Common.Signal
 
         #region ISignalSegment Members
 
-        public override SegmentTypes Type => SegmentTypes.PULSE;
+        public override SegmentTypes Type => SegmentTypes.Pulse;
 
         #endregion
     }

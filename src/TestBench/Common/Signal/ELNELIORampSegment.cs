@@ -50,7 +50,7 @@ namespace ASAM.XIL.Implementation.VeriStand.Testbench.Common.Signal
 
         #region ISignalSegment Members
 
-        public override SegmentTypes Type => SegmentTypes.RAMP;
+        public override SegmentTypes Type => SegmentTypes.Ramp;
 
         #endregion
     }

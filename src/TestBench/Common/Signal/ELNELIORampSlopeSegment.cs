@@ -55,7 +55,7 @@ namespace ASAM.XIL.Implementation.VeriStand.Testbench.Common.Signal
 
         #region ISignalSegment Members
 
-        public override SegmentTypes Type => SegmentTypes.RAMP_SLOPE;
+        public override SegmentTypes Type => SegmentTypes.RampSlope;
 
         #endregion
     }

@@ -282,40 +282,40 @@ namespace ASAM.XIL.Implementation.VeriStand.TestBench
             switch (niVeriStandPortDataType)
             {
                 case DataTypeType.bool_scalar:
-                    converted = DataType.TC_BOOLEAN;
+                    converted = DataType.Bool;
                     break;
                 case DataTypeType.bool_matrix:
-                    converted = DataType.TM_BOOLEAN;
+                    converted = DataType.BoolMatrix;
                     break;
                 case DataTypeType.bool_vector:
-                    converted = DataType.TS_BOOLEAN;
+                    converted = DataType.BoolVector;
                     break;
                 case DataTypeType.float_scalar:
-                    converted = DataType.TC_FLOAT;
+                    converted = DataType.Float;
                     break;
                 case DataTypeType.float_matrix:
-                    converted = DataType.TM_FLOAT;
+                    converted = DataType.FloatMatrix;
                     break;
                 case DataTypeType.float_vector:
-                    converted = DataType.TS_FLOAT;
+                    converted = DataType.FloatVector;
                     break;
                 case DataTypeType.int_scalar:
-                    converted = DataType.TC_INT;
+                    converted = DataType.Int;
                     break;
                 case DataTypeType.int_matrix:
-                    converted = DataType.TM_INT;
+                    converted = DataType.IntMatrix;
                     break;
                 case DataTypeType.int_vector:
-                    converted = DataType.TS_INT;
+                    converted = DataType.IntVector;
                     break;
                 case DataTypeType.uint_scalar:
-                    converted = DataType.TC_UINT;
+                    converted = DataType.Uint;
                     break;
                 case DataTypeType.uint_matrix:
-                    converted = DataType.TM_UINT;
+                    converted = DataType.UintMatrix;
                     break;
                 case DataTypeType.uint_vector:
-                    converted = DataType.TS_UINT;
+                    converted = DataType.UintVector;
                     break;
             }
 
@@ -326,29 +326,29 @@ namespace ASAM.XIL.Implementation.VeriStand.TestBench
         {
             switch (dataType)
             {
-                case DataType.TC_BOOLEAN:
+                case DataType.Bool:
                     return DataTypeType.bool_scalar;
-                case DataType.TM_BOOLEAN:
+                case DataType.BoolMatrix:
                     return DataTypeType.bool_matrix;
-                case DataType.TS_BOOLEAN:
+                case DataType.BoolVector:
                     return DataTypeType.bool_vector;
-                case DataType.TC_FLOAT:
+                case DataType.Float:
                     return DataTypeType.float_scalar;
-                case DataType.TM_FLOAT:
+                case DataType.FloatMatrix:
                     return DataTypeType.float_matrix;
-                case DataType.TS_FLOAT:
+                case DataType.FloatVector:
                     return DataTypeType.float_vector;
-                case DataType.TC_INT:
+                case DataType.Int:
                     return DataTypeType.int_scalar;
-                case DataType.TM_INT:
+                case DataType.IntMatrix:
                     return DataTypeType.int_matrix;
-                case DataType.TS_INT:
+                case DataType.IntVector:
                     return DataTypeType.int_vector;
-                case DataType.TC_UINT:
+                case DataType.Uint:
                     return DataTypeType.uint_scalar;
-                case DataType.TM_UINT:
+                case DataType.UintMatrix:
                     return DataTypeType.uint_matrix;
-                case DataType.TS_UINT:
+                case DataType.UintVector:
                     return DataTypeType.uint_vector;
                 case DataType.Unknown:
                 default:

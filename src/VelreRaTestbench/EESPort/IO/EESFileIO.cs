@@ -375,9 +375,9 @@ namespace ASAM.XIL.Implementation.VeriStand.TestBench.EESPort.IO
             {
                 switch (loadType)
                 {
-                    case LoadType.WITH_LOAD:
+                    case LoadType.eWITH_LOAD:
                         return LoadTypeEnum.WITH_LOAD;
-                    case LoadType.WITHOUT_LOAD:
+                    case LoadType.eWITHOUT_LOAD:
                         return LoadTypeEnum.WITHOUT_LOAD;
                     default:
                         throw new ArgumentException(NotSupportedEnum);
@@ -389,9 +389,9 @@ namespace ASAM.XIL.Implementation.VeriStand.TestBench.EESPort.IO
                 switch (loadTypeEnum)
                 {
                     case LoadTypeEnum.WITH_LOAD:
-                        return LoadType.WITH_LOAD;
+                        return LoadType.eWITH_LOAD;
                     case LoadTypeEnum.WITHOUT_LOAD:
-                        return LoadType.WITHOUT_LOAD;
+                        return LoadType.eWITHOUT_LOAD;
                     default:
                         throw new ArgumentException(NotSupportedEnum);
                 }

@@ -7,7 +7,7 @@ namespace ASAM.XIL.Implementation.VeriStand.TestBench.EESPort.ErrorObjects
 {
    internal class ELNELIODynamicError : ELNELIOBaseError, IDynamicError, IEquatable<IDynamicError>
    {
-      public override ErrorType ErrorType => ErrorType.DYNAMIC_ERROR;
+      public override ErrorType ErrorType => ErrorType.DYNAMIC;
 
       /// <summary>
       /// Constructor for ELNELIODynamicError

@@ -7,7 +7,7 @@ namespace ASAM.XIL.Implementation.VeriStand.TestBench.EESPort.ErrorObjects
 {
    internal class ELNELIODynamicResistorError : ELNELIODynamicError, IDynamicResistorError, IEquatable<IDynamicResistorError>
    {
-      public override ErrorType ErrorType { get { return ErrorType.DYNAMIC_RESISTOR_ERROR; } }
+      public override ErrorType ErrorType { get { return ErrorType.DYNAMIC_RESISTOR; } }
 
       /// <summary>
       /// Constructor for ELNELIODynamicResistorError

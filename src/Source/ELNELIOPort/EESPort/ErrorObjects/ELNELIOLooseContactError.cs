@@ -7,7 +7,7 @@ namespace ASAM.XIL.Implementation.VeriStand.TestBench.EESPort.ErrorObjects
 {
    internal class ELNELIOLooseContactError : ELNELIODynamicError, ILooseContactError, IEquatable<ILooseContactError>
    {
-      public override ErrorType ErrorType => ErrorType.LOOSE_CONTACT_ERROR;
+      public override ErrorType ErrorType => ErrorType.DYNAMIC_LOOSE_CONTACT;
 
       /// <summary>
       /// Constructor for ELNELIOLooseContactError

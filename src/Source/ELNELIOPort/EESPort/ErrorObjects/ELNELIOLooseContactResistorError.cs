@@ -7,7 +7,7 @@ namespace ASAM.XIL.Implementation.VeriStand.TestBench.EESPort.ErrorObjects
 {
    internal class ELNELIOLooseContactResistorError : ELNELIOLooseContactError, ILooseContactResistorError, IEquatable<ILooseContactResistorError>
    {
-      public override ErrorType ErrorType => ErrorType.LOOSE_CONTACT_RESISTOR_ERROR;
+      public override ErrorType ErrorType => ErrorType.DYNAMIC_LOOSE_CONTACT_RESISTOR;
 
       /// <summary>
       /// Constructor for ELNELIOLooseContactResistorError

@@ -7,7 +7,7 @@ namespace ASAM.XIL.Implementation.VeriStand.TestBench.EESPort.ErrorObjects
 {
    internal class ELNELIOResistorError : ELNELIOSimpleError, IResistorError, IEquatable<IResistorError>
    {
-      public override ErrorType ErrorType => ErrorType.RESISTOR_ERROR;
+      public override ErrorType ErrorType => ErrorType.SIMPLE_RESISTOR;
 
       /// <summary>
       /// Constructor for ELNELIOResistorError

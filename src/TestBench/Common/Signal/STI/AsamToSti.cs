@@ -688,11 +688,11 @@ namespace ASAM.XIL.Implementation.VeriStand.TestBench.Common.Signal.STI
 
         private OperationEnumType ConvertOperationType(OperationTypes ot)
         {
-            if (ot == OperationTypes.Add)
+            if (ot == OperationTypes.Addition)
             {
                 return OperationEnumType.eAdd;
             }
-            else if (ot == OperationTypes.Mult)
+            else if (ot == OperationTypes.Multiplication)
             {
                 return OperationEnumType.eMult;
             }

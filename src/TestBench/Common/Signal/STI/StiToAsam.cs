@@ -523,8 +523,8 @@ namespace ASAM.XIL.Implementation.VeriStand.TestBench.Common.Signal.STI
 
         private OperationTypes ConvertOperationType(OperationEnumType oet)
         {
-            if (oet == OperationEnumType.eMerge) return OperationTypes.Merge;
-            if (oet == OperationEnumType.eMult) return OperationTypes.Mult;
+            if (oet == OperationEnumType.eMerge) return OperationTypes.Addition;
+            if (oet == OperationEnumType.eMult) return OperationTypes.Multiplication;
 
             throw new NotImplementedException();
         }

@@ -34,7 +34,7 @@ namespace ASAM.XIL.Implementation.VeriStand.TestBench.Common.TargetScript
       lock (this.StateLock)
       {
         this.CheckDisposed();
-        this.CheckState(ScriptState.eREADY);
+        this.CheckState(ScriptState.Idle);
 
         if (reader == null)
         {
@@ -68,7 +68,7 @@ namespace ASAM.XIL.Implementation.VeriStand.TestBench.Common.TargetScript
           {
             var parameterDataEntry = new ParameterData
                                      {
-                                       ScriptParameterInfo = new ELNELIOScriptParameterInfo(DataTypeConvertor.ScriptDataType(returnDeclaration), ScriptParameterType.eRESULT, returnDeclaration.Identifier, returnDeclaration.Description, 0, 0),
+                                       ScriptParameterInfo = new ELNELIOScriptParameterInfo(DataTypeConvertor.ScriptDataType(returnDeclaration), ScriptParameterType.ScriptParameterTypeReturn, returnDeclaration.Identifier, returnDeclaration.Description, 0, 0),
                                        ScriptParameterValue = null,
                                        RTSequenceParameterInfo = returnDeclaration
                                      };

@@ -18,7 +18,7 @@ namespace ASAM.XIL.Implementation.VeriStand.TestBench.EESPort.ErrorObjects
     /// <inheritdoc cref="ASAM.XIL.Interfaces.Testbench.EESPort.ErrorObjects.IBaseError.ErrorType" />
     public override ErrorType ErrorType
     {
-      get { return ErrorType.eERROR_TYPE_RESISTOR; }
+      get { return ErrorType.SIMPLE; }
     }
 
     #endregion

@@ -127,13 +127,13 @@ namespace ASAM.XIL.Implementation.VeriStand.TestBench.Common.Capturing
                         {
                             switch (dataType)
                             {
-                                case DataType.Boolean:
+                                case DataType.Bool:
                                     vectorValue = new BooleanVectorValue(usiChannel.GetData<bool>(0, usiChannel.DataCount));
                                     break;
                                 case DataType.Int:
                                     vectorValue = new IntVectorValue(usiChannel.GetData<long>(0, usiChannel.DataCount));
                                     break;
-                                case DataType.UInt:
+                                case DataType.Uint:
                                     vectorValue = new UintVectorValue(usiChannel.GetData<ulong>(0, usiChannel.DataCount));
                                     break;
                                 default:
