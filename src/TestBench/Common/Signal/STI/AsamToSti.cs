@@ -598,7 +598,7 @@ namespace ASAM.XIL.Implementation.VeriStand.TestBench.Common.Signal.STI
                 valuesType.fileName = DateTime.Now.ToString("yyyy-dd-M-HH-mm-ss-fff") + ".mat";
             } while (File.Exists(Path.Combine(this.matFilesDir, valuesType.fileName)));
 
-            using (UsiFile usiFile = new UsiFile(Path.Combine(this.matFilesDir, valuesType.fileName), "MatLab", NI.USI.tUsiOpenMode.cUsiOpenMode_Overwrite))
+            using (UsiFile usiFile = new UsiFile(Path.Combine(this.matFilesDir, valuesType.fileName), "MatLab", NI.USI.tUsiOpenMode.USI_FILE_NEW_READ_WRITE))
             {
                 UsiChannelGroup[] channelGroups = new UsiChannelGroup[]
                 {
@@ -608,8 +608,8 @@ namespace ASAM.XIL.Implementation.VeriStand.TestBench.Common.Signal.STI
                 usiFile.SetChannelGroups(channelGroups);
 
                 // create UsiChannels for DataArray
-                UsiChannel usiChannelTimeVector = new UsiChannel(valuesType.TimeVectorName, NI.USI.tUsiType.cUsiType_Double, string.Empty);
-                UsiChannel usiChannelDataVector = new UsiChannel(valuesType.DataVectorName, NI.USI.tUsiType.cUsiType_Double, string.Empty);
+                UsiChannel usiChannelTimeVector = new UsiChannel(valuesType.TimeVectorName, NI.USI.tUsiType.USI_DOUBLE, string.Empty);
+                UsiChannel usiChannelDataVector = new UsiChannel(valuesType.DataVectorName, NI.USI.tUsiType.USI_DOUBLE, string.Empty);
                 UsiChannel[] usiChannelsArray = new UsiChannel[]
                 {
                             usiChannelTimeVector, usiChannelDataVector

@@ -301,7 +301,7 @@ namespace ASAM.XIL.Implementation.VeriStand.TestBench.Common.Signal.STI
             double[] timeChannelDoubles = null;
             double[] dataChannelDoubles = null;
 
-            using (UsiFile usi = new UsiFile(matFile, "MatLab", tUsiOpenMode.cUsiOpenMode_Default))
+            using (UsiFile usi = new UsiFile(matFile, "MatLab", tUsiOpenMode.cUsiOpenMode_Read))
             {
                 if (usi.GetChannelGroups().Length > 0)
                 {

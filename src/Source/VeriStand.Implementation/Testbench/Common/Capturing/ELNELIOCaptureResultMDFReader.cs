@@ -110,7 +110,7 @@ namespace ASAM.XIL.Implementation.VeriStand.TestBench.Common.Capturing
                 throw TestbenchPortExceptionFactory.Create_eCOMMON_CAPTURERESULTREADER_LOAD_FAILED(this.FileName);
             }
 
-            using (UsiFile usiFile = new UsiFile(this.FileName, "MDF4", tUsiOpenMode.UsiOpenModeRead))
+            using (UsiFile usiFile = new UsiFile(this.FileName, "MDF4", tUsiOpenMode.cUsiOpenMode_Read))
             {
                 double unixTime = TimeConvertor.LabVIEWTimestampToUnixTimestamp(usiFile.FileTimestamp);
                 elnelioCaptureResult.CaptureStartTime = unixTime;
@@ -144,7 +144,7 @@ namespace ASAM.XIL.Implementation.VeriStand.TestBench.Common.Capturing
                         }
                         else
                         {
-                            if (usiChannel.UsiDataType == tUsiType.UsiTypeUnsignedInt || usiChannel.UsiDataType == tUsiType.UsiTypeSignedInt)
+                            if (usiChannel.UsiDataType == tUsiType.UsiTypeUnsignedInt || usiChannel.UsiDataType == tUsiType.USI_INT32)
                             {
                                 vectorValue = new IntVectorValue(usiChannel.GetData<long>(0, usiChannel.DataCount));
                             }

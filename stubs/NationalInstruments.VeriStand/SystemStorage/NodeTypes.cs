@@ -1,0 +1,25 @@
+// Stand-in for NI VeriStand's system storage: the stored node types behind the system definition nodes.
+namespace NationalInstruments.VeriStand.SystemStorage
+{
+    public class BaseNodeType
+    {
+        public string Name { get; set; }
+
+        public string NodePath { get; set; }
+    }
+
+    public class TargetType : BaseNodeType
+    {
+    }
+
+    public class ChannelType : BaseNodeType
+    {
+        public uint BitFields { get; set; }
+
+        public int RowDim { get; set; }
+
+        public int ColDim { get; set; }
+
+        public string Units { get; set; }
+    }
+}
