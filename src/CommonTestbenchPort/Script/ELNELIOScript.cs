@@ -349,7 +349,7 @@ namespace ASAM.XIL.Implementation.VeriStand.TestBench.Common.Script
 
                 var sequenceCallInfo = 
                     new SequenceCallInfo(RealTimeSequence.FilePath, null, parametersAssignment.ToArray(), false, 1000);
-                StimulusProfileSession = _gatewayBindingManager.CreateStimulusProfileSession(Guid.NewGuid().ToString("N"), sequenceCallInfo);
+                StimulusProfileSession = _gatewayBindingManager.CreateStimulusProfileSession(Guid.NewGuid().ToString("N"), new[] { sequenceCallInfo });
                 createdStimulusProfile = true;
 
                 TopLevelSequenceControl = StimulusProfileSession.Sequence[StimulusProfileSession.SequenceNames[0]];

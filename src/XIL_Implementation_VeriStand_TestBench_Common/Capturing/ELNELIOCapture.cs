@@ -28,7 +28,6 @@ using NationalInstruments.VeriStand.VMWrapper;
 using ASAM.XIL.Interfaces.Testbench.MAPort;
 using ASAM.XIL.Interfaces.Testbench;
 using ASAM.XIL.Interfaces.Testbench.Common.Error;
-using ASAM.XIL.Implementation.VeriStand.TestBench.Common.WatcherHandling.ConditionParsing;
 using System.IO.Compression;
 
 namespace ASAM.XIL.Implementation.VeriStand.TestBench.Common.Capturing
@@ -1008,7 +1007,7 @@ namespace ASAM.XIL.Implementation.VeriStand.TestBench.Common.Capturing
             try
             {
                 // Work around. No check prior to call, other than no NullPointerException in .NET library if passing by null
-                Directory.GetAccessControl(directory);
+                using (File.Create(Path.Combine(directory, Path.GetRandomFileName()), 1, FileOptions.DeleteOnClose)) { }
             }
             catch (UnauthorizedAccessException e)
             {

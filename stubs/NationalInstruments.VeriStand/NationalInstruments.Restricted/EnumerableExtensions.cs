@@ -10,5 +10,13 @@ namespace NationalInstruments.Restricted
         {
             return !source.Any();
         }
+
+        public static void AddRange<T>(this ICollection<T> target, IEnumerable<T> items)
+        {
+            foreach (T item in items)
+            {
+                target.Add(item);
+            }
+        }
     }
 }

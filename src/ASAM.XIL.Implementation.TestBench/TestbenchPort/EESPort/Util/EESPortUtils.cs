@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
-using ASAM.XIL.Implementation.VeriStand.TestBench.Exceptions;
 using ASAM.XIL.Implementation.VeriStand.TestBench.Properties;
 using ASAM.XIL.Implementation.VeriStand.TestBench.Common.Signal.ELNELIOSeqUtilities;
 using NationalInstruments.VeriStand;

@@ -523,7 +523,7 @@ namespace ASAM.XIL.Implementation.VeriStand.TestBench.Common.Signal.STI
 
         private OperationTypes ConvertOperationType(OperationEnumType oet)
         {
-            if (oet == OperationEnumType.eMerge) return OperationTypes.Addition;
+            if (oet == OperationEnumType.eAdd) return OperationTypes.Addition;
             if (oet == OperationEnumType.eMult) return OperationTypes.Multiplication;
 
             throw new NotImplementedException();

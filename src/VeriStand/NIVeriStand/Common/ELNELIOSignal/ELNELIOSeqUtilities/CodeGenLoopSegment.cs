@@ -9,7 +9,7 @@ namespace ASAM.XIL.Implementation.VeriStand.TestBench.Common.Signal
         /// <summary>
         /// Class for code generation of a loop segment
         /// </summary>
-        internal class CodeGenLoopSegment : CodeGenSegmentsContainerBase
+        internal class CodeGenLoopSegment : CodeGenSegmentsContainerBase, ISegmentCodeGen
         {
             /// <summary>
             /// The related segment.
