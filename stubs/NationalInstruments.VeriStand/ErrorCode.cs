@@ -11,6 +11,8 @@ namespace NationalInstruments.VeriStand
         VariablePermissionDenied = -307605,
         SuppliedFolderDoesNotHaveWritePermission = -307606,
         ChannelNotFound = -307607,
-        SequenceCompilationFailed = -307608
+        SequenceCompilationFailed = -307608,
+        ProjectAlreadyDeployed = -307658,
+        OtherProjectDeployed = -307659
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for NI VeriStand's ClientAPI: the factory handing out the gateway interfaces.
+// Stand-in for NI VeriStand's ClientAPI: the factory handing out the interfaces of the in-process gateway at an address.
 using System;
 using NationalInstruments.VeriStand.ClientAPI.Logging;
 using NationalInstruments.VeriStand.ClientAPI.WaveformStreaming;
@@ -9,7 +9,7 @@ namespace NationalInstruments.VeriStand.ClientAPI
     {
         public IChannelMonitor GetChannelMonitor(string gatewayIpAddress)
         {
-            throw new NotImplementedException();
+            return new ChannelMonitor(Gateway.At(gatewayIpAddress));
         }
 
         public IWaveformStreaming GetIWaveformStreaming(string gatewayIpAddress)
@@ -19,12 +19,12 @@ namespace NationalInstruments.VeriStand.ClientAPI
 
         public IWorkspace2 GetIWorkspace2(string gatewayIpAddress)
         {
-            throw new NotImplementedException();
+            return new Workspace(Gateway.At(gatewayIpAddress));
         }
 
         public IModelManager2 GetIModelManager2(string gatewayIpAddress)
         {
-            throw new NotImplementedException();
+            return new ModelManager(Gateway.At(gatewayIpAddress));
         }
 
         public ICalibration2 GetICalibration2(string gatewayIpAddress)
@@ -34,7 +34,7 @@ namespace NationalInstruments.VeriStand.ClientAPI
 
         public IDataLogging GetIDataLogging(string gatewayIpAddress)
         {
-            throw new NotImplementedException();
+            return new DataLogging(Gateway.At(gatewayIpAddress));
         }
 
         public IChannelFault GetIChannelFault(string gatewayIpAddress)
@@ -44,7 +44,7 @@ namespace NationalInstruments.VeriStand.ClientAPI
 
         public IErrorProviding GetIErrorProviding(string gatewayIpAddress)
         {
-            throw new NotImplementedException();
+            return new ErrorProviding(Gateway.At(gatewayIpAddress));
         }
 
         public IAlarm GetIAlarm(string name)
@@ -64,12 +64,14 @@ namespace NationalInstruments.VeriStand.ClientAPI
 
         public string[] GetActiveProjects(string gatewayIpAddress)
         {
-            throw new NotImplementedException();
+            string projectPath = Gateway.At(gatewayIpAddress).ProjectPath;
+            return projectPath == null ? new string[0] : new[] { projectPath };
         }
 
         public IProject GetIProject(string gatewayIpAddress, string projectPath, string username, string password, out Error error)
         {
-            throw new NotImplementedException();
+            error = Error.NoError;
+            return new Project(Gateway.At(gatewayIpAddress), projectPath);
         }
     }
 }

@@ -3,5 +3,7 @@ namespace NationalInstruments.VeriStand.ClientAPI
 {
     public enum SystemState
     {
+        Idle,
+        Active
     }
 }

@@ -1,5 +1,6 @@
 // Stand-in for NI VeriStand's system definition API: the nodes of the system definition tree.
-using System;
+using System.Collections.Generic;
+using System.Linq;
 using NationalInstruments.VeriStand.SystemStorage;
 
 namespace NationalInstruments.VeriStand.SystemDefinitionAPI
@@ -11,23 +12,32 @@ namespace NationalInstruments.VeriStand.SystemDefinitionAPI
         public string NodePath { get; set; }
 
         public BaseNodeType BaseNodeType { get; set; }
+
+        internal List<BaseNode> Children { get; } = new List<BaseNode>();
+
+        internal IEnumerable<BaseNode> Descendants()
+        {
+            return Children.SelectMany(child => new[] { child }.Concat(child.Descendants()));
+        }
     }
 
     public class Root : BaseNode
     {
+        internal Dictionary<string, BaseNode> NodesByPath { get; } = new Dictionary<string, BaseNode>();
+
         public bool FindNodeByPath(string nodePath, out BaseNode node)
         {
-            throw new NotImplementedException();
+            return NodesByPath.TryGetValue(nodePath ?? string.Empty, out node);
         }
 
         public BaseNode[] FindChildrenByGUID(string typeGuid)
         {
-            throw new NotImplementedException();
+            return Descendants().Where(node => string.Equals(node.BaseNodeType.TypeGuid, typeGuid, System.StringComparison.OrdinalIgnoreCase)).ToArray();
         }
 
         public Targets GetTargets()
         {
-            throw new NotImplementedException();
+            return Children.OfType<Targets>().First();
         }
     }
 
@@ -35,7 +45,7 @@ namespace NationalInstruments.VeriStand.SystemDefinitionAPI
     {
         public Target[] GetTargetList()
         {
-            throw new NotImplementedException();
+            return Children.OfType<Target>().ToArray();
         }
     }
 

@@ -6,6 +6,10 @@ namespace NationalInstruments.VeriStand.SystemStorage
         public string Name { get; set; }
 
         public string NodePath { get; set; }
+
+        internal string TypeGuid { get; set; } = string.Empty;
+
+        internal BaseNodeType Parent { get; set; }
     }
 
     public class TargetType : BaseNodeType
@@ -21,5 +25,7 @@ namespace NationalInstruments.VeriStand.SystemStorage
         public int ColDim { get; set; }
 
         public string Units { get; set; }
+
+        internal double[] DefaultValue { get; set; }
     }
 }

@@ -1,13 +1,15 @@
 // Stand-in for NI VeriStand's system storage utilities: node lookups.
-using System;
-
 namespace NationalInstruments.VeriStand.SystemStorage.Utilities
 {
     public static class NodeLookup
     {
         public static TargetType GetOwningTarget(BaseNodeType node)
         {
-            throw new NotImplementedException();
+            while (node != null && !(node is TargetType))
+            {
+                node = node.Parent;
+            }
+            return (TargetType)node;
         }
     }
 }

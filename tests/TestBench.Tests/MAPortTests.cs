@@ -1,0 +1,151 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using ASAM.XIL.Interfaces.Testbench.Common.Error;
+using ASAM.XIL.Interfaces.Testbench.Common.ValueContainer;
+using ASAM.XIL.Interfaces.Testbench.Common.ValueContainer.Enum;
+using ASAM.XIL.Interfaces.Testbench.MAPort;
+using ASAM.XIL.Interfaces.Testbench.MAPort.Enum;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace TestBench.Tests
+{
+    public class MAPortTests : IDisposable
+    {
+        private const string Engine = "Targets/Controller/Models/Engine/";
+        private static readonly string DataFolder = Path.Combine(AppContext.BaseDirectory, "data", "maport");
+        private readonly ASAM.XIL.Implementation.VeriStand.TestBench.TestBench _testBench = new ASAM.XIL.Implementation.VeriStand.TestBench.TestBench();
+        private readonly IMAPort _port;
+
+        public MAPortTests()
+        {
+            _port = _testBench.MAPortFactory.CreateMAPort("MA");
+        }
+
+        public void Dispose()
+        {
+            if (_port.State != MAPortState.eDISCONNECTED)
+            {
+                _port.Disconnect();
+            }
+        }
+
+        private IMAPortConfig Configure()
+        {
+            IMAPortConfig config = _port.LoadConfiguration(Path.Combine(DataFolder, "PortConfig.xml"));
+            _port.Configure(config, false);
+            return config;
+        }
+
+        [Fact]
+        public void LoadConfigurationReadsTheProjectAndRejectsAMalformedFile()
+        {
+            IMAPortConfig config = _port.LoadConfiguration(Path.Combine(DataFolder, "PortConfig.xml"));
+            Assert.Equal(Path.Combine(DataFolder, "Sample.nivsproj"), config.ModelFile);
+            Assert.Equal(MAPortState.eDISCONNECTED, _port.State);
+
+            var error = Assert.ThrowsAny<TestbenchPortException>(() => _port.LoadConfiguration(Path.Combine(DataFolder, "Malformed.xml")));
+            Assert.Equal(1010ul, error.Code);
+        }
+
+        [Fact]
+        public void ConfigureDeploysTheProjectWithItsModelsStopped()
+        {
+            IMAPortConfig config = Configure();
+            Assert.Equal(MAPortState.eSIMULATION_STOPPED, _port.State);
+            Assert.Same(config, _port.Configuration);
+            Assert.Equal(1.0, ((IFloatValue)_port.Read(Engine + "Status")).Value);
+        }
+
+        [Fact]
+        public void VariableNamesAndInfosComeFromTheSystemDefinition()
+        {
+            Configure();
+            Assert.Contains(Engine + "Outports/Speed", _port.VariableNames);
+            Assert.Contains("Aliases/Pedal", _port.VariableNames);
+            Assert.DoesNotContain(Engine + "Outports", _port.VariableNames);
+
+            Assert.True(_port.IsReadable(Engine + "Outports/Speed"));
+            Assert.False(_port.IsWritable(Engine + "Outports/Speed"));
+            Assert.True(_port.IsWritable("Aliases/Pedal"));
+            IMAPortVariableInfo map = _port.GetVariableInfo(Engine + "Parameters/Map");
+            Assert.Equal((DataType.FloatMatrix, 3ul, 2ul), (map.DataType, map.XSize, map.YSize));
+            Assert.Equal(DataType.FloatVector, _port.GetDataType(Engine + "Parameters/Curve"));
+            Assert.Equal(DataType.Float, _port.GetDataType(Engine + "Parameters/Gain"));
+        }
+
+        [Fact]
+        public void WrittenValuesReadBack()
+        {
+            Configure();
+            IValueFactory values = _testBench.ValueFactory;
+            _port.Write(Engine + "Inports/Throttle", values.CreateFloatValue(42.5));
+            _port.Write(Engine + "Parameters/Curve", values.CreateFloatVectorValue(new[] { 4.0, 5.0, 6.0 }));
+            var matrix = new List<IList<double>> { new[] { 1.5, 2.5, 3.5 }, new[] { 4.5, 5.5, 6.5 } };
+            _port.Write(Engine + "Parameters/Map", values.CreateFloatMatrixValue(matrix));
+
+            Assert.Equal(42.5, ((IFloatValue)_port.Read(Engine + "Inports/Throttle")).Value);
+            Assert.Equal(42.5, ((IFloatValue)_port.Read("Aliases/Pedal")).Value);
+            Assert.Equal(new[] { 4.0, 5.0, 6.0 }, ((IFloatVectorValue)_port.Read(Engine + "Parameters/Curve")).Value);
+            Assert.Equal(matrix, ((IFloatMatrixValue)_port.Read(Engine + "Parameters/Map")).Value);
+            Assert.Equal(800.0, ((IFloatValue)_port.Read(Engine + "Outports/Speed")).Value);
+        }
+
+        [Fact]
+        public void UnknownVariablesAndCallsInTheWrongStateAreRejected()
+        {
+            Assert.Equal(1008ul, Assert.ThrowsAny<TestbenchPortException>(() => _port.Read(Engine + "Outports/Speed")).Code);
+
+            Configure();
+            Assert.Equal(1006ul, Assert.ThrowsAny<TestbenchPortException>(() => _port.Read(Engine + "Outports/Torque")).Code);
+            Assert.Equal(1006ul, Assert.ThrowsAny<TestbenchPortException>(() => _port.Write(Engine + "Outports/Torque", _testBench.ValueFactory.CreateFloatValue(1.0))).Code);
+            Assert.Equal(1008ul, Assert.ThrowsAny<TestbenchPortException>(() => _port.StopSimulation()).Code);
+            Assert.Equal(1008ul, Assert.ThrowsAny<TestbenchPortException>(() => _port.Configure(_port.Configuration, false)).Code);
+        }
+
+        [Fact]
+        public void TaskNamesComeFromTheTargetRatesAndTheConfiguration()
+        {
+            Configure();
+            Assert.Equal(new[] { "Task100", "Task10" }, _port.TaskNames);
+            Assert.Equal(0.01, _port.TaskInfos[0].Period);
+        }
+
+        [Fact]
+        public void DAQClockIsTheGatewayTimeInUnixSeconds()
+        {
+            Configure();
+            Assert.InRange(_port.DAQClock, DateTimeOffset.UtcNow.ToUnixTimeSeconds() - 5, DateTimeOffset.UtcNow.ToUnixTimeSeconds() + 5);
+        }
+
+        [Fact]
+        public void StartAndStopSimulationCommandTheModels()
+        {
+            Configure();
+            _port.StartSimulation();
+            Assert.Equal(MAPortState.eSIMULATION_RUNNING, _port.State);
+            Assert.Equal(0.0, ((IFloatValue)_port.Read(Engine + "Status")).Value);
+
+            _port.StopSimulation();
+            Assert.Equal(MAPortState.eSIMULATION_STOPPED, _port.State);
+            Assert.Equal(1.0, ((IFloatValue)_port.Read(Engine + "Status")).Value);
+        }
+
+        [Fact]
+        public void DisconnectUndeploysTheProjectSoItDeploysAgainWithItsDefaults()
+        {
+            Configure();
+            _port.Write(Engine + "Inports/Throttle", _testBench.ValueFactory.CreateFloatValue(10.0));
+            _port.StartSimulation();
+            _port.Disconnect();
+            Assert.Equal(MAPortState.eDISCONNECTED, _port.State);
+            Assert.Null(_port.Configuration);
+
+            Configure();
+            Assert.Equal(MAPortState.eSIMULATION_STOPPED, _port.State);
+            Assert.Equal(0.0, ((IFloatValue)_port.Read(Engine + "Inports/Throttle")).Value);
+        }
+    }
+}
