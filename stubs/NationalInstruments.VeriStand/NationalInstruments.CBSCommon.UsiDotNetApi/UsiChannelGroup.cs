@@ -1,10 +1,10 @@
 // Stand-in for NI's USI .NET API: a named group of channels in a data file.
-using System;
-
 namespace NationalInstruments.CBSCommon.UsiDotNetApi
 {
     public class UsiChannelGroup
     {
+        private UsiChannel[] channels = new UsiChannel[0];
+
         public UsiChannelGroup(string name)
         {
             Name = name;
@@ -14,12 +14,12 @@ namespace NationalInstruments.CBSCommon.UsiDotNetApi
 
         public UsiChannel[] GetChannels()
         {
-            throw new NotImplementedException();
+            return channels;
         }
 
         public void SetChannels(UsiChannel[] channels)
         {
-            throw new NotImplementedException();
+            this.channels = channels;
         }
     }
 }

@@ -115,6 +115,7 @@ namespace ASAM.XIL.Implementation.VeriStand.TestBench.Common.Signal.STI
             return new SignalDescriptionSetType
             {
                 SignalDescription = this.convertedStiSignals.ToArray(),
+                name = sds.Name,
                 Comment = sds.Comment,
                 CustomProperties = this.ConvertCustomProperties(sds.CustomProperties),
             };

@@ -159,7 +159,7 @@ namespace ASAM.XIL.Implementation.VeriStand.TestBench.Common.Signal.STI
             ls.CustomProperties = ConvertCustomProperties(losXsd.CustomProperties);
             ls.LoopCount = losXsd.LoopCount;
 
-            object[] ssgsxsds = losXsd.Segments.Items;
+            object[] ssgsxsds = losXsd.Segments?.Items;
             if (ssgsxsds != null)
             {
                 foreach (object ssgsxsd in ssgsxsds)
@@ -599,7 +599,7 @@ namespace ASAM.XIL.Implementation.VeriStand.TestBench.Common.Signal.STI
         {
             idsAndRefs.Clear();
 
-            foreach (SignalDescriptionType stdXsd in sdsXsd.SignalDescription)
+            foreach (SignalDescriptionType stdXsd in sdsXsd.SignalDescription ?? new SignalDescriptionType[0])
             {
                 ELNELIOSignalDescription sd = null;
                 if (stdXsd.Item is SegmentSignalDescriptionType)
