@@ -104,7 +104,7 @@ namespace ASAM.XIL.Implementation.VeriStand.TestBench.Common.Signal.ELNELIOSeqUt
             }
             CodeGenUtilities.AddAssignment(_block, stepDoneVarName, "false");
             var mainWhile = CodeGenUtilities.AddWhileLoop(
-                CodeGenUtilities.AddIfElse(_block, ActiveTestExpression).IfTrue, "!" + stepDoneVarName);
+                CodeGenUtilities.AddIfElse(_block, ActiveTestExpression).IfTrue, "!" + stepDoneVarName, false);
 
             var countValue = _segments.LongCount();
             foreach (var segment in _segments)

@@ -1,6 +1,4 @@
 // Stand-in for NI VeriStand's real-time sequence object model: the sequence with its variables, references and code.
-using System;
-
 namespace NationalInstruments.VeriStand.RealTimeSequenceDefinitionApi
 {
     public abstract class RootNode
@@ -16,7 +14,8 @@ namespace NationalInstruments.VeriStand.RealTimeSequenceDefinitionApi
 
         public RealTimeSequence(string filePath)
         {
-            throw new NotImplementedException();
+            SequenceFile.Load(this, filePath);
+            FilePath = filePath;
         }
 
         public Variables Variables { get; } = new Variables();
@@ -27,7 +26,8 @@ namespace NationalInstruments.VeriStand.RealTimeSequenceDefinitionApi
 
         public void SaveSequence(string filePath)
         {
-            throw new NotImplementedException();
+            SequenceFile.Save(this, filePath);
+            FilePath = filePath;
         }
     }
 
