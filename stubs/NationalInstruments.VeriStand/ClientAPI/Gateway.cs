@@ -83,6 +83,9 @@ namespace NationalInstruments.VeriStand.ClientAPI
 
         internal SystemDefinition SystemDefinition { get; }
 
+        // raised after each write, outside the lock (channel value watchers re-read their channel)
+        internal event Action ValuesChanged;
+
         internal BaseNode FindChannel(string path)
         {
             if (!SystemDefinition.Root.FindNodeByPath(path, out BaseNode node))
@@ -134,6 +137,7 @@ namespace NationalInstruments.VeriStand.ClientAPI
                     }
                 }
             }
+            ValuesChanged?.Invoke();
             return true;
         }
     }

@@ -1,8 +1,10 @@
-// Stand-in for NI VeriStand's ClientAPI: the error providing interface (the error set is ASAM's IErrorSet).
+// Stand-in for NI VeriStand's ClientAPI: the error providing interface.
+using ASAM.XIL.Interfaces.Testbench.EESPort;
+
 namespace NationalInstruments.VeriStand.ClientAPI
 {
     public interface IErrorProviding
     {
-        Error GetChannelNamesAndValuesFromErrors(object errorSet, out string[] channelNames, out double[] channelValues);
+        Error GetChannelNamesAndValuesFromErrors(IErrorSet errorSet, out string[] channelNames, out double[] channelValues);
     }
 }

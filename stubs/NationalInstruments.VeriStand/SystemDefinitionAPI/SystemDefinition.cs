@@ -1,6 +1,6 @@
 // Stand-in for NI VeriStand's system definition API: reads a system definition file (*.nivssdf) into its node tree.
 // Format: <SystemDefinition> holds <Targets> and <Section Name> elements; <Targets> holds
-// <Target Name Rate Decimation="1" DataRate="Rate">; targets and sections hold nested <Section Name>,
+// <Target Name Rate Decimation="1" DataRate="Rate">; targets, sections and channels hold nested <Section Name>,
 // <Channel Name Type BitFields Rows="1" Columns="1" Units Default>, <Parameter Name Expression BitFields Rows Columns Units Default>
 // and <Alias Name Channel="linked channel path">. BitFields: readable 1, writable 2, faultable 4. Default: the values,
 // space separated, row by row (zeros when absent). A node's path is its ancestors' names and its own joined by '/',
