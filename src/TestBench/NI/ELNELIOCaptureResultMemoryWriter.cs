@@ -208,7 +208,7 @@ namespace ASAM.XIL.Implementation.VeriStand.TestBench.Common.Capturing
                 }
                 foreach (var channel in channelGroup.Value.Channels)
                 {
-                    var isWholeVector = firstUnreadSampleIndex == 0 && sampleCount == channel.Value.Data.Count;
+                    var isWholeVector = discardData && firstUnreadSampleIndex == 0 && sampleCount == channel.Value.Data.Count;
                     var signalData = isWholeVector ? channel.Value.Data : channel.Value.Data.GetRange(firstUnreadSampleIndex, sampleCount - firstUnreadSampleIndex);
                     IVectorValue signalDataVec;
 

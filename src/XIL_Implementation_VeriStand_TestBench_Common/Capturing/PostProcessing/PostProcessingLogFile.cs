@@ -1,10 +1,20 @@
 using System;
+using System.IO;
+using System.Linq;
+using System.Threading.Tasks;
+using NationalInstruments.CBSCommon.UsiDotNetApi;
+using NI.USI;
 
 namespace ASAM.XIL.Implementation.VeriStand.TestBench.Common.Capturing.PostProcessing
 {
+    // Reads the closed TDMS log files of a capture in order, one after the other on a worker task, and hands their samples
+    // to the result writer. A log file's groups start at the file timestamp; the time channel gives the sample increment.
     internal class PostProcessingLogFile : IDisposable
     {
         private readonly PostProcessingConfiguration _configuration;
+        private readonly object _lock = new object();
+        private Task _queue = Task.CompletedTask;
+        private double _startTime = double.NaN;
 
         public PostProcessingLogFile(PostProcessingConfiguration configuration)
         {
@@ -15,16 +25,77 @@ namespace ASAM.XIL.Implementation.VeriStand.TestBench.Common.Capturing.PostProce
 
         public void AddClosedFile(string logFilePath)
         {
-            throw new NotImplementedException();
+            lock (_lock)
+            {
+                _queue = _queue.ContinueWith(_ => Run(() => Process(logFilePath)));
+            }
         }
 
         public void Close()
         {
-            throw new NotImplementedException();
+            lock (_lock)
+            {
+                _queue.Wait();
+            }
+            Run(() =>
+            {
+                if (double.IsNaN(_startTime))
+                {
+                    Check(_configuration.ResultWriter.SetChannelGroupsAndChannels(_configuration.GroupsAndChannels));
+                }
+                _configuration.ResultWriter.Close();
+            });
         }
 
         public void Dispose()
         {
+        }
+
+        private void Process(string logFilePath)
+        {
+            ELNELIOCaptureResultWriter writer = _configuration.ResultWriter;
+            using (var file = new UsiFile(logFilePath, "TDMS", tUsiOpenMode.cUsiOpenMode_Read))
+            {
+                if (double.IsNaN(_startTime))
+                {
+                    _startTime = file.FileTimestamp;
+                    Check(writer.SetChannelGroupsAndChannels(_configuration.GroupsAndChannels) && writer.SetCaptureStartTime(_startTime));
+                }
+                foreach (var group in _configuration.GroupsAndChannels)
+                {
+                    UsiChannel[] channels = file.GetChannelGroups().First(usiGroup => usiGroup.Name == group.Key).GetChannels();
+                    UsiChannel[] data = group.Value.Skip(1).Select(variable => channels.First(channel => channel.Name == variable.Name)).ToArray();
+                    double increment = channels.First(channel => channel.Name == group.Value[0].Name).GetDataAsDouble(0, 1)[0];
+                    double offset = file.FileTimestamp - _startTime;
+                    ulong count = data[0].DataCount;
+                    Check(writer.AppendChannelData(group.Key, group.Value[0].Name, Enumerable.Range(0, (int)count).Select(i => offset + i * increment).ToArray()));
+                    foreach (UsiChannel channel in data)
+                    {
+                        Check(writer.AppendChannelData(group.Key, channel.Name, channel.GetDataAsDouble(0, count)));
+                    }
+                }
+            }
+            File.Delete(logFilePath);
+        }
+
+        private void Run(Action action)
+        {
+            try
+            {
+                action();
+            }
+            catch (Exception)
+            {
+                ErrorEvent?.Invoke(this, EventArgs.Empty);
+            }
+        }
+
+        private static void Check(bool succeeded)
+        {
+            if (!succeeded)
+            {
+                throw new InvalidDataException("The capture result writer refused the log data.");
+            }
         }
     }
 }

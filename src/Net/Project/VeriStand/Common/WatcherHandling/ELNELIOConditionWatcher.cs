@@ -15,7 +15,7 @@ namespace ASAM.XIL.Implementation.VeriStand.TestBench.Common.WatcherHandling
 
         public IDictionary<string, string> Defines { get; private set; }
 
-        public double TimeOut { get; set; }
+        public double TimeOut { get; set; } = -1;
 
         public IEnumerable<string> ConditionVariables => ExpressionUtilities.GetVariableNames(Condition, out _, out _);
     }
