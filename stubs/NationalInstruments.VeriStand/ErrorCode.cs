@@ -12,6 +12,9 @@ namespace NationalInstruments.VeriStand
         SuppliedFolderDoesNotHaveWritePermission = -307606,
         ChannelNotFound = -307607,
         SequenceCompilationFailed = -307608,
+        StimulusProfileSessionNotFound = -307609,
+        StimulusProfileSessionNotDeployed = -307610,
+        SequenceRunTimeError = -307611,
         ProjectAlreadyDeployed = -307658,
         OtherProjectDeployed = -307659
     }

@@ -160,6 +160,52 @@ namespace ASAM.XIL.Implementation.VeriStand.TestBench.Common.Script
             ELNELIOTrace.Instance.TraceMsg("Exit LoadToTarget");
         }
 
+        public void Start()
+        {
+            lock (StateLock)
+            {
+                CheckDisposed();
+                CheckState(ScriptState.Initialized, ScriptState.ScriptStateStopped, ScriptState.ScriptStateTerminated);
+                Error result = StartInternal();
+                if (result.IsError)
+                {
+                    throw ELNELIOTestBenchPortExceptionFactory.Create_eCOMMON_OTHER_FAIL(null, result.Message, result.Code, result.ResolvedErrorMessage);
+                }
+            }
+        }
+
+        public void SetParameterValue(string name, IBaseValue value)
+        {
+            lock (StateLock)
+            {
+                CheckDisposed();
+                ParameterData parameterData;
+                if (!ParametersData.TryGetValue(name, out parameterData))
+                {
+                    throw TestbenchPortExceptionFactory.Create_eCOMMON_NAME_NOT_FOUND(name);
+                }
+
+                CheckParameterWriteState(name, ScriptState.Idle, ScriptState.Initialized);
+                parameterData.ScriptParameterValue = value.ToDataResource(parameterData.RTSequenceParameterInfo.DefaultValue);
+            }
+        }
+
+        public void DestroyOnTarget()
+        {
+            lock (StateLock)
+            {
+                CheckDisposed();
+                CheckState(ScriptState.Initialized, ScriptState.ScriptStateStopped, ScriptState.ScriptStateTerminated);
+                Error result = DestroyOnTargetInternal();
+                if (result.IsError)
+                {
+                    throw ELNELIOTestBenchPortExceptionFactory.Create_eCOMMON_OTHER_FAIL(null, result.Message, result.Code, result.ResolvedErrorMessage);
+                }
+
+                ScriptState = ScriptState.Idle;
+            }
+        }
+
         public void Stop()
         {
             ELNELIOTrace.Instance.TraceMsg("Enter Stop");

@@ -178,6 +178,7 @@ namespace ASAM.XIL.Implementation.VeriStand.TestBench.Common.SignalGenerator
                         case ScriptState.ScriptStatePaused:
                             return SignalGeneratorState.Paused;
                         case ScriptState.ScriptStateStopped:
+                        case ScriptState.ScriptStateTerminated:
                             return SignalGeneratorState.Stopped;
                         default:
                             throw TestbenchPortExceptionFactory.Create_eCOMMON_OTHER_FAIL();
@@ -305,8 +306,6 @@ namespace ASAM.XIL.Implementation.VeriStand.TestBench.Common.SignalGenerator
         /// <inheritdoc/>
         protected override void DoDispose()
         {
-            base.DoDispose();
-
             _signalDescriptionSet = null;
             _assignments = null;
             _customProperties = null;
@@ -319,6 +318,8 @@ namespace ASAM.XIL.Implementation.VeriStand.TestBench.Common.SignalGenerator
             {
                 // No need to handle this.
             }
+
+            base.DoDispose();
         }
     }
 }

@@ -54,12 +54,12 @@ namespace NationalInstruments.VeriStand.ClientAPI
 
         public IStimulusProfileSession GetIStimulusProfileSession(string gatewayIpAddress, string sessionName, SequenceCallInfo[] sequences, string description)
         {
-            throw new NotImplementedException();
+            return new StimulusProfileSession(Gateway.At(gatewayIpAddress), sessionName, sequences);
         }
 
         public IStimulusProfileSession GetIStimulusProfileSession(string sessionName, string gatewayIpAddress)
         {
-            throw new NotImplementedException();
+            return StimulusProfileSession.Find(Gateway.At(gatewayIpAddress), sessionName) ?? throw new VeriStandException(ErrorCode.StimulusProfileSessionNotFound, sessionName);
         }
 
         public string[] GetActiveProjects(string gatewayIpAddress)

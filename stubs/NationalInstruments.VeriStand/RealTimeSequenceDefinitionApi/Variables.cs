@@ -11,7 +11,8 @@ namespace NationalInstruments.VeriStand.RealTimeSequenceDefinitionApi
 
         public ChannelReferences ChannelReferences { get; } = new ChannelReferences();
 
-        public ReturnDeclaration ReturnType { get; set; }
+        // none: an untyped declaration (AnySupportedElement)
+        public ReturnDeclaration ReturnType { get; set; } = new ReturnDeclaration(string.Empty, null);
     }
 
     public class Parameters

@@ -16,6 +16,9 @@ namespace ASAM.XIL.Interfaces.Testbench.Common.Script
 
         IBaseValue GetParameterValue(string name);
         void LoadToTarget();
+        void Start();
+        void SetParameterValue(string name, IBaseValue value);
+        void DestroyOnTarget();
         void Stop();
         ScriptState WaitForState(IList<ScriptState> states, double timeout);
         new void Dispose();
