@@ -1,42 +1,46 @@
 using System;
+using System.Collections.Concurrent;
 using System.IO;
 using System.Linq;
-using System.Threading.Tasks;
+using System.Threading;
 using NationalInstruments.CBSCommon.UsiDotNetApi;
 using NI.USI;
 
 namespace ASAM.XIL.Implementation.VeriStand.TestBench.Common.Capturing.PostProcessing
 {
-    // Reads the closed TDMS log files of a capture in order, one after the other on a worker task, and hands their samples
+    // Reads the closed TDMS log files of a capture in order, one after the other on a worker thread, and hands their samples
     // to the result writer. A log file's groups start at the file timestamp; the time channel gives the sample increment.
     internal class PostProcessingLogFile : IDisposable
     {
         private readonly PostProcessingConfiguration _configuration;
-        private readonly object _lock = new object();
-        private Task _queue = Task.CompletedTask;
+        private readonly BlockingCollection<string> _closedFiles = new BlockingCollection<string>();
+        private readonly Thread _worker;
         private double _startTime = double.NaN;
 
         public PostProcessingLogFile(PostProcessingConfiguration configuration)
         {
             _configuration = configuration;
+            _worker = new Thread(() =>
+            {
+                foreach (string logFilePath in _closedFiles.GetConsumingEnumerable())
+                {
+                    Run(() => Process(logFilePath));
+                }
+            }) { IsBackground = true };
+            _worker.Start();
         }
 
         public event EventHandler ErrorEvent;
 
         public void AddClosedFile(string logFilePath)
         {
-            lock (_lock)
-            {
-                _queue = _queue.ContinueWith(_ => Run(() => Process(logFilePath)));
-            }
+            _closedFiles.Add(logFilePath);
         }
 
         public void Close()
         {
-            lock (_lock)
-            {
-                _queue.Wait();
-            }
+            _closedFiles.CompleteAdding();
+            _worker.Join();
             Run(() =>
             {
                 if (double.IsNaN(_startTime))
@@ -49,6 +53,7 @@ namespace ASAM.XIL.Implementation.VeriStand.TestBench.Common.Capturing.PostProce
 
         public void Dispose()
         {
+            _closedFiles.CompleteAdding();
         }
 
         private void Process(string logFilePath)
