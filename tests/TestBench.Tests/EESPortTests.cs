@@ -2,10 +2,13 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using ASAM.XIL.Interfaces.Testbench.Common.Error;
+using ASAM.XIL.Interfaces.Testbench.Common.ValueContainer;
 using ASAM.XIL.Interfaces.Testbench.EESPort;
 using ASAM.XIL.Interfaces.Testbench.EESPort.Enum;
 using ASAM.XIL.Interfaces.Testbench.EESPort.ErrorObjects;
+using ASAM.XIL.Interfaces.Testbench.MAPort;
 using Xunit;
 
 namespace TestBench.Tests
@@ -161,6 +164,69 @@ namespace TestBench.Tests
             Assert.Equal(EESPortState.Invalid, _port.State);
             Assert.Null(_port.ErrorConfiguration);
             Assert.Null(_port.Configuration);
+        }
+
+        [Fact]
+        public void DownloadedErrorSetsFireOnTheirTriggersAndShowOnTheFaultChannels()
+        {
+            IErrorSet manual = _configuration.CreateErrorSet("Manual", TriggerType.MANUAL);
+            manual.AddErrors(new List<IBaseError>
+            {
+                _factory.CreateErrorToGround(Pin1, LoadType.eWITH_LOAD).AsSimple().ToBaseError(),
+                _factory.CreateErrorToUbatt(Pin2, LoadType.eWITHOUT_LOAD).AsSimple().WithResistor(4.7).ToBaseError()
+            });
+            _configuration.AddErrorSet(manual);
+            IEESPortConfig config = _port.LoadConfiguration(Path.Combine(DataFolder, "PortConfig.xml"));
+            _port.Configure(config);
+            IMAPort maPort = _testBench.MAPortFactory.CreateMAPort("Host");
+            maPort.Configure(maPort.LoadConfiguration(Path.Combine(DataFolder, "PortConfig.xml")), false);
+            Func<string, double> read = path => ((IFloatValue)maPort.Read(path)).Value;
+            try
+            {
+                Assert.Equal(1008ul, Code(() => _port.Activate()));
+                _port.SetErrorConfiguration(_configuration);
+                _port.Download();
+                Assert.Equal(EESPortState.Downloaded, _port.State);
+                Assert.Equal(1999ul, Code(() => manual.AddError(_factory.CreateInterruptError("Other").AsSimple().ToBaseError())));
+                Assert.Equal(1999ul, Code(() => manual.RemoveAt(0)));
+                Assert.Equal(1999ul, Code(() => _configuration.RemoveAt(0)));
+                Assert.Equal(1999ul, Code(() => _configuration.Clear()));
+
+                _port.Activate();
+                Assert.Null(_port.GetActiveErrorSet());
+                _port.Trigger();
+                Assert.Same(manual, _port.GetActiveErrorSet());
+                Assert.Equal((3.0, 104.0, 4.7, 0.0), (read(Pin1 + "/Fault"), read(Pin2 + "/Fault"), read(Pin2 + "/Fault Resistor"), read(Pin1 + "/Fault Resistor")));
+                Assert.Equal(1999ul, Code(() => _port.Trigger()));
+
+                IErrorSet software = _configuration.CreateErrorSet("Software", TriggerType.SOFTWARE);
+                software.AddError(_factory.CreateInterruptError(Pin1).AsSimple().ToBaseError());
+                _configuration.AddErrorSet(software);
+                _port.Update();
+                Assert.Equal(1999ul, Code(() => _port.Trigger()));
+                var host = new Thread(() =>
+                {
+                    Thread.Sleep(300);
+                    maPort.Write("Targets/Controller/User Channels/Software Trigger", _testBench.ValueFactory.CreateFloatValue(1.0));
+                });
+                host.Start();
+                _port.WaitForTrigger(5000);
+                host.Join();
+                Assert.Same(software, _port.GetActiveErrorSet());
+                Assert.Equal(1.0, read(Pin1 + "/Fault"));
+                Assert.Equal(7004ul, Code(() => _port.WaitForTrigger(100)));
+
+                _port.Deactivate();
+                Assert.Null(_port.GetActiveErrorSet());
+                _port.Unload();
+                manual.RemoveAt(0);
+                _port.Disconnect();
+                Assert.Equal(EESPortState.Invalid, _port.State);
+            }
+            finally
+            {
+                maPort.Disconnect();
+            }
         }
     }
 }

@@ -119,7 +119,8 @@ namespace NationalInstruments.VeriStand.ClientAPI
             return true;
         }
 
-        internal bool TrySet(string path, double[] values)
+        // notify false defers the change notification to NotifyValuesChanged (several writes that show together)
+        internal bool TrySet(string path, double[] values, bool notify = true)
         {
             BaseNode channel = FindChannel(path);
             if (channel == null)
@@ -137,8 +138,16 @@ namespace NationalInstruments.VeriStand.ClientAPI
                     }
                 }
             }
-            ValuesChanged?.Invoke();
+            if (notify)
+            {
+                NotifyValuesChanged();
+            }
             return true;
+        }
+
+        internal void NotifyValuesChanged()
+        {
+            ValuesChanged?.Invoke();
         }
     }
 }

@@ -83,8 +83,10 @@ namespace NationalInstruments.VeriStand.ClientAPI
             }
         }
 
+        // returns once the sequences have run their first step, as an engine that has started them
         public void Run(out Error error)
         {
+            var started = new ManualResetEventSlim();
             lock (_lock)
             {
                 error = Deployed ? Error.NoError : new Error(ErrorCode.StimulusProfileSessionNotDeployed, Name);
@@ -101,9 +103,10 @@ namespace NationalInstruments.VeriStand.ClientAPI
                 var stop = _stop = new ManualResetEventSlim();
                 string[] paths = _channelPaths.ToArray();
                 _active = true;
-                _thread = new Thread(() => Execute(machine, instances, paths, stop)) { IsBackground = true, Name = "Stimulus profile " + Name };
+                _thread = new Thread(() => Execute(machine, instances, paths, stop, started)) { IsBackground = true, Name = "Stimulus profile " + Name };
                 _thread.Start();
             }
+            started.Wait();
         }
 
         public void Stop(out Error error)
@@ -141,9 +144,9 @@ namespace NationalInstruments.VeriStand.ClientAPI
             return compiled;
         }
 
-        // Each step copies the referenced channels in, steps every running sequence, writes the changed channels back and
-        // then reports the sequences that ended; it then sleeps until the next step is due.
-        private void Execute(VirtualMachine.VMWrapper machine, long[] instances, string[] paths, ManualResetEventSlim stop)
+        // Each step copies the referenced channels in, steps every running sequence, writes the changed channels back (one
+        // change notification for all of them, as one engine step) and then reports the sequences that ended; it then sleeps until the next step is due.
+        private void Execute(VirtualMachine.VMWrapper machine, long[] instances, string[] paths, ManualResetEventSlim stop, ManualResetEventSlim started)
         {
             var running = Enumerable.Range(0, _controls.Length).ToList();
             var channels = new double[paths.Length];
@@ -181,14 +184,20 @@ namespace NationalInstruments.VeriStand.ClientAPI
                             ended.Add((index, new SequenceCompleteEventArgs { Error = Error.NoError, ReturnValue = machine.GetReturnValue(instances[index]) }));
                         }
                     }
+                    bool changed = false;
                     for (int i = 0; i < paths.Length; i++)
                     {
                         if (channels[i] != read[i])
                         {
-                            _store.TrySet(paths[i], new[] { channels[i] });
+                            changed |= _store.TrySet(paths[i], new[] { channels[i] }, false);
                         }
                     }
+                    if (changed)
+                    {
+                        _store.NotifyValuesChanged();
+                    }
                 }
+                started.Set();
                 running.RemoveAll(index => ended.Any(item => item.Item1 == index));
                 if (running.Count == 0)
                 {
