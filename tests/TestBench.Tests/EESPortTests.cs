@@ -159,11 +159,57 @@ namespace TestBench.Tests
             Assert.Equal(1001ul, Code(() => _port.SetErrorConfiguration(null)));
             _port.SetErrorConfiguration(_configuration);
             Assert.Same(_configuration, _port.ErrorConfiguration);
+            _port.Download();
+            _port.Activate();
+            Assert.Null(_port.GetActiveErrorSet());
+            _port.Deactivate();
+            _port.Unload();
 
             _port.Disconnect();
             Assert.Equal(EESPortState.Invalid, _port.State);
             Assert.Null(_port.ErrorConfiguration);
             Assert.Null(_port.Configuration);
+        }
+
+        [Fact]
+        public void AnUpdatedErrorSetWaitsForTheEarlierSetsOnEveryTarget()
+        {
+            string folder = Directory.CreateTempSubdirectory().FullName;
+            string systemDefinition = File.ReadAllText(Path.Combine(DataFolder, "Sample.nivssdf"));
+            int start = systemDefinition.IndexOf("<Target "), end = systemDefinition.IndexOf("</Target>") + "</Target>".Length;
+            File.WriteAllText(Path.Combine(folder, "Sample.nivssdf"), systemDefinition.Insert(end, systemDefinition.Substring(start, end - start).Replace("Controller", "Rear")));
+            File.Copy(Path.Combine(DataFolder, "Sample.nivsproj"), Path.Combine(folder, "Sample.nivsproj"));
+            const string rearTrigger = "Targets/Rear/User Channels/Software Trigger";
+            string portConfig = Path.Combine(folder, "PortConfig.xml");
+            File.WriteAllText(portConfig, File.ReadAllText(Path.Combine(DataFolder, "PortConfig.xml")).Replace("</SWTriggerChannelList>", $"<SWTriggerChannel>{rearTrigger}</SWTriggerChannel></SWTriggerChannelList>"));
+            IErrorSet manual = _configuration.CreateErrorSet("Manual", TriggerType.MANUAL);
+            manual.AddError(_factory.CreateErrorToGround(Pin1, LoadType.eWITH_LOAD).AsSimple().ToBaseError());
+            _configuration.AddErrorSet(manual);
+            _port.Configure(_port.LoadConfiguration(portConfig));
+            IMAPort maPort = _testBench.MAPortFactory.CreateMAPort("Host");
+            maPort.Configure(maPort.LoadConfiguration(portConfig), false);
+            try
+            {
+                _port.SetErrorConfiguration(_configuration);
+                _port.Download();
+                _port.Activate();
+                IErrorSet software = _configuration.CreateErrorSet("Software", TriggerType.SOFTWARE);
+                software.AddError(_factory.CreateInterruptError("Targets/Rear/Hardware/Pin 1").AsSimple().ToBaseError());
+                _configuration.AddErrorSet(software);
+                _port.Update();
+                maPort.Write(rearTrigger, _testBench.ValueFactory.CreateFloatValue(1.0));
+                Thread.Sleep(200);
+                Assert.Equal(0.0, ((IFloatValue)maPort.Read("Targets/Rear/Hardware/Pin 1/Fault")).Value);
+                Assert.Null(_port.GetActiveErrorSet());
+                _port.Deactivate();
+                _port.Unload();
+                _port.Disconnect();
+            }
+            finally
+            {
+                maPort.Disconnect();
+                Directory.Delete(folder, true);
+            }
         }
 
         [Fact]
@@ -213,7 +259,7 @@ namespace TestBench.Tests
                 _port.WaitForTrigger(5000);
                 host.Join();
                 Assert.Same(software, _port.GetActiveErrorSet());
-                Assert.Equal(1.0, read(Pin1 + "/Fault"));
+                Assert.Equal((1.0, 0.0), (read(Pin1 + "/Fault"), read("Targets/Controller/User Channels/Software Trigger")));
                 Assert.Equal(7004ul, Code(() => _port.WaitForTrigger(100)));
 
                 _port.Deactivate();

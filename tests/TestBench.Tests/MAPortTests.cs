@@ -94,13 +94,15 @@ namespace TestBench.Tests
         }
 
         [Fact]
-        public void UnknownVariablesAndCallsInTheWrongStateAreRejected()
+        public void UnknownOrReadOnlyVariablesAndCallsInTheWrongStateAreRejected()
         {
             Assert.Equal(1008ul, Assert.ThrowsAny<TestbenchPortException>(() => _port.Read(Engine + "Outports/Speed")).Code);
 
             Configure();
             Assert.Equal(1006ul, Assert.ThrowsAny<TestbenchPortException>(() => _port.Read(Engine + "Outports/Torque")).Code);
             Assert.Equal(1006ul, Assert.ThrowsAny<TestbenchPortException>(() => _port.Write(Engine + "Outports/Torque", _testBench.ValueFactory.CreateFloatValue(1.0))).Code);
+            Assert.Equal(8069ul, Assert.ThrowsAny<TestbenchPortException>(() => _port.Write(Engine + "Outports/Speed", _testBench.ValueFactory.CreateFloatValue(99.0))).Code);
+            Assert.Equal(800.0, ((IFloatValue)_port.Read(Engine + "Outports/Speed")).Value);
             Assert.Equal(1008ul, Assert.ThrowsAny<TestbenchPortException>(() => _port.StopSimulation()).Code);
             Assert.Equal(1008ul, Assert.ThrowsAny<TestbenchPortException>(() => _port.Configure(_port.Configuration, false)).Code);
         }
@@ -118,6 +120,25 @@ namespace TestBench.Tests
         {
             Configure();
             Assert.InRange(_port.DAQClock, DateTimeOffset.UtcNow.ToUnixTimeSeconds() - 5, DateTimeOffset.UtcNow.ToUnixTimeSeconds() + 5);
+        }
+
+        [Fact]
+        public void AProjectOnAnotherGatewayConfiguresAfterTheSampleProject()
+        {
+            Configure();
+            Assert.True(_port.DAQClock > 0);
+            _port.Disconnect();
+
+            string folder = Directory.CreateTempSubdirectory().FullName;
+            File.WriteAllText(Path.Combine(folder, "Rig.nivssdf"), File.ReadAllText(Path.Combine(DataFolder, "Sample.nivssdf")).Replace("Controller", "Rig"));
+            File.WriteAllText(Path.Combine(folder, "Rig.nivsproj"), "<Project><SystemDefinition>Rig.nivssdf</SystemDefinition><Property Name=\"Gateway IP\">rig-7.example</Property></Project>");
+            File.WriteAllText(Path.Combine(folder, "PortConfig.xml"), File.ReadAllText(Path.Combine(DataFolder, "PortConfig.xml")).Replace("Sample.nivsproj", "Rig.nivsproj"));
+            _port.Configure(_port.LoadConfiguration(Path.Combine(folder, "PortConfig.xml")), false);
+            _port.Write("Aliases/Pedal", _testBench.ValueFactory.CreateFloatValue(5.0));
+            Assert.Equal(5.0, ((IFloatValue)_port.Read("Targets/Rig/Models/Engine/Inports/Throttle")).Value);
+            Assert.InRange(_port.DAQClock, DateTimeOffset.UtcNow.ToUnixTimeSeconds() - 5, DateTimeOffset.UtcNow.ToUnixTimeSeconds() + 5);
+            _port.Disconnect();
+            Directory.Delete(folder, true);
         }
 
         [Fact]

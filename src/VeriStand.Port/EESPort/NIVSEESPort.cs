@@ -720,13 +720,13 @@ namespace ASAM.XIL.Implementation.VeriStand.TestBench.EESPort
                             return new NationalInstruments.VeriStand.Error(ErrorCode.ConfigurationNotCorrect);
                     }
                     error = EESPortUtils.AddRtSeqCodeForErrorSetOnTarget(controllerName, targetGroup, first_error_set ? vsErrorSetIndex : 0, trigger, sequenceDictionary);
-                    first_error_set = false;
                     if (error.IsError)
                     {
                         return error;
                     }
 
                 }
+                first_error_set = false;
             }
             return NationalInstruments.VeriStand.Error.NoError;
         }

@@ -1,4 +1,5 @@
-// Stand-in for the VeriStand gateway: one in-process gateway per address, holding the deployed project and its channel store.
+// Stand-in for the VeriStand gateway: one in-process gateway per address, holding the project deployed from it and the channel
+// store of the system definition deployed to it.
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -12,6 +13,7 @@ namespace NationalInstruments.VeriStand.ClientAPI
     {
         private static readonly ConcurrentDictionary<string, Gateway> _gateways = new ConcurrentDictionary<string, Gateway>(StringComparer.OrdinalIgnoreCase);
         private readonly object _lock = new object();
+        private Gateway _target;
 
         internal static Gateway At(string address)
         {
@@ -25,6 +27,7 @@ namespace NationalInstruments.VeriStand.ClientAPI
         // null while no project is deployed
         internal ChannelStore Channels { get; private set; }
 
+        // Deploying a project opened on this gateway loads its system definition into the gateway that the project file names.
         internal Error Deploy(string projectPath)
         {
             lock (_lock)
@@ -33,18 +36,22 @@ namespace NationalInstruments.VeriStand.ClientAPI
                 {
                     return ProjectPath == projectPath ? ErrorCode.ProjectAlreadyDeployed : ErrorCode.OtherProjectDeployed;
                 }
-                string systemDefinitionFilePath = DocumentType.GetSystemDefinitionFilePath(projectPath);
-                try
+                using (var document = new DocumentType())
                 {
-                    Channels = new ChannelStore(new SystemDefinition(systemDefinitionFilePath));
+                    Gateway target = At(document.LoadProjectXMLFile(projectPath, out _, out _) && document.Item.GetStringProperty("Gateway IP", out string address) ? address : null);
+                    try
+                    {
+                        target.Channels = new ChannelStore(new SystemDefinition(document.SystemDefinitionFilePath));
+                    }
+                    catch (Exception e)
+                    {
+                        return new Error(ErrorCode.SystemDefinationFileNotSupported, e.Message);
+                    }
+                    ProjectPath = projectPath;
+                    target.SystemDefinitionFilePath = document.SystemDefinitionFilePath;
+                    _target = target;
+                    return Error.NoError;
                 }
-                catch (Exception e)
-                {
-                    return new Error(ErrorCode.SystemDefinationFileNotSupported, e.Message);
-                }
-                ProjectPath = projectPath;
-                SystemDefinitionFilePath = systemDefinitionFilePath;
-                return Error.NoError;
             }
         }
 
@@ -55,8 +62,8 @@ namespace NationalInstruments.VeriStand.ClientAPI
                 if (ProjectPath == projectPath)
                 {
                     ProjectPath = null;
-                    SystemDefinitionFilePath = null;
-                    Channels = null;
+                    _target.SystemDefinitionFilePath = null;
+                    _target.Channels = null;
                 }
             }
         }

@@ -1,4 +1,5 @@
-// Stand-in for NI VeriStand's ClientAPI: a project on the in-process gateway; deploying loads its system definition into the gateway.
+// Stand-in for NI VeriStand's ClientAPI: a project opened on an in-process gateway; deploying loads its system definition into the
+// gateway that the project file names.
 namespace NationalInstruments.VeriStand.ClientAPI
 {
     internal class Project : IProject, IProjectInternal

@@ -90,7 +90,8 @@ namespace NationalInstruments.VeriStand.ClientAPI
             lock (_lock)
             {
                 error = Deployed ? Error.NoError : new Error(ErrorCode.StimulusProfileSessionNotDeployed, Name);
-                if (!Deployed || _active)
+                // a session with no sequences starts and ends at once
+                if (!Deployed || _active || _compiled.Length == 0)
                 {
                     return;
                 }

@@ -41,6 +41,12 @@ namespace NationalInstruments.VeriStand.ClientAPI
             ChannelStore store = _gateway.Channels;
             for (int i = 0; i < channels.Length; i++)
             {
+                // the gateway refuses a write to a channel without the writable bit
+                BaseNode channel = store?.FindChannel(channels[i]);
+                if (channel != null && (((ChannelType)channel.BaseNodeType).BitFields & 2) == 0)
+                {
+                    return new Error(ErrorCode.VariablePermissionDenied, channels[i]);
+                }
                 if (store == null || !store.TrySet(channels[i], new[] { values[i] }))
                 {
                     return new Error(ErrorCode.ChannelNotFound, channels[i]);

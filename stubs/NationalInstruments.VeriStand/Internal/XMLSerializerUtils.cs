@@ -40,7 +40,7 @@ namespace NationalInstruments.VeriStand.Internal
                 {
                     schemas.Add(null, XmlReader.Create(schema));
                 }
-                document.Validate(schemas, null);
+                document.Validate(schemas, null, true);
                 using (XmlReader reader = document.CreateReader())
                 {
                     result = (T)new XmlSerializer(typeof(T)).Deserialize(reader);

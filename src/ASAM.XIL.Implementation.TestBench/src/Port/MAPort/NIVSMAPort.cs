@@ -604,6 +604,7 @@ namespace ASAM.XIL.Implementation.VeriStand.TestBench.MAPort
 
 			Configuration = null;
 			_taskInfos.Clear();
+			_timeChannelPath = null;
 			GatewayBindingManager.Dispose();
 			GatewayBindingManager = null;
 			_maportState = eDISCONNECTED;
