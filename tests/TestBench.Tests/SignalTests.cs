@@ -10,17 +10,6 @@ namespace TestBench.Tests
         private readonly ASAM.XIL.Implementation.VeriStand.TestBench.TestBench _testBench = new ASAM.XIL.Implementation.VeriStand.TestBench.TestBench();
 
         [Fact]
-        public void RampSegmentNeedsAPositiveDuration()
-        {
-            var symbols = _testBench.SymbolFactory;
-            var ramp = _testBench.SignalFactory.CreateRampSegmentBySymbols(symbols.CreateConstSymbolByValue(2.0), symbols.CreateConstSymbolByValue(0.0), symbols.CreateConstSymbolByValue(10.0));
-            Assert.Equal(SegmentTypes.Ramp, ramp.Type);
-
-            var error = Assert.ThrowsAny<TestbenchPortException>(() => _testBench.SignalFactory.CreateRampSegmentBySymbols(symbols.CreateConstSymbolByValue(0.0), symbols.CreateConstSymbolByValue(0.0), symbols.CreateConstSymbolByValue(10.0)));
-            Assert.Equal(1002ul, error.Code);
-        }
-
-        [Fact]
         public void SegmentsRejectConstantsOutOfTheirRange()
         {
             var signals = _testBench.SignalFactory;
@@ -31,6 +20,7 @@ namespace TestBench.Tests
             var outOfRange = new (ulong Code, Action Create)[]
             {
                 (1002, () => signals.CreateConstSegmentBySymbols(zero, null, one)),
+                (1002, () => signals.CreateRampSegmentBySymbols(zero, zero, one)),
                 (1002, () => signals.CreateRampSlopeSegmentBySymbols(symbols.CreateConstSymbolByValue(-1.0), one, one, null)),
                 (1002, () => signals.CreateSineSegmentBySymbols(one, one, one, one, two, null)),
                 (1002, () => signals.CreateSineSegmentBySymbols(one, one, one, zero, one, null)),

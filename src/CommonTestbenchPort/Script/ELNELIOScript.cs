@@ -162,6 +162,7 @@ namespace ASAM.XIL.Implementation.VeriStand.TestBench.Common.Script
 
         public void Start()
         {
+            ELNELIOTrace.Instance.TraceMsg("Enter Start");
             lock (StateLock)
             {
                 CheckDisposed();
@@ -169,29 +170,35 @@ namespace ASAM.XIL.Implementation.VeriStand.TestBench.Common.Script
                 Error result = StartInternal();
                 if (result.IsError)
                 {
+                    ELNELIOTrace.Instance.TraceMsg("Throw from Start");
                     throw ELNELIOTestBenchPortExceptionFactory.Create_eCOMMON_OTHER_FAIL(null, result.Message, result.Code, result.ResolvedErrorMessage);
                 }
             }
+            ELNELIOTrace.Instance.TraceMsg("Exit Start");
         }
 
         public void SetParameterValue(string name, IBaseValue value)
         {
+            ELNELIOTrace.Instance.TraceMsg("Enter SetParameterValue");
             lock (StateLock)
             {
                 CheckDisposed();
                 ParameterData parameterData;
                 if (!ParametersData.TryGetValue(name, out parameterData))
                 {
+                    ELNELIOTrace.Instance.TraceMsg("Throw from SetParameterValue");
                     throw TestbenchPortExceptionFactory.Create_eCOMMON_NAME_NOT_FOUND(name);
                 }
 
                 CheckParameterWriteState(name, ScriptState.Idle, ScriptState.Initialized);
                 parameterData.ScriptParameterValue = value.ToDataResource(parameterData.RTSequenceParameterInfo.DefaultValue);
             }
+            ELNELIOTrace.Instance.TraceMsg("Exit SetParameterValue");
         }
 
         public void DestroyOnTarget()
         {
+            ELNELIOTrace.Instance.TraceMsg("Enter DestroyOnTarget");
             lock (StateLock)
             {
                 CheckDisposed();
@@ -199,11 +206,13 @@ namespace ASAM.XIL.Implementation.VeriStand.TestBench.Common.Script
                 Error result = DestroyOnTargetInternal();
                 if (result.IsError)
                 {
+                    ELNELIOTrace.Instance.TraceMsg("Throw from DestroyOnTarget");
                     throw ELNELIOTestBenchPortExceptionFactory.Create_eCOMMON_OTHER_FAIL(null, result.Message, result.Code, result.ResolvedErrorMessage);
                 }
 
                 ScriptState = ScriptState.Idle;
             }
+            ELNELIOTrace.Instance.TraceMsg("Exit DestroyOnTarget");
         }
 
         public void Stop()

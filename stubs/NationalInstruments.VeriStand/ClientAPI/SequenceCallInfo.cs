@@ -10,8 +10,6 @@ namespace NationalInstruments.VeriStand.ClientAPI
             SequenceFilePath = sequenceFilePath;
             Name = name;
             ParameterAssignments = parameterAssignments;
-            RunInBackground = runInBackground;
-            Timeout = timeout;
         }
 
         public string SequenceFilePath { get; }
@@ -19,10 +17,6 @@ namespace NationalInstruments.VeriStand.ClientAPI
         public string Name { get; }
 
         public SequenceParameterAssignmentInfo[] ParameterAssignments { get; }
-
-        public bool RunInBackground { get; }
-
-        public double Timeout { get; }
     }
 
     public class SequenceParameterAssignmentInfo

@@ -230,31 +230,6 @@ namespace NationalInstruments.VeriStand.ClientAPI
             return _channelPaths.IndexOf(channelPath);
         }
 
-        public int GetChannelFaultIndex(string channelPath)
-        {
-            return -1;
-        }
-
-        public int GetVectorChannelSize(string channelPath)
-        {
-            return 1;
-        }
-
-        public bool IsChannelFaultable(string channelPath)
-        {
-            return false;
-        }
-
-        public bool IsChannelOfType(string channelPath, ChannelSizeType type)
-        {
-            return type == ChannelSizeType.Scalar;
-        }
-
-        public bool IsChannelWritable(string channelPath)
-        {
-            return (((ChannelType)_store.FindChannel(channelPath).BaseNodeType).BitFields & 2) != 0;
-        }
-
         private class SequenceControl : ISequenceControl
         {
             public double Time;

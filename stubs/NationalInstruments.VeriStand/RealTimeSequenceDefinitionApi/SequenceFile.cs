@@ -7,8 +7,7 @@
 // Type is a DataType name; an Array gives ChildType and its values separated by spaces; an array imported from a
 // data file gives File, Group, ChannelName, Start, Count and Scale instead of Value. Numbers use the invariant culture.
 // Statements: <Expression>text</Expression>, <If Test=><Then>..</Then><Else>..</Else></If>,
-//   <While Test= AutoYield=>..</While>, <For Index= Iterations= AutoYield=>..</For>, <Yield/>,
-//   <Multitask><Task Name=>..</Task></Multitask>, <StopTask Name=/>.
+//   <While Test= AutoYield=>..</While>, <Yield/>.
 using System;
 using System.Globalization;
 using System.Linq;
@@ -200,13 +199,6 @@ namespace NationalInstruments.VeriStand.RealTimeSequenceDefinitionApi
                         new XElement("Then", Statements(ifElse.IfTrue)), new XElement("Else", Statements(ifElse.IfFalse)));
                 case WhileLoop loop:
                     return new XElement("While", new XAttribute("Test", loop.TestExpression), new XAttribute("AutoYield", loop.AutoYield), Statements(loop.Body));
-                case ForLoop loop:
-                    return new XElement("For", new XAttribute("Index", loop.IndexName), new XAttribute("Iterations", loop.Iterations),
-                        new XAttribute("AutoYield", loop.AutoYield), Statements(loop.Body));
-                case Multitask multitask:
-                    return new XElement("Multitask", multitask.Tasks.Select(task => new XElement("Task", new XAttribute("Name", task.TaskName), Statements(task.Body))));
-                case StopTask stopTask:
-                    return new XElement("StopTask", new XAttribute("Name", stopTask.TaskName));
                 default:
                     return new XElement("Yield");
             }
@@ -236,21 +228,6 @@ namespace NationalInstruments.VeriStand.RealTimeSequenceDefinitionApi
                     var whileLoop = new WhileLoop((string)element.Attribute("Test"), autoYield);
                     ReadStatements(element, whileLoop.Body);
                     return whileLoop;
-                case "For":
-                    var forLoop = new ForLoop((string)element.Attribute("Index"), (string)element.Attribute("Iterations"), autoYield);
-                    ReadStatements(element, forLoop.Body);
-                    return forLoop;
-                case "Multitask":
-                    var multitask = new Multitask();
-                    foreach (var taskElement in element.Elements("Task"))
-                    {
-                        var task = new Task((string)taskElement.Attribute("Name"));
-                        ReadStatements(taskElement, task.Body);
-                        multitask.AddTask(task);
-                    }
-                    return multitask;
-                case "StopTask":
-                    return new StopTask((string)element.Attribute("Name"));
                 case "Yield":
                     return new Yield();
                 default:

@@ -74,27 +74,13 @@ namespace NationalInstruments.VeriStand.RealTimeSequenceDefinitionApi
     {
         public ForLoop(string indexName, string iterations, bool autoYield)
         {
-            IndexName = indexName;
-            Iterations = iterations;
-            AutoYield = autoYield;
         }
-
-        public string IndexName { get; }
-
-        public string Iterations { get; }
-
-        public bool AutoYield { get; }
-
-        public Block Body { get; } = new Block();
     }
 
     public class Multitask : Statement
     {
-        public List<Task> Tasks { get; } = new List<Task>();
-
         public void AddTask(Task task)
         {
-            Tasks.Add(task);
         }
     }
 
@@ -119,10 +105,7 @@ namespace NationalInstruments.VeriStand.RealTimeSequenceDefinitionApi
     {
         public StopTask(string taskName)
         {
-            TaskName = taskName;
         }
-
-        public string TaskName { get; }
     }
 
     public class Yield : Statement

@@ -4,8 +4,8 @@
 // reference), locals, return variables, scalar and double arrays (read by index, arraysize()), channel references
 // (read and written in the channel data array at IGetChannelInfo.GetChannelDataIndex), calls of referenced sequences
 // (as a statement they may yield; inside a larger expression they must not), the operators and built-in functions of
-// ExpressionParser.cs, assignment, ++ and --, if/else, while and for loops with auto-yield, yield. Multitask and stop
-// task are not run (a compilation error); compileToFile and validate change nothing.
+// ExpressionParser.cs, assignment, ++ and --, if/else, while loops with auto-yield, yield. Other statements are a
+// compilation error; compileToFile and validate change nothing.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -26,16 +26,6 @@ namespace NationalInstruments.VeriStand.RealTimeSequenceDefinitionApiUtilities
         bool DoesChannelExist(string channelPath);
 
         int GetChannelDataIndex(string channelPath);
-
-        int GetChannelFaultIndex(string channelPath);
-
-        int GetVectorChannelSize(string channelPath);
-
-        bool IsChannelFaultable(string channelPath);
-
-        bool IsChannelOfType(string channelPath, ChannelSizeType type);
-
-        bool IsChannelWritable(string channelPath);
     }
 
     public class Compiler
@@ -126,12 +116,6 @@ namespace NationalInstruments.VeriStand.RealTimeSequenceDefinitionApiUtilities
                     return new IfStmt(Parse(scope, ifElse.TestExpression), CompileBlock(scope, ifElse.IfTrue), CompileBlock(scope, ifElse.IfFalse));
                 case WhileLoop loop:
                     return new WhileStmt(Parse(scope, loop.TestExpression), CompileBlock(scope, loop.Body), loop.AutoYield);
-                case ForLoop loop:
-                    if (!scope.Names.TryGetValue(loop.IndexName, out int index))
-                    {
-                        index = scope.Declare(loop.IndexName, new Slot(DataType.I64));
-                    }
-                    return new ForStmt(index, Parse(scope, loop.Iterations), CompileBlock(scope, loop.Body), loop.AutoYield);
                 case Yield _:
                     return new YieldStmt();
                 default:

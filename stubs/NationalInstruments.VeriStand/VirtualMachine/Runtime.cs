@@ -344,41 +344,6 @@ namespace NationalInstruments.VeriStand.VirtualMachine
         }
     }
 
-    internal class ForStmt : Stmt
-    {
-        private readonly int _index;
-        private readonly Node _iterations;
-        private readonly Stmt[] _body;
-        private readonly bool _autoYield;
-
-        public ForStmt(int index, Node iterations, Stmt[] body, bool autoYield)
-        {
-            _index = index;
-            _iterations = iterations;
-            _body = body;
-            _autoYield = autoYield;
-        }
-
-        public override IEnumerable<int> Run(Frame frame)
-        {
-            double count = _iterations.Eval(frame);
-            for (long i = 0; i < count; i++)
-            {
-                bool yielded = false;
-                frame.Slots[_index].Set(i);
-                foreach (var step in RunAll(_body, frame))
-                {
-                    yielded = true;
-                    yield return step;
-                }
-                if (_autoYield && !yielded && i + 1 < count)
-                {
-                    yield return 0;
-                }
-            }
-        }
-    }
-
     internal class YieldStmt : Stmt
     {
         public override IEnumerable<int> Run(Frame frame)

@@ -8,8 +8,10 @@ using NI.USI;
 
 namespace ASAM.XIL.Implementation.VeriStand.TestBench.Common.Capturing.PostProcessing
 {
-    // Reads the closed TDMS log files of a capture in order, one after the other on a worker thread, and hands their samples
-    // to the result writer. A log file's groups start at the file timestamp; the time channel gives the sample increment.
+    /// <summary>
+    /// Reads the closed TDMS log files of a capture in order, one after the other on a worker thread, and hands their samples
+    /// to the result writer. A log file's groups start at the file timestamp; the time channel gives the sample increment.
+    /// </summary>
     internal class PostProcessingLogFile : IDisposable
     {
         private readonly PostProcessingConfiguration _configuration;

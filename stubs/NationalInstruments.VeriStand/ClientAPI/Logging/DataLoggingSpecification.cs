@@ -39,11 +39,8 @@ namespace NationalInstruments.VeriStand.ClientAPI.Logging
     {
         public TimeSegmentingSpecification(int maximumFileCount, double segmentDuration)
         {
-            MaximumFileCount = maximumFileCount;
             SegmentDuration = segmentDuration;
         }
-
-        public int MaximumFileCount { get; }
 
         public double SegmentDuration { get; }
     }

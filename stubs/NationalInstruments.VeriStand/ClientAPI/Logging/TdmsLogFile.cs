@@ -1,4 +1,4 @@
-// Stand-in for NI VeriStand's ClientAPI: the TDMS log file of a data logging session, its properties and channel groups.
+// Stand-in for NI VeriStand's ClientAPI: the TDMS log file of a data logging session and its channel groups (file properties are not kept).
 using System;
 using System.Collections.Generic;
 
@@ -26,20 +26,14 @@ namespace NationalInstruments.VeriStand.ClientAPI.Logging
         public TdmsLogFile(string filePath, FileConflictOperation conflictOperation)
         {
             FilePath = filePath;
-            ConflictOperation = conflictOperation;
         }
 
         public string FilePath { get; }
-
-        public FileConflictOperation ConflictOperation { get; }
-
-        public List<TdmsProperty> Properties { get; } = new List<TdmsProperty>();
 
         public List<TdmsChannelGroup> ChannelGroups { get; } = new List<TdmsChannelGroup>();
 
         public void AddProperty(TdmsProperty property)
         {
-            Properties.Add(property);
         }
 
         public void AddChannelGroup(TdmsChannelGroup channelGroup)
@@ -52,16 +46,7 @@ namespace NationalInstruments.VeriStand.ClientAPI.Logging
     {
         public TdmsProperty(string name, TdmsPropertyDataType dataType, object value)
         {
-            Name = name;
-            DataType = dataType;
-            Value = value;
         }
-
-        public string Name { get; }
-
-        public TdmsPropertyDataType DataType { get; }
-
-        public object Value { get; }
     }
 
     public class TdmsChannelGroup

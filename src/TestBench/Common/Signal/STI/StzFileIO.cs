@@ -1,5 +1,4 @@
 using NationalInstruments.VeriStand;
-using NationalInstruments.VeriStand.ClientAPI.Internal.Serialization;
 using System;
 using System.Collections.Generic;
 using System.Linq;
