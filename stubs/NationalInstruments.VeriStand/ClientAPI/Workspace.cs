@@ -7,6 +7,7 @@ namespace NationalInstruments.VeriStand.ClientAPI
 {
     internal class Workspace : IWorkspace2
     {
+        private const uint WritableBit = 2u;
         private readonly Gateway _gateway;
 
         internal Workspace(Gateway gateway)
@@ -43,7 +44,7 @@ namespace NationalInstruments.VeriStand.ClientAPI
             {
                 // the gateway refuses a write to a channel without the writable bit
                 BaseNode channel = store?.FindChannel(channels[i]);
-                if (channel != null && (((ChannelType)channel.BaseNodeType).BitFields & 2) == 0)
+                if (channel != null && (((ChannelType)channel.BaseNodeType).BitFields & WritableBit) == 0)
                 {
                     return new Error(ErrorCode.VariablePermissionDenied, channels[i]);
                 }

@@ -10,7 +10,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using NationalInstruments.VeriStand.Data;
 using NationalInstruments.VeriStand.RealTimeSequenceDefinitionApi;
 using NationalInstruments.VeriStand.VirtualMachine;
 
