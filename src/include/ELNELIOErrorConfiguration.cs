@@ -109,13 +109,13 @@ namespace ASAM.XIL.Implementation.VeriStand.TestBench.EESPort
         /// <inheritdoc />
         public void OnDownload(IEESPort eesPort)
         {
-            if (downloadDictionary.ContainsKey(eesPort))
-            {
-                throw ELNELIOTestBenchPortExceptionFactory.Create_eCOMMON_OTHER_FAIL(null, Properties.Resources.ErrorConfigurationDownloaded);
-            }
-            downloadDictionary.Add(eesPort, (int)Count);
             lock (errorSetsLock)
             {
+                if (downloadDictionary.ContainsKey(eesPort))
+                {
+                    throw ELNELIOTestBenchPortExceptionFactory.Create_eCOMMON_OTHER_FAIL(null, Properties.Resources.ErrorConfigurationDownloaded);
+                }
+                downloadDictionary.Add(eesPort, (int)Count);
                 foreach (var errorSet in errorSets)
                 {
                     if (errorSet is INIVSErrorSet elnelioErrorSet)
@@ -129,14 +129,14 @@ namespace ASAM.XIL.Implementation.VeriStand.TestBench.EESPort
         /// <inheritdoc />
         public void OnUnload(IEESPort eesPort)
         {
-            if (!downloadDictionary.ContainsKey(eesPort))
-            {
-                throw ELNELIOTestBenchPortExceptionFactory.Create_eCOMMON_OTHER_FAIL(null, Properties.Resources.ErrorConfigurationNotDownloaded);
-            }
-            int downloadedIndex = downloadDictionary[eesPort];
-            downloadDictionary.Remove(eesPort);
             lock (errorSetsLock)
             {
+                if (!downloadDictionary.ContainsKey(eesPort))
+                {
+                    throw ELNELIOTestBenchPortExceptionFactory.Create_eCOMMON_OTHER_FAIL(null, Properties.Resources.ErrorConfigurationNotDownloaded);
+                }
+                int downloadedIndex = downloadDictionary[eesPort];
+                downloadDictionary.Remove(eesPort);
                 for (int i = downloadedIndex - 1; i >= 0; i--)
                 {
                     if (errorSets[i] is INIVSErrorSet elnelioErrorSet)
@@ -150,14 +150,14 @@ namespace ASAM.XIL.Implementation.VeriStand.TestBench.EESPort
         /// <inheritdoc />
         public void OnUpdate(IEESPort eesPort)
         {
-            if (!downloadDictionary.ContainsKey(eesPort))
-            {
-                throw ELNELIOTestBenchPortExceptionFactory.Create_eCOMMON_OTHER_FAIL(null, Properties.Resources.ErrorConfigurationNotDownloaded);
-            }
-            int downloadedIndex = downloadDictionary[eesPort];
-            downloadDictionary[eesPort] = (int)Count;
             lock (errorSetsLock)
             {
+                if (!downloadDictionary.ContainsKey(eesPort))
+                {
+                    throw ELNELIOTestBenchPortExceptionFactory.Create_eCOMMON_OTHER_FAIL(null, Properties.Resources.ErrorConfigurationNotDownloaded);
+                }
+                int downloadedIndex = downloadDictionary[eesPort];
+                downloadDictionary[eesPort] = (int)Count;
                 for (int i = downloadedIndex; i < errorSets.Count; i++)
                 {
                     if (errorSets[i] is INIVSErrorSet elnelioErrorSet)
@@ -307,7 +307,7 @@ namespace ASAM.XIL.Implementation.VeriStand.TestBench.EESPort
         /// <inheritdoc />
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return Name.GetHashCode();
         }
 
         #endregion

@@ -64,6 +64,7 @@ namespace TestBench.Tests
             Assert.Equal(new[] { Pin1, Pin2 }, multiLooseContact.SignalList);
             Assert.Equal(loads, multiLooseContact.LoadTypeList);
             Assert.Equal(new[] { LoadType.eWITHOUT_LOAD, LoadType.eWITHOUT_LOAD }, interchanged.LoadTypeList);
+            Assert.Single(new HashSet<IBaseError> { resistor, _factory.CreateErrorToUbatt(Pin1, LoadType.eWITHOUT_LOAD).AsSimple().WithResistor(4.7).ToBaseError() });
 
             Assert.Equal(7001ul, Code(() => _factory.CreateErrorMultiToUbatt(new[] { Pin1, Pin2 }, new[] { LoadType.eWITH_LOAD })));
             Assert.Equal(1999ul, Code(() => _factory.CreateErrorMultiToGround(new string[0], new LoadType[0])));

@@ -59,9 +59,9 @@ namespace ASAM.XIL.Implementation.VeriStand.TestBench.EESPort
             {
                 EESFileIO.Save(errorConfiguration, FileName);
             }
-            catch (System.IO.IOException)
+            catch (System.IO.IOException ex)
             {
-                throw TestbenchPortExceptionFactory.Create_eCOMMON_FILE_ACCESS_ERROR(fileName);
+                throw ELNELIOTestBenchPortExceptionFactory.Create_eCOMMON_FILE_ACCESS_ERROR(ex, fileName);
             }
             catch (Exception ex)
             {

@@ -254,7 +254,7 @@ namespace ASAM.XIL.Implementation.VeriStand.TestBench.EESPort
         /// <returns>Hash code</returns>
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return HashCode.Combine(Name, TriggerType);
         }
         #endregion
 

@@ -119,7 +119,7 @@ namespace ASAM.XIL.Implementation.VeriStand.TestBench.EESPort.Util
                 int attempts = 0;
                 while (File.Exists(saveDir))
                 {
-                    saveDir = Path.Combine(appDataTempFolder, folder, attempts.ToString());
+                    saveDir = Path.Combine(appDataTempFolder, folder + attempts.ToString());
                     attempts++;
                 }
 

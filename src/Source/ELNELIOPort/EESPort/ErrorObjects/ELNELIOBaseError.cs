@@ -32,7 +32,7 @@ namespace ASAM.XIL.Implementation.VeriStand.TestBench.EESPort.ErrorObjects
 
       #region Implementation of IBaseError
 
-      public IDictionary<string, string> CustomProperties => new Dictionary<string, string>();
+      public IDictionary<string, string> CustomProperties { get; } = new Dictionary<string, string>();
 
       public ErrorCategory ErrorCategory { get; private set; }
 
@@ -90,7 +90,7 @@ namespace ASAM.XIL.Implementation.VeriStand.TestBench.EESPort.ErrorObjects
       /// </returns>
       public override int GetHashCode()
       {
-         return base.GetHashCode();
+         return HashCode.Combine(ErrorCategory, ErrorType, PotentialType, InterruptPosition);
       }
       #endregion
    }
