@@ -155,6 +155,47 @@ namespace TestBench.Tests
         }
 
         [Fact]
+        public void StartAndStopFailOnceAnotherPortUndeployedTheProject()
+        {
+            IMAPortConfig config = Configure();
+            IMAPort running = _testBench.MAPortFactory.CreateMAPort("Running");
+            running.Configure(config, false);
+            running.StartSimulation();
+            IMAPort other = _testBench.MAPortFactory.CreateMAPort("Other");
+            other.Configure(config, false);
+            other.Disconnect();
+
+            Assert.Equal(8070ul, Assert.ThrowsAny<TestbenchPortException>(() => _port.StartSimulation()).Code);
+            Assert.Equal(MAPortState.eSIMULATION_STOPPED, _port.State);
+            Assert.Equal(8071ul, Assert.ThrowsAny<TestbenchPortException>(() => running.StopSimulation()).Code);
+            Assert.Equal(MAPortState.eSIMULATION_RUNNING, running.State);
+            running.Disconnect();
+        }
+
+        [Fact]
+        public void ConfigureFailsWhenTheDeployedProjectLacksAModelStatusChannel()
+        {
+            string folder = Directory.CreateTempSubdirectory().FullName;
+            foreach (string file in new[] { "Sample.nivsproj", "Sample.nivssdf", "PortConfig.xml" })
+            {
+                File.Copy(Path.Combine(DataFolder, file), Path.Combine(folder, file));
+            }
+            IMAPortConfig config = _port.LoadConfiguration(Path.Combine(folder, "PortConfig.xml"));
+            _port.Configure(config, false);
+
+            // the system definition gains a model after the project was deployed
+            string brake = "<Section Name=\"Brake\"><Channel Name=\"Command\" Type=\"03D3BABE-1485-13A6-56C34B877844B2C1\" BitFields=\"3\" Default=\"2\" />"
+                + "<Channel Name=\"Status\" Type=\"03D3BB6A-1485-13A6-5643A7AFDA3A2658\" BitFields=\"1\" Default=\"1\" /></Section>";
+            string sdf = Path.Combine(folder, "Sample.nivssdf");
+            File.WriteAllText(sdf, File.ReadAllText(sdf).Replace("<Section Name=\"Engine\">", brake + "<Section Name=\"Engine\">"));
+            IMAPort other = _testBench.MAPortFactory.CreateMAPort("Other");
+            Assert.Equal(1011ul, Assert.ThrowsAny<TestbenchPortException>(() => other.Configure(other.LoadConfiguration(Path.Combine(folder, "PortConfig.xml")), false)).Code);
+            Assert.Equal(MAPortState.eDISCONNECTED, other.State);
+            _port.Disconnect();
+            Directory.Delete(folder, true);
+        }
+
+        [Fact]
         public void DisconnectUndeploysTheProjectSoItDeploysAgainWithItsDefaults()
         {
             Configure();

@@ -75,7 +75,7 @@ namespace ASAM.XIL.Implementation.VeriStand.TestBench
         {
             var channelStatusNames = GetModelStatusChannels();
             var statuses = new double[channelStatusNames.Length];
-            WorkspaceInterface.GetMultipleChannelValues(channelStatusNames, out statuses);
+            CheckForError(WorkspaceInterface.GetMultipleChannelValues(channelStatusNames, out statuses));
             return statuses;
         }
 
@@ -83,14 +83,14 @@ namespace ASAM.XIL.Implementation.VeriStand.TestBench
         {
             var commandChannels = GetModelCommandChannels();
             var startValues = Enumerable.Repeat(0.0, commandChannels.Length).ToArray();
-            WorkspaceInterface.SetMultipleChannelValues(commandChannels, startValues);
+            CheckForError(WorkspaceInterface.SetMultipleChannelValues(commandChannels, startValues));
         }
 
         internal void StopModels()
         {
             var commandChannels = GetModelCommandChannels();
             var stopValues = Enumerable.Repeat(2.0, commandChannels.Length).ToArray();
-            WorkspaceInterface.SetMultipleChannelValues(commandChannels, stopValues);
+            CheckForError(WorkspaceInterface.SetMultipleChannelValues(commandChannels, stopValues));
         }
 
         internal SystemState GetSystemState()
@@ -498,7 +498,7 @@ namespace ASAM.XIL.Implementation.VeriStand.TestBench
                         {
                             channelVeristandType = DataType.Float;
                         }
-                        else if (dim[0] == 1 || dim[1] == 1)
+                        else if (dim[0] <= 1 || dim[1] <= 1)
                         {
                             channelVeristandType = DataType.FloatVector;
                         }

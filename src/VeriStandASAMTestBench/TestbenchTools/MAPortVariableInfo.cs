@@ -70,7 +70,7 @@ namespace ASAM.XIL.Implementation.VeriStand.TestBench
 
         public ulong XSize => (Dim == null || (Dim[0] <= 1 && Dim[1] <= 1)) ? 0 : Dim[0] > 1 ? Dim[0] : Dim[1];
 
-        public ulong YSize => (Dim == null || Dim[0] == 1 || Dim[1] == 1) ? 0 : Dim[1];
+        public ulong YSize => (Dim == null || Dim[0] <= 1 || Dim[1] <= 1) ? 0 : Dim[1];
 
         public string Units { get; set; }
 

@@ -303,7 +303,7 @@ namespace ASAM.XIL.Implementation.VeriStand.TestBench.MAPort
 			}
 
 
-			GatewayBindingManager manager;
+			GatewayBindingManager manager = null;
 			MAPortState state;
 			try
 			{
@@ -330,6 +330,11 @@ namespace ASAM.XIL.Implementation.VeriStand.TestBench.MAPort
 			}
 			catch (Exception ex)
 			{
+				if (manager != null)
+				{
+					manager.Dispose();
+				}
+
 				throw Create_eCOMMON_PORT_CONFIGURATION_FAILED(ex);
 			}
 
