@@ -94,6 +94,21 @@ namespace TestBench.Tests
         }
 
         [Fact]
+        public void ARowVectorParameterReadsAsTheVectorItsDataTypeNames()
+        {
+            string folder = Directory.CreateTempSubdirectory().FullName;
+            File.Copy(Path.Combine(DataFolder, "Sample.nivsproj"), Path.Combine(folder, "Sample.nivsproj"));
+            File.Copy(Path.Combine(DataFolder, "PortConfig.xml"), Path.Combine(folder, "PortConfig.xml"));
+            File.WriteAllText(Path.Combine(folder, "Sample.nivssdf"), File.ReadAllText(Path.Combine(DataFolder, "Sample.nivssdf")).Replace("Rows=\"3\" Columns=\"1\"", "Rows=\"1\" Columns=\"3\""));
+            _port.Configure(_port.LoadConfiguration(Path.Combine(folder, "PortConfig.xml")), false);
+
+            Assert.Equal(DataType.FloatVector, _port.GetDataType(Engine + "Parameters/Curve"));
+            Assert.Equal(new[] { 1.0, 2.0, 3.0 }, Assert.IsAssignableFrom<IFloatVectorValue>(_port.Read(Engine + "Parameters/Curve")).Value);
+            _port.Disconnect();
+            Directory.Delete(folder, true);
+        }
+
+        [Fact]
         public void UnknownOrReadOnlyVariablesAndCallsInTheWrongStateAreRejected()
         {
             Assert.Equal(1008ul, Assert.ThrowsAny<TestbenchPortException>(() => _port.Read(Engine + "Outports/Speed")).Code);

@@ -132,7 +132,7 @@ namespace ASAM.XIL.Implementation.VeriStand.TestBench
                 {
                     value.FromDouble(receivedValue[0]);
                 }
-                else if (nCols == 1) // vector
+                else if (nCols == 1 || nRows == 1) // vector
                 {
                     value.FromVector(receivedValue);
                 }
