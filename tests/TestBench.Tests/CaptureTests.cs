@@ -137,6 +137,21 @@ namespace TestBench.Tests
         }
 
         [Fact]
+        public void CaptureStartsAgainAfterItsLoggingSessionFailedToStart()
+        {
+            CreateCapture(Path.Combine("maport", "PortConfig.xml"));
+            _capture.SetStartTriggerCondition(_testBench.WatcherFactory.CreateConditionWatcher("throttle >", new Dictionary<string, string> { { "throttle", Throttle } }));
+            Assert.Equal(1999ul, Assert.ThrowsAny<TestbenchPortException>(() => _capture.Start(_testBench.CapturingFactory.CreateCaptureResultMemoryWriter())).Code);
+
+            _capture.SetStartTriggerCondition(ThrottleAbove(5.0));
+            _capture.Start(_testBench.CapturingFactory.CreateCaptureResultMemoryWriter());
+            WriteThrottle(10.0);
+            Thread.Sleep(200);
+            _capture.Stop();
+            Assert.Equal(new[] { 10.0 }, Values(_capture.CaptureResult.ExtractSignalValue(Task, Throttle).FcnValues).Distinct());
+        }
+
+        [Fact]
         public void MDFWriterWritesTheCaptureThatTheMDFReaderReadsBack()
         {
             string file = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".mf4");

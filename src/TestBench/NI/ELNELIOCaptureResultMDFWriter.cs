@@ -167,11 +167,10 @@ namespace ASAM.XIL.Implementation.VeriStand.TestBench.Common.Capturing
                 foreach (var group in groups)
                 {
                     var channels = group.Value.ToArray();
+                    channels[0].AppendDoubleData(VectorValueToDoubleArray(captureResult.GetSignalGroupValue(group.Key.Name).XVector));
                     for (int channelIndex = 1; channelIndex < channels.Length; channelIndex++) // The first one is timing channel
                     {
                         var xAndYValue = captureResult.ExtractSignalValue(group.Key.Name, channels[channelIndex].Name);
-                        if (channelIndex == 1) // Don't repeat it for each channel
-                            channels[0].AppendDoubleData(VectorValueToDoubleArray(xAndYValue.XVector));
                         channels[channelIndex].AppendDoubleData(VectorValueToDoubleArray(xAndYValue.FcnValues));
                     }
                     usiFile.CommitTransaction();

@@ -455,8 +455,9 @@ namespace ASAM.XIL.Implementation.VeriStand.TestBench.Common.Capturing
                 _stateManager.ELNELIOState = ELNELIOCaptureState.eACTIVATING;
             }
 
-            if (Variables == null)
+            if (Variables.Count == 0)
             {
+                _stateManager.ELNELIOState = ELNELIOCaptureState.eCONFIGURED;
                 throw TestbenchPortExceptionFactory.Create_eCOMMON_NO_VARIABLE();
             }
 
@@ -470,6 +471,7 @@ namespace ASAM.XIL.Implementation.VeriStand.TestBench.Common.Capturing
             }
             else
             {
+                _stateManager.ELNELIOState = ELNELIOCaptureState.eCONFIGURED;
                 throw new ArgumentException(Resources.UnknownCaptureResultWriter);
             }
             _captureResultWriter.ChannelDataTypeOverrides = _veristandConfiguration.ChannelDataTypeOverrides;
@@ -496,6 +498,13 @@ namespace ASAM.XIL.Implementation.VeriStand.TestBench.Common.Capturing
             var errorCode = _gatewayBindingManager.StartDataLoggingSession(_sessionName, spec);
             if (errorCode.IsError || _stateManager.WaitForStateActivated(1000) == false)
             {
+                _gatewayBindingManager.UnregisterDataLoggingEventHandlers(DataLoggingSessionStateChangeHandler, DataLoggingLogFileClosedHandler, DataLoggingSessionStopHandler);
+                if (!errorCode.IsError)
+                {
+                    _gatewayBindingManager.StopDataLoggingSession(_sessionName, out _); // Started, but not activated in time
+                }
+                _logFilePostProcessor.Dispose();
+                _stateManager.ELNELIOState = ELNELIOCaptureState.eCONFIGURED;
                 throw TestbenchPortExceptionFactory.Create_eCOMMON_OTHER_FAIL();
             }
         }
@@ -907,7 +916,18 @@ namespace ASAM.XIL.Implementation.VeriStand.TestBench.Common.Capturing
             if (_stateManager.ELNELIOState != ELNELIOCaptureState.eSTOPPING)
             {
                 _stateManager.ELNELIOState = ELNELIOCaptureState.eSTOPPING;
-                ThreadPool.QueueUserWorkItem(StopLoggingSession);
+                ThreadPool.QueueUserWorkItem(stateInfo =>
+                {
+                    try
+                    {
+                        StopLoggingSession(stateInfo);
+                    }
+                    catch (TestbenchPortException e)
+                    {
+                        // Stop state is not reached, the user's Stop() reports the failure
+                        ELNELIOTrace.Instance.TraceMsg($"Stopping logging session failed: {e.VendorCode}");
+                    }
+                });
             }
         }
 
