@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Threading;
+using System.Threading.Tasks;
 using ASAM.XIL.Interfaces.Testbench.Common.Error;
 using ASAM.XIL.Interfaces.Testbench.Common.Script.Enum;
 using ASAM.XIL.Interfaces.Testbench.Common.Signal;
@@ -113,6 +114,18 @@ namespace TestBench.Tests
             script.DestroyOnTarget();
             Assert.Equal(ScriptState.Idle, script.ScriptState);
             script.Dispose();
+        }
+
+        [Fact]
+        public void DisposeEndsTheWaitsOfOtherThreadsWithAnError()
+        {
+            ITargetScript script = _port.CreateTargetScript();
+            script.Load(_testBench.TargetScriptFactory.CreateTargetScriptFileReaderByFileName(Path.Combine(DataFolder, "scripts", "Throttle.nivsseq")));
+            Task<ScriptState> endless = Task.Factory.StartNew(() => script.WaitForState(new[] { ScriptState.ScriptStateRunning }, -1), TaskCreationOptions.LongRunning);
+            Task.Run(() => { Thread.Sleep(200); script.Dispose(); });
+
+            Assert.IsType<ObjectDisposedException>(Assert.ThrowsAny<TestbenchPortException>(() => script.WaitForState(new[] { ScriptState.ScriptStateRunning }, 1)).InnerException);
+            Assert.IsType<ObjectDisposedException>(Assert.Throws<AggregateException>(() => endless.Wait(2000)).InnerException.InnerException);
         }
 
         [Fact]

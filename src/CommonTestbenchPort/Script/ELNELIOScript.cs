@@ -243,6 +243,10 @@ namespace ASAM.XIL.Implementation.VeriStand.TestBench.Common.Script
                 ELNELIOTrace.Instance.TraceMsg($"Wait for state change");
                 if (!autoResetEvent.WaitOne(DefaultStateChangeTimeout))
                 {
+                    lock (StateLock)
+                    {
+                        UnregisterForScriptStateChangeEvent(waitForScriptStateInfo);
+                    }
                     ELNELIOTrace.Instance.TraceMsg("Throw from Stop");
                     throw TestbenchPortExceptionFactory.Create_eCOMMON_STOP_FAILED(Properties.Resources.GatewayReplyTimeout);
                 }
@@ -287,6 +291,10 @@ namespace ASAM.XIL.Implementation.VeriStand.TestBench.Common.Script
                     }
                     throw TestbenchPortExceptionFactory.Create_eCOMMON_TIMEOUT_OCCURED();
                 }
+                lock (StateLock)
+                {
+                    CheckDisposed();
+                }
                 return waitForStateInfo.ScriptState;
             }
         }
@@ -312,12 +320,20 @@ namespace ASAM.XIL.Implementation.VeriStand.TestBench.Common.Script
             if (!_disposed)
             {
                 DestroyOnTargetInternal();
+                if (TopLevelSequenceControl != null)
+                {
+                    TopLevelSequenceControl.StateChange     -= TopLevelSequenceControlOnStateChange;
+                    TopLevelSequenceControl.SequenceComplete -= TopLevelSequenceControlOnSequenceComplete;
+                    TopLevelSequenceControl = null;
+                }
 
+                StimulusProfileSession = null;
                 RealTimeSequence = null;
                 _gatewayBindingManager = null;
 
                 if (_waitingForScriptStates != null)
                 {
+                    _waitingForScriptStates.ForEach(waitForScriptStateInfo => waitForScriptStateInfo.EventWaitHandle.Set());
                     _waitingForScriptStates.Clear();
                     _waitingForScriptStates = null;
                 }
@@ -423,6 +439,11 @@ namespace ASAM.XIL.Implementation.VeriStand.TestBench.Common.Script
 
             if (result.IsError && createdStimulusProfile)
             {
+                if (StimulusProfileSession.Deployed)
+                {
+                    StimulusProfileSession.Undeploy(out _);
+                }
+
                 TopLevelSequenceControl.StateChange     -= TopLevelSequenceControlOnStateChange;
                 TopLevelSequenceControl.SequenceComplete -= TopLevelSequenceControlOnSequenceComplete;
                 TopLevelSequenceControl = null;
@@ -547,7 +568,7 @@ namespace ASAM.XIL.Implementation.VeriStand.TestBench.Common.Script
 
         private void UnregisterForScriptStateChangeEvent(WaitForScriptStateInfo waitForScriptStateInfo)
         {
-            _waitingForScriptStates.Remove(waitForScriptStateInfo);
+            _waitingForScriptStates?.Remove(waitForScriptStateInfo);
         }
 
         protected class ParameterData

@@ -226,7 +226,7 @@ namespace ASAM.XIL.Implementation.VeriStand.TestBench.Common.Error
 
                 Exception baseEx = ((VeriStandException)ex).GetBaseException();
 
-                if (baseEx != null && !string.IsNullOrEmpty(baseEx.Message))
+                if (baseEx != null && baseEx != ex && !string.IsNullOrEmpty(baseEx.Message))
                 {
                     errMessage += " Detailed message:" + baseEx.Message;
                 }

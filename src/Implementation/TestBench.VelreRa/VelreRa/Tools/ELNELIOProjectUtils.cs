@@ -59,6 +59,10 @@ namespace ASAM.XIL.Implementation.VeriStand.TestBench.Tools
                 }
 
                 result = CloseProject(projectInstance);
+                if(result.IsError)
+                {
+                    break;
+                }
             }
             return result;
         }

@@ -56,6 +56,7 @@ namespace ASAM.XIL.Implementation.VeriStand.TestBench.Tools
                                 if(traceListener != null)
                                 {
                                     Trace.Listeners.Remove(traceListener);
+                                    traceListener.Close();
                                 }
                             }
                             break;
@@ -105,7 +106,7 @@ namespace ASAM.XIL.Implementation.VeriStand.TestBench.Tools
             if(AddTimestamp)
             {
                 builder.Append('[');
-                builder.Append(DateTime.Now.ToString("dd-MM-yyyy hh:mm:ss.fff"));
+                builder.Append(DateTime.Now.ToString("dd-MM-yyyy HH:mm:ss.fff"));
                 builder.Append("] ");
             }
 

@@ -54,7 +54,14 @@ namespace ASAM.XIL.Implementation.VeriStand.TestBench.Tools
 
                 foreach(WorkItem item in workItems)
                 {
-                    item.EventHandler.Invoke(item.Sender, item.EventArgs);
+                    try
+                    {
+                        item.EventHandler.Invoke(item.Sender, item.EventArgs);
+                    }
+                    catch(Exception ex)
+                    {
+                        ELNELIOTrace.Instance.TraceMsg($"Event handler failed: {ex}");
+                    }
                 }
             }
         }
