@@ -68,6 +68,7 @@ namespace TestBench.Tests
             set.Save(signals.CreateSignalDescriptionSetSTIWriterByFileName(stiFile));
             var fromSti = signals.CreateSignalDescriptionSetByReader(signals.CreateSignalDescriptionSetSTIReaderByFileName(stiFile));
             string stzFile = Path.Combine(_folder, "set.stz");
+            signals.CreateSignalDescriptionSet().Save(signals.CreateSignalDescriptionSetSTZWriterByFileName(stzFile));
             set.Save(signals.CreateSignalDescriptionSetSTZWriterByFileName(stzFile));
             var fromStz = signals.CreateSignalDescriptionSet();
             fromStz.Load(signals.CreateSignalDescriptionSetSTZReaderByFileName(stzFile));
@@ -97,6 +98,12 @@ namespace TestBench.Tests
             readers.Add(generators.CreateSignalGeneratorSTIReaderByFileName(Path.Combine(_folder, "generator.sti")));
             generator.Save(generators.CreateSignalGeneratorSTZWriterByFileName(Path.Combine(_folder, "generator.stz")));
             readers.Add(generators.CreateSignalGeneratorSTZReaderByFileName(Path.Combine(_folder, "generator.stz")));
+            var stiWriter = generators.CreateSignalGeneratorSTIWriter();
+            generator.Save(stiWriter);
+            readers.Add(generators.CreateSignalGeneratorSTIReaderByFileName(stiWriter.FileName));
+            var stzWriter = generators.CreateSignalGeneratorSTZWriter();
+            generator.Save(stzWriter);
+            readers.Add(generators.CreateSignalGeneratorSTZReaderByFileName(stzWriter.FileName));
 
             foreach (var reader in readers)
             {
@@ -106,6 +113,8 @@ namespace TestBench.Tests
                 Assert.Equal("Owner=test", Describe(read.CustomProperties));
                 Assert.Equal(Describe(signal, true), Describe(read.SignalDescriptionSet.GetByName("Speed"), true));
             }
+            File.Delete(stiWriter.FileName);
+            File.Delete(stzWriter.FileName);
         }
 
         [Fact]

@@ -1,4 +1,6 @@
 using System;
+using System.Globalization;
+using System.IO;
 using System.Linq;
 using ASAM.XIL.Interfaces.Testbench.Common.Error;
 using ASAM.XIL.Interfaces.Testbench.Common.Signal;
@@ -109,6 +111,29 @@ namespace TestBench.Tests
         public void AnEmptySetGivesNoValue()
         {
             Assert.Null(Signals.CreateSignalDescriptionSet().CreateSignalGroupValue(10.0));
+        }
+
+        [Fact]
+        public void AConditionTimeoutReadFromStiEndsItsSegmentUnderACommaCulture()
+        {
+            string folder = Directory.CreateTempSubdirectory("values").FullName;
+            string file = Path.Combine(folder, "hold.sti");
+            var set = Signals.CreateSignalDescriptionSet();
+            set.Add(Signal("Hold", Signals.CreateConstSegmentBySymbols(C(1.0), _testBench.WatcherFactory.CreateConditionWatcher("0 > 1", null), C(2.0)), Signals.CreateConstSegmentBySymbols(C(0.5), null, C(5.0))));
+            set.Save(Signals.CreateSignalDescriptionSetSTIWriterByFileName(file));
+            File.WriteAllText(file, File.ReadAllText(file).Replace("<Timeout>-1</Timeout>", "<Timeout>0.25</Timeout>"));
+            var culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                var value = Signals.CreateSignalDescriptionSetByReader(Signals.CreateSignalDescriptionSetSTIReaderByFileName(file)).GetByName("Hold").CreateSignalValue(10.0);
+                Assert.Equal(new[] { 2.0, 2, 2, 5, 5, 5, 5, 5 }, Values(value.FcnValues));
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+                Directory.Delete(folder, true);
+            }
         }
     }
 }

@@ -232,7 +232,7 @@ namespace ASAM.XIL.Implementation.VeriStand.Testbench.Common.Signal
 
             if (false == Enum.IsDefined(typeof(InterpolationTypes), interpolation))
             {
-                throw new System.ArgumentNullException("interpolation");
+                throw new System.ArgumentOutOfRangeException("interpolation");
             }
 
             if (null == start)

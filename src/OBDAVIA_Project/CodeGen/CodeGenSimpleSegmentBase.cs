@@ -4,6 +4,7 @@ using NationalInstruments.VeriStand.Data;
 using NationalInstruments.VeriStand.RealTimeSequenceDefinitionApi;
 using NationalInstruments.VeriStand.RealTimeSequenceDefinitionApiUtilities;
 using System.Collections.Generic;
+using System.Globalization;
 using ASAM.XIL.Interfaces.Testbench.Common.WatcherHandling;
 
 namespace ASAM.XIL.Implementation.VeriStand.TestBench.Common.Signal.ELNELIOSeqUtilities
@@ -155,7 +156,7 @@ namespace ASAM.XIL.Implementation.VeriStand.TestBench.Common.Signal.ELNELIOSeqUt
                 string condition;
                 if (conditionWatcher.TimeOut > 0.0)
                 {
-                    condition = $"({expression.ExpressionString}) || (seqtime() > ({_startTimeVarName} + {conditionWatcher.TimeOut}))";
+                    condition = $"({expression.ExpressionString}) || (seqtime() > ({_startTimeVarName} + {conditionWatcher.TimeOut.ToString(CultureInfo.InvariantCulture)}))";
                 }
                 else
                 {

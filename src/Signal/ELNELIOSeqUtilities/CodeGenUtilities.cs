@@ -115,7 +115,7 @@ namespace ASAM.XIL.Implementation.VeriStand.TestBench.Common.Signal.ELNELIOSeqUt
                     fs.Write(resource, 0, resource.Length);
                 }
 
-                _sequenceResources.Add(name, path);
+                _sequenceResources[name] = path;
                 return path;
             }
         }

@@ -29,7 +29,7 @@ namespace ASAM.XIL.Implementation.VeriStand.TestBench.Common.SignalGenerator
         /// <summary>
         /// Initializes a new instance of the <see cref="ELNELIOSignalGeneratorSTIWriter"/> class.
         /// </summary>
-        public ELNELIOSignalGeneratorSTIWriter() : this(Path.GetTempFileName())
+        public ELNELIOSignalGeneratorSTIWriter() : this(Path.Combine(Path.GetTempPath(), Path.GetRandomFileName()))
         {
         }
 

@@ -31,7 +31,7 @@ namespace ASAM.XIL.Implementation.VeriStand.TestBench.Common.SignalGenerator
         /// <summary>
         /// Initializes a new instance of the <see cref="ELNELIOSignalGeneratorSTZWriter"/> class.
         /// </summary>
-        public ELNELIOSignalGeneratorSTZWriter() : this(Path.GetTempFileName())
+        public ELNELIOSignalGeneratorSTZWriter() : this(Path.Combine(Path.GetTempPath(), Path.GetRandomFileName()))
         {
         }
 

@@ -47,12 +47,12 @@ namespace ASAM.XIL.Implementation.VeriStand.TestBench.Common.Signal.STI
                 throw new DependenciesCycleException();
             }
 
-            this.signalGeneratorSti = this.ConvertSignalGenerator(signalGenerator);
-
             if (String.IsNullOrEmpty(this.matFilesDir))
             {
                 this.matFilesDir = Path.GetTempPath();
             }
+
+            this.signalGeneratorSti = this.ConvertSignalGenerator(signalGenerator);
         }
 
         public SignalDescriptionFile SignalDescriptionFile

@@ -52,18 +52,23 @@ namespace ASAM.XIL.Implementation.VeriStand.TestBench.Common.Signal.STI
 
             Directory.CreateDirectory(tempDir);
 
-            // Save an STI file containing just the Signal Description data and zip it up in STZ
-            new ELNELIOSignalGeneratorSTIWriter(Path.Combine(tempDir, string.Format("{0}.sti", Path.GetFileNameWithoutExtension(fileName)))).Save(signalGenerator);
-
-            ZipStzFile(fileName, tempDir);
-
             try
             {
-                Directory.Delete(tempDir, true);
+                // Save an STI file containing just the Signal Description data and zip it up in STZ
+                new ELNELIOSignalGeneratorSTIWriter(Path.Combine(tempDir, string.Format("{0}.sti", Path.GetFileNameWithoutExtension(fileName)))).Save(signalGenerator);
+
+                ZipStzFile(fileName, tempDir);
             }
-            catch (Exception)
+            finally
             {
-                // This can happen when the temporary folder/files cannot be deleted, due to an external process having a lock on one of them
+                try
+                {
+                    Directory.Delete(tempDir, true);
+                }
+                catch (Exception)
+                {
+                    // This can happen when the temporary folder/files cannot be deleted, due to an external process having a lock on one of them
+                }
             }
         }
 
@@ -213,7 +218,10 @@ namespace ASAM.XIL.Implementation.VeriStand.TestBench.Common.Signal.STI
         {
             try
             {
-                ZipFile.CreateFromDirectory(filesToZipDirectory, stzFilePath);
+                using (var stzStream = new FileStream(stzFilePath, FileMode.Create))
+                {
+                    ZipFile.CreateFromDirectory(filesToZipDirectory, stzStream);
+                }
             }
             catch (Exception e)
             {

@@ -20,6 +20,10 @@ namespace ASAM.XIL.Implementation.VeriStand.TestBench.Common.Signal.ELNELIOSeqUt
                 signalDescription
             };
             ISignalGroupValue tmp = CreateSignalGroupValue(descriptionSet, sampleRate);
+            if (tmp == null)
+            {
+                throw new NationalInstruments.VeriStand.UnexpectedErrorException();
+            }
             return new SignalValue(tmp.XVector, tmp.GetYVectorByIndex(0));
         }
 
