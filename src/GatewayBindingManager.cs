@@ -115,8 +115,8 @@ namespace ASAM.XIL.Implementation.VeriStand.TestBench
         {
             NodeInfo[] retrievedSystemNodes;
             CheckForError(WorkspaceInterface.GetSystemNodeChannelList(string.Empty, out retrievedSystemNodes));
-            string fromGetSystemNodes(NodeInfo x) { return x.FullPath; }
-            return retrievedSystemNodes.Select(fromGetSystemNodes).ToList();
+            string toFullPath(NodeInfo x) { return x.FullPath; }
+            return retrievedSystemNodes.Select(toFullPath).ToList();
         }
 
         internal DataArray GetChannelValue(string channel)
@@ -221,7 +221,7 @@ namespace ASAM.XIL.Implementation.VeriStand.TestBench
 
                 var waitingPeriod = (1.0 / dataRate) * 1.5;
 
-                var endWaitTime = DateTime.Now;
+                var startWaitTime = DateTime.Now;
                 TimeSpan waitingTime;
                 do
                 {
@@ -231,7 +231,7 @@ namespace ASAM.XIL.Implementation.VeriStand.TestBench
                     }
 
                     Thread.Sleep(10);
-                    waitingTime = DateTime.Now - endWaitTime;
+                    waitingTime = DateTime.Now - startWaitTime;
                 } while (waitingTime.TotalSeconds < waitingPeriod);
             }
         }
@@ -376,8 +376,8 @@ namespace ASAM.XIL.Implementation.VeriStand.TestBench
             {
                 throw new VeriStandException(ErrorCode.SystemDefinationFileNotSupported);
             }
-            string resultFromMethod(BaseNode x) { return x.NodePath; }
-            return SystemDefinition.Root.FindChildrenByGUID("03D3BABE-1485-13A6-56C34B877844B2C1").Select(resultFromMethod).ToArray();
+            string toNodePath(BaseNode x) { return x.NodePath; }
+            return SystemDefinition.Root.FindChildrenByGUID("03D3BABE-1485-13A6-56C34B877844B2C1").Select(toNodePath).ToArray();
         }
 
         private string[] GetModelStatusChannels()
@@ -386,15 +386,15 @@ namespace ASAM.XIL.Implementation.VeriStand.TestBench
             {
                 throw new VeriStandException(ErrorCode.SystemDefinationFileNotSupported);
             }
-            string resultFromMethod(BaseNode x) { return x.NodePath; }
-            return SystemDefinition.Root.FindChildrenByGUID("03D3BB6A-1485-13A6-5643A7AFDA3A2658").Select(resultFromMethod).ToArray();
+            string toNodePath(BaseNode x) { return x.NodePath; }
+            return SystemDefinition.Root.FindChildrenByGUID("03D3BB6A-1485-13A6-5643A7AFDA3A2658").Select(toNodePath).ToArray();
         }
 
         private void GetAllChannelData()
         {
             CheckForError(WorkspaceInterface.GetSystemNodeChannelList(string.Empty, out NodeInfo[] allInfos));
-            string fromGetSystemNodes(NodeInfo x) { return x.FullPath; }
-            AddChannelInfoToCache(allInfos, allInfos.Select(fromGetSystemNodes).ToList());
+            string toFullPath(NodeInfo x) { return x.FullPath; }
+            AddChannelInfoToCache(allInfos, allInfos.Select(toFullPath).ToList());
         }
 
         private void AddChannelInfoToCache(NodeInfo[] infos, IList<string> channelsToGet, bool forceCacheUpdate = false)
