@@ -299,8 +299,7 @@ namespace ASAM.XIL.Implementation.VeriStand.TestBench
                 throw new GatewayNotOnLocalhostException();
             }
 
-            var sps = InterfaceFactory.TheInstance.GetIStimulusProfileSession(GatewayIP, sessionName, sequences, string.Empty);
-            return sps;
+            return InterfaceFactory.TheInstance.GetIStimulusProfileSession(GatewayIP, sessionName, sequences, string.Empty);
         }
 
         #endregion Stimulus Profile Session
@@ -346,8 +345,7 @@ namespace ASAM.XIL.Implementation.VeriStand.TestBench
 
             foreach (var ctrl in SystemDefinition.Root.GetTargets().GetTargetList())
             {
-                var name = ctrl.Name;
-                names.Add(name);
+                names.Add(ctrl.Name);
             }
 
             return names.ToArray();
