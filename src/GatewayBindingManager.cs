@@ -375,7 +375,7 @@ namespace ASAM.XIL.Implementation.VeriStand.TestBench
                 throw new VeriStandException(ErrorCode.SystemDefinationFileNotSupported);
             }
             string toNodePath(BaseNode x) { return x.NodePath; }
-            return SystemDefinition.Root.FindChildrenByGUID("03D3BABE-1485-13A6-56C34B877844B2C1").Select(toNodePath).ToArray();
+            return SystemDefinition.Root.FindChildrenByGUID(VeriStandGlobalStrings.ModelCommandGuid).Select(toNodePath).ToArray();
         }
 
         private string[] GetModelStatusChannels()
