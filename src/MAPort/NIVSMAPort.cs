@@ -388,10 +388,10 @@ namespace ASAM.XIL.Implementation.VeriStand.TestBench.MAPort
 		{
 			CheckMAPortState(eSIMULATION_STOPPED, eSIMULATION_RUNNING);
 
-			DataType back = default(DataType);
+			DataType dataType = default(DataType);
 			try
 			{
-				back = GatewayBindingManager.GetChannelDataType(variableName);
+				dataType = GatewayBindingManager.GetChannelDataType(variableName);
 			}
 			catch (ChannelNotFoundException e)
 			{
@@ -402,7 +402,7 @@ namespace ASAM.XIL.Implementation.VeriStand.TestBench.MAPort
 				throw Create_eMA_COULD_NOT_GET_DATA_TYPE(e, variableName);
 			}
 
-			return back;
+			return dataType;
 		}
 
 		/// <inheritdoc/>
