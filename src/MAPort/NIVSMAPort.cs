@@ -358,7 +358,7 @@ namespace ASAM.XIL.Implementation.VeriStand.TestBench.MAPort
 
 			try
 			{
-				double rate = Convert.ToDouble(taskName.Substring(4)); //strip task to int (e.g. task1000 --> 1000 Hz)
+				double rate = Convert.ToDouble(taskName.Substring(VeriStandConfiguration.TaskNamePrefix.Length)); //strip task to int (e.g. task1000 --> 1000 Hz)
 
 				capture = new ELNELIOCapture(this, GatewayBindingManager, taskName, rate);
 				return capture;
@@ -513,7 +513,7 @@ namespace ASAM.XIL.Implementation.VeriStand.TestBench.MAPort
 			{
 				if (_taskInfos.Any(p => p.Name == curTask) == false)
 				{
-					int curTaskSubStrPos = "Task".Length; //find the position where the integer number begins in the string
+					int curTaskSubStrPos = VeriStandConfiguration.TaskNamePrefix.Length; //find the position where the integer number begins in the string
 					double rate = Convert.ToDouble(curTask.Substring(curTaskSubStrPos)); //convert to integer
 					_taskInfos.Add(new TaskInfo(curTask, 1 / rate, default(TaskType)));
 				}
