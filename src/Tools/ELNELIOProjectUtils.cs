@@ -49,9 +49,9 @@ namespace ASAM.XIL.Implementation.VeriStand.TestBench.Tools
         public static Error CloseActiveProjects()
         {
             Error result = ErrorCode.NoError;
-            foreach(string project in GetActiveProjects())
+            foreach(string projectPath in GetActiveProjects())
             {
-                IProject projectInstance = InterfaceFactory.TheInstance.GetIProject(KLocalhost, project, string.Empty, string.Empty, out result);
+                IProject projectInstance = InterfaceFactory.TheInstance.GetIProject(KLocalhost, projectPath, string.Empty, string.Empty, out result);
 
                 if(result.IsError)
                 {
