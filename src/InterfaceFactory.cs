@@ -139,9 +139,9 @@ namespace ASAM.XIL.Implementation.VeriStand.TestBench
         /// <summary>
         /// Gets or sets The <see cref="IProject"/>.
         /// </summary>
-        internal IProject GetIProject(string gatewayIP, string projName, string userName, string pwd, out Error projectError)
+        internal IProject GetIProject(string gatewayIP, string projectPath, string userName, string pwd, out Error projectError)
         {
-            return FactoryRef.GetIProject(gatewayIP, projName, userName, pwd, out projectError);
+            return FactoryRef.GetIProject(gatewayIP, projectPath, userName, pwd, out projectError);
         }
 
         /// <summary>
