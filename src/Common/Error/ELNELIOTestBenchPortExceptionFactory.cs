@@ -18,8 +18,8 @@ namespace ASAM.XIL.Implementation.VeriStand.TestBench.Common.Error
         /// <returns></returns>       
         public static TestbenchPortException Create_eCOMMON_VARIABLE_NOT_FOUND(Exception innerException, string variable, UInt64 vendorCode = 0, string vendorMessage = null)
         {
-            TestbenchPortException smallException = TestbenchPortExceptionFactory.Create_eCOMMON_VARIABLE_NOT_FOUND(variable);
-            return new TestbenchPortException_impl(innerException, smallException.Code, smallException.CodeDescription,
+            TestbenchPortException commonException = TestbenchPortExceptionFactory.Create_eCOMMON_VARIABLE_NOT_FOUND(variable);
+            return new TestbenchPortException_impl(innerException, commonException.Code, commonException.CodeDescription,
                 vendorCode, vendorMessage);
         }
 
@@ -35,8 +35,8 @@ namespace ASAM.XIL.Implementation.VeriStand.TestBench.Common.Error
         public static TestbenchPortException Create_eMA_COULD_NOT_READ_VARIABLE(Exception innerException,
                                                                           string variable, UInt64 vendorCode = 0, string vendorMessage = null)
         {
-            var smallException = $"Could not read the variable '{variable}'.";
-            return new TestbenchPortException_impl(innerException, 8066, smallException, vendorCode, vendorMessage);
+            var message = $"Could not read the variable '{variable}'.";
+            return new TestbenchPortException_impl(innerException, 8066, message, vendorCode, vendorMessage);
 
         }
         /// <summary>
@@ -46,8 +46,8 @@ namespace ASAM.XIL.Implementation.VeriStand.TestBench.Common.Error
         /// <returns></returns>        
         public static TestbenchPortException Create_eCOMMON_PORT_CONFIGURATION_FAILED(ErrorCode vendorErrCode, string vendorCodeDescription)
         {
-            TestbenchPortException smallException = TestbenchPortExceptionFactory.Create_eCOMMON_PORT_CONFIGURATION_FAILED();
-            return new TestbenchPortException_impl(null, smallException.Code, smallException.CodeDescription,
+            TestbenchPortException commonException = TestbenchPortExceptionFactory.Create_eCOMMON_PORT_CONFIGURATION_FAILED();
+            return new TestbenchPortException_impl(null, commonException.Code, commonException.CodeDescription,
                 VendorCode2ULong(vendorErrCode), vendorCodeDescription);
         }
 
@@ -58,8 +58,8 @@ namespace ASAM.XIL.Implementation.VeriStand.TestBench.Common.Error
         /// <returns></returns>        
         public static TestbenchPortException Create_eCOMMON_PORT_CONFIGURATION_FAILED(uint vendorErrCode, string vendorCodeDescription)
         {
-            TestbenchPortException smallException = TestbenchPortExceptionFactory.Create_eCOMMON_PORT_CONFIGURATION_FAILED();
-            return new TestbenchPortException_impl(null, smallException.Code, smallException.CodeDescription,
+            TestbenchPortException commonException = TestbenchPortExceptionFactory.Create_eCOMMON_PORT_CONFIGURATION_FAILED();
+            return new TestbenchPortException_impl(null, commonException.Code, commonException.CodeDescription,
                 vendorErrCode, vendorCodeDescription);
         }
 
@@ -70,9 +70,9 @@ namespace ASAM.XIL.Implementation.VeriStand.TestBench.Common.Error
         /// <returns></returns>
         public static TestbenchPortException Create_eCOMMON_PORT_CONFIGURATION_FAILED(Exception innerEx)
         {
-            TestbenchPortException smallException = TestbenchPortExceptionFactory.Create_eCOMMON_PORT_CONFIGURATION_FAILED();
+            TestbenchPortException commonException = TestbenchPortExceptionFactory.Create_eCOMMON_PORT_CONFIGURATION_FAILED();
 
-            return new TestbenchPortException_impl(innerEx, smallException.Code, smallException.CodeDescription,
+            return new TestbenchPortException_impl(innerEx, commonException.Code, commonException.CodeDescription,
                 0, string.Empty);
         }
 
@@ -87,17 +87,17 @@ namespace ASAM.XIL.Implementation.VeriStand.TestBench.Common.Error
         public static TestbenchPortException Create_eCOMMON_OTHER_FAIL(Exception innerException, string errMessage = null,
                                                                        UInt64 vendorErrCode = 0, string vendorMessage = "")
         {
-            string smallException = null;
+            string message = null;
             if (errMessage != null)
             {
-                smallException = $"Error {errMessage}.";
+                message = $"Error {errMessage}.";
             }
             else
             {
-                smallException = "Unknown error";
+                message = "Unknown error";
             }
 
-            return new TestbenchPortException_impl(innerException, 1999, smallException, vendorErrCode, vendorMessage);
+            return new TestbenchPortException_impl(innerException, 1999, message, vendorErrCode, vendorMessage);
         }
 
         /// <summary>
@@ -108,8 +108,8 @@ namespace ASAM.XIL.Implementation.VeriStand.TestBench.Common.Error
         /// <returns></returns>
         public static TestbenchPortException Create_eMA_COULD_NOT_WRITE_VARIABLE(Exception initialException, string varName)
         {
-            var smallException = $"Could not write the variable {varName}.";
-            return new TestbenchPortException_impl(initialException, 8069, smallException, 0, string.Empty);
+            var message = $"Could not write the variable {varName}.";
+            return new TestbenchPortException_impl(initialException, 8069, message, 0, string.Empty);
         }
 
         /// <summary>
@@ -119,8 +119,8 @@ namespace ASAM.XIL.Implementation.VeriStand.TestBench.Common.Error
 
         public static TestbenchPortException Create_eCOMMON_FILE_ACCESS_ERROR(Exception innerEx, string file)
         {
-            TestbenchPortException smallException = TestbenchPortExceptionFactory.Create_eCOMMON_FILE_ACCESS_ERROR(file);
-            return new TestbenchPortException_impl(innerEx, smallException.Code, smallException.CodeDescription, 0, string.Empty);
+            TestbenchPortException commonException = TestbenchPortExceptionFactory.Create_eCOMMON_FILE_ACCESS_ERROR(file);
+            return new TestbenchPortException_impl(innerEx, commonException.Code, commonException.CodeDescription, 0, string.Empty);
         }
 
         /// <summary>
@@ -132,8 +132,8 @@ namespace ASAM.XIL.Implementation.VeriStand.TestBench.Common.Error
         /// <returns></returns>
         public static TestbenchPortException Create_eCOMMON_INVALID_PORT_SETTING(Exception innerEx, ErrorCode vendorErrCode = 0, string vendorMessage = null)
         {
-            TestbenchPortException smallException = TestbenchPortExceptionFactory.Create_eCOMMON_INVALID_PORT_SETTING();
-            return new TestbenchPortException_impl(innerEx, smallException.Code, smallException.CodeDescription,
+            TestbenchPortException commonException = TestbenchPortExceptionFactory.Create_eCOMMON_INVALID_PORT_SETTING();
+            return new TestbenchPortException_impl(innerEx, commonException.Code, commonException.CodeDescription,
                 VendorCode2ULong(vendorErrCode), vendorMessage == null ? string.Empty : vendorMessage);
         }
 
@@ -143,8 +143,8 @@ namespace ASAM.XIL.Implementation.VeriStand.TestBench.Common.Error
         /// <returns></returns>        
         public static TestbenchPortException Create_eMA_START_SIMULATION_FAILED(Exception innerException, ErrorCode vendorErrCode = 0, string vendorMessage = null)
         {
-            var smallException = $"Failed to start the simulation.";
-            return new TestbenchPortException_impl(innerException, 8070, smallException,
+            var message = $"Failed to start the simulation.";
+            return new TestbenchPortException_impl(innerException, 8070, message,
                 VendorCode2ULong(vendorErrCode), vendorMessage == null ? string.Empty : vendorMessage);
         }
 
@@ -154,8 +154,8 @@ namespace ASAM.XIL.Implementation.VeriStand.TestBench.Common.Error
         /// <returns></returns>
         public static TestbenchPortException Create_eMA_STOP_SIMULATION_FAILED(Exception innerException, ErrorCode vendorErrCode = 0, string vendorMessage = null)
         {
-            var smallException = $"Failed to stop the simulation.";
-            return new TestbenchPortException_impl(innerException, 8071, smallException,
+            var message = $"Failed to stop the simulation.";
+            return new TestbenchPortException_impl(innerException, 8071, message,
                 VendorCode2ULong(vendorErrCode), vendorMessage == null ? string.Empty : vendorMessage);
         }
 
@@ -166,8 +166,8 @@ namespace ASAM.XIL.Implementation.VeriStand.TestBench.Common.Error
         /// <returns></returns> 
         public static TestbenchPortException Create_eMA_COULD_NOT_GET_DATA_TYPE(Exception innerException, string variable, UInt64 vendorCode = 0, string vendorMessage = null)
         {
-            var smallException = $"Could not get the data type of the variable '{variable}'";
-            return new TestbenchPortException_impl(innerException, 8065, smallException, vendorCode, vendorMessage);
+            var message = $"Could not get the data type of the variable '{variable}'";
+            return new TestbenchPortException_impl(innerException, 8065, message, vendorCode, vendorMessage);
         }
 
         /// <summary>
@@ -179,9 +179,9 @@ namespace ASAM.XIL.Implementation.VeriStand.TestBench.Common.Error
         /// <returns>The newly created TestbenchPortException.</returns>
         public static TestbenchPortException Create_eCOMMON_LOAD_FAILED(Exception innerException, string reason)
         {
-            var smallException = TestbenchPortExceptionFactory.Create_eCOMMON_LOAD_FAILED(reason);
-            return new TestbenchPortException_impl(innerException, smallException.Code, smallException.CodeDescription,
-                smallException.VendorCode, smallException.VendorCodeDescription);
+            var commonException = TestbenchPortExceptionFactory.Create_eCOMMON_LOAD_FAILED(reason);
+            return new TestbenchPortException_impl(innerException, commonException.Code, commonException.CodeDescription,
+                commonException.VendorCode, commonException.VendorCodeDescription);
         }
 
         /// <summary>
@@ -194,8 +194,8 @@ namespace ASAM.XIL.Implementation.VeriStand.TestBench.Common.Error
         /// <returns></returns>
         public static TestbenchPortException Create_eCOMMON_CREATE_SIGNALVALUE_FAILED(Exception innerException, UInt64 vendorCode, string vendorDescription)
         {
-            var smallException = TestbenchPortExceptionFactory.Create_eCOMMON_CREATE_SIGNALVALUE_FAILED();
-            return new TestbenchPortException_impl(innerException, smallException.Code, smallException.CodeDescription,
+            var commonException = TestbenchPortExceptionFactory.Create_eCOMMON_CREATE_SIGNALVALUE_FAILED();
+            return new TestbenchPortException_impl(innerException, commonException.Code, commonException.CodeDescription,
                 vendorCode, vendorDescription);
         }
 
@@ -209,8 +209,8 @@ namespace ASAM.XIL.Implementation.VeriStand.TestBench.Common.Error
         /// <returns>The newly created TestbenchPortException.</returns>
         public static TestbenchPortException Create_eCOMMON_CREATE_SIGNALGROUPVALUE_FAILED(Exception innerException, ulong vendorCode, string vendorDescription)
         {
-            TestbenchPortException smallException = TestbenchPortExceptionFactory.Create_eCOMMON_CREATE_SIGNALGROUPVALUE_FAILED();
-            return new TestbenchPortException_impl(innerException, smallException.Code, smallException.CodeDescription,
+            TestbenchPortException commonException = TestbenchPortExceptionFactory.Create_eCOMMON_CREATE_SIGNALGROUPVALUE_FAILED();
+            return new TestbenchPortException_impl(innerException, commonException.Code, commonException.CodeDescription,
                 vendorCode, vendorDescription);
         }
         #endregion
