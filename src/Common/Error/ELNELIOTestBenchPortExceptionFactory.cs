@@ -221,10 +221,10 @@ namespace ASAM.XIL.Implementation.VeriStand.TestBench.Common.Error
 
             if (ex is VeriStandException)
             {
-                errMessage = ((VeriStandException)ex).Message;
+                errMessage = ex.Message;
                 errCode = ((VeriStandException)ex).Code;
 
-                Exception baseEx = ((VeriStandException)ex).GetBaseException();
+                Exception baseEx = ex.GetBaseException();
 
                 if (baseEx != null && baseEx != ex && !string.IsNullOrEmpty(baseEx.Message))
                 {
