@@ -370,13 +370,12 @@ namespace ASAM.XIL.Implementation.VeriStand.TestBench.Tools
                 var list = new List<IList<double>>();
                 for (var i = 0; i < rows; i++)
                 {
-                    var l = new List<double>();
+                    var row = new List<double>();
                     for (var j = 0; j < cols; j++)
                     {
-                        var val = matrix[i, j];
-                        l.Add(val);
+                        row.Add(matrix[i, j]);
                     }
-                    list.Add(l);
+                    list.Add(row);
                 }
 
                 switch (outputDataType)
