@@ -453,13 +453,12 @@ namespace ASAM.XIL.Implementation.VeriStand.TestBench
                             }
                         case ModelParameterTypeGuid:
                             {
-                                if (!(foundNode is ModelParameter mp) || !(foundNode.BaseNodeType is ChannelType))
+                                if (!(foundNode is ModelParameter modelParameter) || !(foundNode.BaseNodeType is ChannelType))
                                 {
                                     throw new ChannelNotFoundException();
                                 }
 
                                 channelType = foundNode.BaseNodeType as ChannelType;
-                                var modelParameter = (ModelParameter)foundNode;
                                 isParameter = true;
                                 isWritable = true;
                                 expression = modelParameter.Expression;
