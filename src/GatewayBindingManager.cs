@@ -115,8 +115,8 @@ namespace ASAM.XIL.Implementation.VeriStand.TestBench
         {
             NodeInfo[] retrievedSystemNodes;
             CheckForError(WorkspaceInterface.GetSystemNodeChannelList(string.Empty, out retrievedSystemNodes));
-            string fromGetSystemNodes(NodeInfo x) { return x.FullPath; }
-            return retrievedSystemNodes.Select(fromGetSystemNodes).ToList();
+            string toFullPath(NodeInfo x) { return x.FullPath; }
+            return retrievedSystemNodes.Select(toFullPath).ToList();
         }
 
         internal DataArray GetChannelValue(string channel)
@@ -221,7 +221,7 @@ namespace ASAM.XIL.Implementation.VeriStand.TestBench
 
                 var waitingPeriod = (1.0 / dataRate) * 1.5;
 
-                var endWaitTime = DateTime.Now;
+                var startWaitTime = DateTime.Now;
                 TimeSpan waitingTime;
                 do
                 {
@@ -231,7 +231,7 @@ namespace ASAM.XIL.Implementation.VeriStand.TestBench
                     }
 
                     Thread.Sleep(10);
-                    waitingTime = DateTime.Now - endWaitTime;
+                    waitingTime = DateTime.Now - startWaitTime;
                 } while (waitingTime.TotalSeconds < waitingPeriod);
             }
         }
@@ -299,8 +299,7 @@ namespace ASAM.XIL.Implementation.VeriStand.TestBench
                 throw new GatewayNotOnLocalhostException();
             }
 
-            var sps = InterfaceFactory.TheInstance.GetIStimulusProfileSession(GatewayIP, sessionName, sequences, string.Empty);
-            return sps;
+            return InterfaceFactory.TheInstance.GetIStimulusProfileSession(GatewayIP, sessionName, sequences, string.Empty);
         }
 
         #endregion Stimulus Profile Session
@@ -346,8 +345,7 @@ namespace ASAM.XIL.Implementation.VeriStand.TestBench
 
             foreach (var ctrl in SystemDefinition.Root.GetTargets().GetTargetList())
             {
-                var name = ctrl.Name;
-                names.Add(name);
+                names.Add(ctrl.Name);
             }
 
             return names.ToArray();
@@ -376,8 +374,8 @@ namespace ASAM.XIL.Implementation.VeriStand.TestBench
             {
                 throw new VeriStandException(ErrorCode.SystemDefinationFileNotSupported);
             }
-            string resultFromMethod(BaseNode x) { return x.NodePath; }
-            return SystemDefinition.Root.FindChildrenByGUID("03D3BABE-1485-13A6-56C34B877844B2C1").Select(resultFromMethod).ToArray();
+            string toNodePath(BaseNode x) { return x.NodePath; }
+            return SystemDefinition.Root.FindChildrenByGUID(VeriStandGlobalStrings.ModelCommandGuid).Select(toNodePath).ToArray();
         }
 
         private string[] GetModelStatusChannels()
@@ -386,15 +384,15 @@ namespace ASAM.XIL.Implementation.VeriStand.TestBench
             {
                 throw new VeriStandException(ErrorCode.SystemDefinationFileNotSupported);
             }
-            string resultFromMethod(BaseNode x) { return x.NodePath; }
-            return SystemDefinition.Root.FindChildrenByGUID("03D3BB6A-1485-13A6-5643A7AFDA3A2658").Select(resultFromMethod).ToArray();
+            string toNodePath(BaseNode x) { return x.NodePath; }
+            return SystemDefinition.Root.FindChildrenByGUID("03D3BB6A-1485-13A6-5643A7AFDA3A2658").Select(toNodePath).ToArray();
         }
 
         private void GetAllChannelData()
         {
             CheckForError(WorkspaceInterface.GetSystemNodeChannelList(string.Empty, out NodeInfo[] allInfos));
-            string fromGetSystemNodes(NodeInfo x) { return x.FullPath; }
-            AddChannelInfoToCache(allInfos, allInfos.Select(fromGetSystemNodes).ToList());
+            string toFullPath(NodeInfo x) { return x.FullPath; }
+            AddChannelInfoToCache(allInfos, allInfos.Select(toFullPath).ToList());
         }
 
         private void AddChannelInfoToCache(NodeInfo[] infos, IList<string> channelsToGet, bool forceCacheUpdate = false)
@@ -455,13 +453,12 @@ namespace ASAM.XIL.Implementation.VeriStand.TestBench
                             }
                         case ModelParameterTypeGuid:
                             {
-                                if (!(foundNode is ModelParameter mp) || !(foundNode.BaseNodeType is ChannelType))
+                                if (!(foundNode is ModelParameter modelParameter) || !(foundNode.BaseNodeType is ChannelType))
                                 {
                                     throw new ChannelNotFoundException();
                                 }
 
                                 channelType = foundNode.BaseNodeType as ChannelType;
-                                var modelParameter = (ModelParameter)foundNode;
                                 isParameter = true;
                                 isWritable = true;
                                 expression = modelParameter.Expression;
