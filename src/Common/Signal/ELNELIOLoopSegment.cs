@@ -41,7 +41,7 @@ namespace ASAM.XIL.Implementation.VeriStand.Testbench.Common.Signal
         {
             if (index >= (ulong)signalSegments.Count)
             {
-                throw TestbenchPortExceptionFactory.Create_eCOMMON_INDEX_OUT_OF_RANGE((long)index, (long)signalSegments.Count - 1);
+                throw TestbenchPortExceptionFactory.Create_eCOMMON_INDEX_OUT_OF_RANGE((long)index, signalSegments.Count - 1);
             }
             return signalSegments[(int)index];
         }
@@ -54,7 +54,7 @@ namespace ASAM.XIL.Implementation.VeriStand.Testbench.Common.Signal
             }
             if (index > (ulong)signalSegments.Count)
             {
-                throw TestbenchPortExceptionFactory.Create_eCOMMON_INDEX_OUT_OF_RANGE((long)index, (long)signalSegments.Count);
+                throw TestbenchPortExceptionFactory.Create_eCOMMON_INDEX_OUT_OF_RANGE((long)index, signalSegments.Count);
             }
             signalSegments.Insert((int)index, item);
         }
@@ -68,7 +68,7 @@ namespace ASAM.XIL.Implementation.VeriStand.Testbench.Common.Signal
         {
             if (index >= (ulong)signalSegments.Count)
             {
-                throw TestbenchPortExceptionFactory.Create_eCOMMON_INDEX_OUT_OF_RANGE((long)index, (long)signalSegments.Count - 1);
+                throw TestbenchPortExceptionFactory.Create_eCOMMON_INDEX_OUT_OF_RANGE((long)index, signalSegments.Count - 1);
             }
             ISignalSegment signalSegment = signalSegments[(int)index];
             signalSegments.RemoveAt((int)index);

@@ -102,7 +102,7 @@ namespace ASAM.XIL.Implementation.VeriStand.Testbench.Common.Signal
 
         public IEnumerator<ASAM.XIL.Interfaces.Testbench.Common.Signal.ISignalSegment> GetEnumerator()
         {
-		    return (IEnumerator<ASAM.XIL.Interfaces.Testbench.Common.Signal.ISignalSegment>) signalSegments.GetEnumerator();
+		    return signalSegments.GetEnumerator();
         }
 
 		IEnumerator IEnumerable.GetEnumerator()		

@@ -331,7 +331,7 @@ namespace ASAM.XIL.Implementation.VeriStand.Testbench.Common.Signal
         /// <returns>Enumerator</returns>
         public IEnumerator<ISignalDescription> GetEnumerator()
         {
-            return (IEnumerator<ISignalDescription>)this.signalDescriptions.GetEnumerator();
+            return this.signalDescriptions.GetEnumerator();
         }
 
 		System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator()
