@@ -81,8 +81,7 @@ namespace ASAM.XIL.Implementation.VeriStand.Testbench.Common.Signal
             }
             set
             {
-                ISymbol symbol = value;
-                if ((symbol == null) || ((symbol is IConstSymbol iConstSymbol) && (iConstSymbol.Value <= 0.0)))
+                if ((value == null) || ((value is IConstSymbol iConstSymbol) && (iConstSymbol.Value <= 0.0)))
                 {
                     throw TestbenchPortExceptionFactory.Create_eCOMMON_ARGUMENT_OUT_OF_RANGE("Period", "(0, MAX(A_FLOAT64)]");
                 }
@@ -103,8 +102,7 @@ namespace ASAM.XIL.Implementation.VeriStand.Testbench.Common.Signal
             }
             set
             {
-                ISymbol symbol = value;
-                if (symbol == null || (symbol is IConstSymbol iConstSymbol && (iConstSymbol.Value < -1.0 || iConstSymbol.Value > 1.0)))
+                if (value == null || (value is IConstSymbol iConstSymbol && (iConstSymbol.Value < -1.0 || iConstSymbol.Value > 1.0)))
                 {
                     throw TestbenchPortExceptionFactory.Create_eCOMMON_ARGUMENT_OUT_OF_RANGE("Phase", "[-1.0, +1.0]");
                 }

@@ -106,8 +106,7 @@ namespace ASAM.XIL.Implementation.VeriStand.Testbench.Common.Signal
 
             try
             {
-                var result = new ELNELIOSignalDescriptionSetSTIReader(fileName);
-                return result;
+                return new ELNELIOSignalDescriptionSetSTIReader(fileName);
             }
             catch (Exception ex)
             {
@@ -127,8 +126,7 @@ namespace ASAM.XIL.Implementation.VeriStand.Testbench.Common.Signal
 
             try
             {
-                var result = new ELNELIOSignalDescriptionSetSTIWriter(fileName);
-                return result;
+                return new ELNELIOSignalDescriptionSetSTIWriter(fileName);
             }
             catch (Exception ex)
             {
@@ -269,8 +267,7 @@ namespace ASAM.XIL.Implementation.VeriStand.Testbench.Common.Signal
 
             try
             {
-                var result = new ELNELIOSignalDescriptionSetSTZReader(fileName);
-                return result;
+                return new ELNELIOSignalDescriptionSetSTZReader(fileName);
             }
             catch (Exception ex)
             {
@@ -290,8 +287,7 @@ namespace ASAM.XIL.Implementation.VeriStand.Testbench.Common.Signal
 
             try
             {
-                var result = new ELNELIOSignalDescriptionSetSTZWriter(fileName);
-                return result;
+                return new ELNELIOSignalDescriptionSetSTZWriter(fileName);
             }
             catch (Exception ex)
             {

@@ -403,8 +403,7 @@ namespace ASAM.XIL.Implementation.VeriStand.TestBench.Common.Signal.STI
                 var lSegments = new List<object>();
                 foreach (var nSeg in ils)
                 {
-                    var signalD = this.ConvertSignalSegment(nSeg);
-                    lSegments.Add(signalD);
+                    lSegments.Add(this.ConvertSignalSegment(nSeg));
                 }
 
                 seg.Items = lSegments.ToArray();

@@ -336,8 +336,7 @@ namespace ASAM.XIL.Implementation.VeriStand.TestBench.Common.Signal.STI
             timeData.Attributes.Name = timeChannelName;
             floatData.Attributes.Name = dataChannelName;
 
-            SignalValue sv = new SignalValue(timeData, floatData) { Attributes = { Name = matFile } };
-            return sv;
+            return new SignalValue(timeData, floatData) { Attributes = { Name = matFile } };
         }
 
         private ELNELIOSineSegment ConvertSineSegment(SineSegmentType sisXsd)
@@ -477,14 +476,11 @@ namespace ASAM.XIL.Implementation.VeriStand.TestBench.Common.Signal.STI
 
         private ELNELIOSignalSymbol ConvertSignalSymbol(SignalSymbol signSymb)
         {
-            ELNELIOSignalSymbol result = new ELNELIOSignalSymbol
-
+            return new ELNELIOSignalSymbol
             {
                 // id to reference ( this reference is fetched from a kv map
                 Signal = idsAndRefs[signSymb.Value]
             };
-
-            return result;
         }
         #endregion
 
