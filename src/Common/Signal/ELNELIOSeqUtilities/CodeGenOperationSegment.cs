@@ -107,38 +107,38 @@ namespace ASAM.XIL.Implementation.VeriStand.TestBench.Common.Signal
                 CodeGenUtilities.AddAssignment(ifElse.IfTrue, rightSegmentActive, "2");
                 CodeGenUtilities.AddAssignment(ifElse.IfTrue, rightSegmentStart, _startTimeVarName);
 
-                IfElse ifElse2 = CodeGenUtilities.AddIfElse(_block, String.Format("{0} == {1}", _signalActiveVarName, _activationId - 1));
+                IfElse activeIfElse = CodeGenUtilities.AddIfElse(_block, String.Format("{0} == {1}", _signalActiveVarName, _activationId - 1));
 
-                CodeGenFactory.CreateSegmentCodeGen(_segment.LeftSegment, 2, _rtseq, ifElse2.IfTrue,
+                CodeGenFactory.CreateSegmentCodeGen(_segment.LeftSegment, 2, _rtseq, activeIfElse.IfTrue,
                     leftSegmentActive, leftSegmentStart, leftSegmentOutVal).GenerateCode();
 
-                CodeGenFactory.CreateSegmentCodeGen(_segment.RightSegment, 2, _rtseq, ifElse2.IfTrue,
+                CodeGenFactory.CreateSegmentCodeGen(_segment.RightSegment, 2, _rtseq, activeIfElse.IfTrue,
                     rightSegmentActive, rightSegmentStart, rightSegmentOutVal).GenerateCode();
 
-                IfElse ifElse3 = CodeGenUtilities.AddIfElse(ifElse2.IfTrue, leftSegmentActive + " + " + rightSegmentActive 
+                IfElse segmentsActiveIfElse = CodeGenUtilities.AddIfElse(activeIfElse.IfTrue, leftSegmentActive + " + " + rightSegmentActive 
                     + " > 0");
 
-                string str;
+                string operatorSymbol;
 
                 switch(_segment.Operation)
                 {
                     case OperationTypes.Multiplication:
-                        str = "*";
+                        operatorSymbol = "*";
                         break;
 
                     case OperationTypes.Addition:
-                        str = "+";
+                        operatorSymbol = "+";
                         break;
 
                     default:
                         throw new UnexpectedErrorException();
                 }
                 
-                CodeGenUtilities.AddAssignment(ifElse3.IfTrue, _outputVarName, leftSegmentOutVal + " " + str + " " + rightSegmentOutVal);
+                CodeGenUtilities.AddAssignment(segmentsActiveIfElse.IfTrue, _outputVarName, leftSegmentOutVal + " " + operatorSymbol + " " + rightSegmentOutVal);
 
-                CodeGenUtilities.AddDecrement(ifElse3.IfFalse, _signalActiveVarName); // update ActiveSignals -> update TreeLevel
+                CodeGenUtilities.AddDecrement(segmentsActiveIfElse.IfFalse, _signalActiveVarName); // update ActiveSignals -> update TreeLevel
 
-                CodeGenUtilities.AddAssignment(ifElse3.IfFalse, _startTimeVarName, "max(" + leftSegmentStart + ", " 
+                CodeGenUtilities.AddAssignment(segmentsActiveIfElse.IfFalse, _startTimeVarName, "max(" + leftSegmentStart + ", " 
                     + rightSegmentStart + ")");
             }
 

@@ -95,50 +95,50 @@ namespace ASAM.XIL.Implementation.VeriStand.TestBench.Common.Signal
                 // initialise StartTime local variable
                 CodeGenUtilities.AddAssignment(ifElse.IfTrue, startTimeVarName, _startTimeVarName);
 
-                IfElse ifElse3 = CodeGenUtilities.AddIfElse(_block, ActiveVarName + " > 0");
+                IfElse activeIfElse = CodeGenUtilities.AddIfElse(_block, ActiveVarName + " > 0");
 
                 // generate code for right signal
-                ISignalCodeGen codeGen = CodeGenFactory.CreateSignalCodeGen(_signal.RightSignal, _rtseq, ifElse3.IfTrue,
+                ISignalCodeGen rightCodeGen = CodeGenFactory.CreateSignalCodeGen(_signal.RightSignal, _rtseq, activeIfElse.IfTrue,
                     startTimeVarName, rightValueVarName);
-                codeGen.ActiveSignalsCount = ActiveVarName;
-                codeGen.GenerateCode();
+                rightCodeGen.ActiveSignalsCount = ActiveVarName;
+                rightCodeGen.GenerateCode();
 
-                CodeGenUtilities.AddAssignment(ifElse.IfTrue, codeGen.ActiveVarName, "-1");
+                CodeGenUtilities.AddAssignment(ifElse.IfTrue, rightCodeGen.ActiveVarName, "-1");
 
                 // generate code for left signal
-                ISignalCodeGen codeGen2 = CodeGenFactory.CreateSignalCodeGen(_signal.LeftSignal, _rtseq, ifElse3.IfTrue,
+                ISignalCodeGen leftCodeGen = CodeGenFactory.CreateSignalCodeGen(_signal.LeftSignal, _rtseq, activeIfElse.IfTrue,
                     startTimeVarName, leftValueVarName);
 
-                codeGen2.ActiveSignalsCount = ActiveVarName;
-                codeGen2.GenerateCode();
+                leftCodeGen.ActiveSignalsCount = ActiveVarName;
+                leftCodeGen.GenerateCode();
 
-                CodeGenUtilities.AddAssignment(ifElse.IfTrue, codeGen2.ActiveVarName, "-1");
+                CodeGenUtilities.AddAssignment(ifElse.IfTrue, leftCodeGen.ActiveVarName, "-1");
 
-                IfElse ifElse2 = CodeGenUtilities.AddIfElse(ifElse3.IfTrue, ActiveVarName + " == 0");
+                IfElse finishedIfElse = CodeGenUtilities.AddIfElse(activeIfElse.IfTrue, ActiveVarName + " == 0");
 
                 if (!String.IsNullOrEmpty(ActiveSignalsCount))
                 {
                     // this signal is nested inside another one, so the parent's active count is decremented when it finishes
-                    CodeGenUtilities.AddDecrement(ifElse2.IfTrue, ActiveSignalsCount);
+                    CodeGenUtilities.AddDecrement(finishedIfElse.IfTrue, ActiveSignalsCount);
                 }
 
-                string str;
+                string operatorSymbol;
 
                 switch(_signal.Operation)
                 {
                     case OperationTypes.Multiplication:
-                        str = "*";
+                        operatorSymbol = "*";
                         break;
 
                     case OperationTypes.Addition:
-                        str = "+";
+                        operatorSymbol = "+";
                         break;
 
                     default:
                         throw new UnexpectedErrorException();
                 }
 
-                CodeGenUtilities.AddAssignment(ifElse2.IfFalse, _outputVarName, leftValueVarName + " " + str + " " + rightValueVarName);
+                CodeGenUtilities.AddAssignment(finishedIfElse.IfFalse, _outputVarName, leftValueVarName + " " + operatorSymbol + " " + rightValueVarName);
             }
 
             #endregion
