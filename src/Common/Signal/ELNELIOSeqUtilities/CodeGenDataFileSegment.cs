@@ -238,19 +238,19 @@ namespace ASAM.XIL.Implementation.VeriStand.TestBench.Common.Signal
                         {
                             searchedValue = searchedValue / scale;
                         }
-                        int value = Array.BinarySearch(time, searchedValue);
+                        int index = Array.BinarySearch(time, searchedValue);
 
-                        if (value < 0)
+                        if (index < 0)
                         {
-                            value = ~value; // bitwise negation to get the index from the comparer
-                            value--; // results in the biggest time less than the searched timeStamp 
-                            _startTimeOffset = startTimeStamp - time[value] * scale;
+                            index = ~index; // bitwise negation to get the index from the comparer
+                            index--; // results in the biggest time less than the searched timeStamp 
+                            _startTimeOffset = startTimeStamp - time[index] * scale;
                         }
                         else
                         {
                             _startTimeOffset = 0;
                         }
-                        startIndex = (ulong)value;
+                        startIndex = (ulong)index;
                     }
 
                     // Determine the stop index
@@ -288,14 +288,14 @@ namespace ASAM.XIL.Implementation.VeriStand.TestBench.Common.Signal
                             {
                                 searchedValue = searchedValue / scale;
                             }
-                            int value = Array.BinarySearch(time, searchedValue);
+                            int index = Array.BinarySearch(time, searchedValue);
 
-                            if (value < 0)
+                            if (index < 0)
                             {
-                                value = ~value; // bitwise negation to get the index from the comparer
+                                index = ~index; // bitwise negation to get the index from the comparer
                             }
 
-                            stopIndex = (ulong)value;
+                            stopIndex = (ulong)index;
                         }
                     }
                     else if (_segment.StopTrigger is IConditionWatcher)
