@@ -72,13 +72,13 @@ namespace ASAM.XIL.Implementation.VeriStand.Testbench.Common.Signal
         {
             get 
             {
-                List<string> strLi = new List<string>();
+                List<string> names = new List<string>();
 
                 foreach (ISignalDescription sigDesc in signalDescriptions)
                 {
-                    strLi.Add(sigDesc.Name);
+                    names.Add(sigDesc.Name);
                 }
-                return strLi;
+                return names;
             }
         }
         #endregion
@@ -239,10 +239,10 @@ namespace ASAM.XIL.Implementation.VeriStand.Testbench.Common.Signal
                     (int)index,
                     signalDescriptions.Count - 1);
             }
-            ISignalDescription removedSignalDecription = signalDescriptions[(int)index];
+            ISignalDescription removedSignalDescription = signalDescriptions[(int)index];
             signalDescriptions.RemoveAt((int)index);
 
-            return removedSignalDecription;
+            return removedSignalDescription;
         }
 
         /// <summary>
