@@ -54,8 +54,8 @@ namespace ASAM.XIL.Implementation.VeriStand.Testbench.Common.Signal
             }
             set
             {
-                var value2 = value as IConstSymbol;
-                if ((value == null) || ((value2 != null) && ((value2.Value < 0.0) || (value2.Value > 1.0))))
+                var constSymbol = value as IConstSymbol;
+                if ((value == null) || ((constSymbol != null) && ((constSymbol.Value < 0.0) || (constSymbol.Value > 1.0))))
                 {
                     throw TestbenchPortExceptionFactory.Create_eCOMMON_ARGUMENT_OUT_OF_RANGE("DutyCycle", "[0.0, 1.0]");
                 }
