@@ -40,9 +40,9 @@ namespace ASAM.XIL.Implementation.VeriStand.TestBench.Common.Signal.STI
             this.matFilesDir = matFilesDir;
 
             //First stage validation
-            Stack<Object> ObjLoop = new Stack<object>();
+            Stack<Object> parents = new Stack<object>();
 
-            if (SignalUtilities.HasCycle(signalGenerator.SignalDescriptionSet, ref ObjLoop))
+            if (SignalUtilities.HasCycle(signalGenerator.SignalDescriptionSet, ref parents))
             {
                 throw new DependenciesCycleException();
             }
