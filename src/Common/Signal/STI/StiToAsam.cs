@@ -570,24 +570,24 @@ namespace ASAM.XIL.Implementation.VeriStand.TestBench.Common.Signal.STI
             return sd;
         }
 
-        private ELNELIOOperationSignalDescription ConvertOperationSignalDescription(OperationSignalDescriptionType ssdXsd,
+        private ELNELIOOperationSignalDescription ConvertOperationSignalDescription(OperationSignalDescriptionType osdXsd,
             String preprocessedID)
         {
             // since we do not know the preprocessed id after this second step was completed we need to query the already registered objects.
             // they are stored and accessed through this preprocssed.
             ELNELIOOperationSignalDescription osd = (ELNELIOOperationSignalDescription)idsAndRefs[preprocessedID];
 
-            if(ssdXsd.Operation.LeftSignal != null )
+            if(osdXsd.Operation.LeftSignal != null )
             {
-                osd.LeftSignal = idsAndRefs[ssdXsd.Operation.LeftSignal.value];
+                osd.LeftSignal = idsAndRefs[osdXsd.Operation.LeftSignal.value];
             }
 
-            if (ssdXsd.Operation.RightSignal != null)
+            if (osdXsd.Operation.RightSignal != null)
             {
-                osd.RightSignal = idsAndRefs[ssdXsd.Operation.RightSignal.value];
+                osd.RightSignal = idsAndRefs[osdXsd.Operation.RightSignal.value];
             }
 
-            osd.Operation = ConvertOperationType(ssdXsd.Operation.value);
+            osd.Operation = ConvertOperationType(osdXsd.Operation.value);
             return osd;
         }
 
