@@ -127,12 +127,12 @@ namespace ASAM.XIL.Implementation.VeriStand.TestBench.Common.Signal.STI
                 ssd.LoopCount = ssdXsd.loopCount;
             }
 
-            object[] ssgsxsds = ssdXsd.OrderedSegments;
-            if (ssgsxsds != null)
+            object[] xsdSegments = ssdXsd.OrderedSegments;
+            if (xsdSegments != null)
             {
-                foreach (object ssgsxsd in ssgsxsds)
+                foreach (object xsdSegment in xsdSegments)
                 {
-                    ISignalSegment ss = ConvertSignalSegment(ssgsxsd);
+                    ISignalSegment ss = ConvertSignalSegment(xsdSegment);
                     ssd.Add(ss);
                 }
             }
@@ -159,12 +159,12 @@ namespace ASAM.XIL.Implementation.VeriStand.TestBench.Common.Signal.STI
             ls.CustomProperties = ConvertCustomProperties(losXsd.CustomProperties);
             ls.LoopCount = losXsd.LoopCount;
 
-            object[] ssgsxsds = losXsd.Segments?.Items;
-            if (ssgsxsds != null)
+            object[] xsdSegments = losXsd.Segments?.Items;
+            if (xsdSegments != null)
             {
-                foreach (object ssgsxsd in ssgsxsds)
+                foreach (object xsdSegment in xsdSegments)
                 {
-                    ISignalSegment ss = ConvertSignalSegment(ssgsxsd);
+                    ISignalSegment ss = ConvertSignalSegment(xsdSegment);
                     ls.Add(ss);
                 }
             }
