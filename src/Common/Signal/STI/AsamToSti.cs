@@ -40,9 +40,9 @@ namespace ASAM.XIL.Implementation.VeriStand.TestBench.Common.Signal.STI
             this.matFilesDir = matFilesDir;
 
             //First stage validation
-            Stack<Object> ObjLoop = new Stack<object>();
+            Stack<Object> parents = new Stack<object>();
 
-            if (SignalUtilities.HasCycle(signalGenerator.SignalDescriptionSet, ref ObjLoop))
+            if (SignalUtilities.HasCycle(signalGenerator.SignalDescriptionSet, ref parents))
             {
                 throw new DependenciesCycleException();
             }
@@ -403,8 +403,7 @@ namespace ASAM.XIL.Implementation.VeriStand.TestBench.Common.Signal.STI
                 var lSegments = new List<object>();
                 foreach (var nSeg in ils)
                 {
-                    var signalD = this.ConvertSignalSegment(nSeg);
-                    lSegments.Add(signalD);
+                    lSegments.Add(this.ConvertSignalSegment(nSeg));
                 }
 
                 seg.Items = lSegments.ToArray();

@@ -127,12 +127,12 @@ namespace ASAM.XIL.Implementation.VeriStand.TestBench.Common.Signal.STI
                 ssd.LoopCount = ssdXsd.loopCount;
             }
 
-            object[] ssgsxsds = ssdXsd.OrderedSegments;
-            if (ssgsxsds != null)
+            object[] xsdSegments = ssdXsd.OrderedSegments;
+            if (xsdSegments != null)
             {
-                foreach (object ssgsxsd in ssgsxsds)
+                foreach (object xsdSegment in xsdSegments)
                 {
-                    ISignalSegment ss = ConvertSignalSegment(ssgsxsd);
+                    ISignalSegment ss = ConvertSignalSegment(xsdSegment);
                     ssd.Add(ss);
                 }
             }
@@ -159,12 +159,12 @@ namespace ASAM.XIL.Implementation.VeriStand.TestBench.Common.Signal.STI
             ls.CustomProperties = ConvertCustomProperties(losXsd.CustomProperties);
             ls.LoopCount = losXsd.LoopCount;
 
-            object[] ssgsxsds = losXsd.Segments?.Items;
-            if (ssgsxsds != null)
+            object[] xsdSegments = losXsd.Segments?.Items;
+            if (xsdSegments != null)
             {
-                foreach (object ssgsxsd in ssgsxsds)
+                foreach (object xsdSegment in xsdSegments)
                 {
-                    ISignalSegment ss = ConvertSignalSegment(ssgsxsd);
+                    ISignalSegment ss = ConvertSignalSegment(xsdSegment);
                     ls.Add(ss);
                 }
             }
@@ -336,8 +336,7 @@ namespace ASAM.XIL.Implementation.VeriStand.TestBench.Common.Signal.STI
             timeData.Attributes.Name = timeChannelName;
             floatData.Attributes.Name = dataChannelName;
 
-            SignalValue sv = new SignalValue(timeData, floatData) { Attributes = { Name = matFile } };
-            return sv;
+            return new SignalValue(timeData, floatData) { Attributes = { Name = matFile } };
         }
 
         private ELNELIOSineSegment ConvertSineSegment(SineSegmentType sisXsd)
@@ -477,14 +476,11 @@ namespace ASAM.XIL.Implementation.VeriStand.TestBench.Common.Signal.STI
 
         private ELNELIOSignalSymbol ConvertSignalSymbol(SignalSymbol signSymb)
         {
-            ELNELIOSignalSymbol result = new ELNELIOSignalSymbol
-
+            return new ELNELIOSignalSymbol
             {
                 // id to reference ( this reference is fetched from a kv map
                 Signal = idsAndRefs[signSymb.Value]
             };
-
-            return result;
         }
         #endregion
 
@@ -574,24 +570,24 @@ namespace ASAM.XIL.Implementation.VeriStand.TestBench.Common.Signal.STI
             return sd;
         }
 
-        private ELNELIOOperationSignalDescription ConvertOperationSignalDescription(OperationSignalDescriptionType ssdXsd,
+        private ELNELIOOperationSignalDescription ConvertOperationSignalDescription(OperationSignalDescriptionType osdXsd,
             String preprocessedID)
         {
             // since we do not know the preprocessed id after this second step was completed we need to query the already registered objects.
             // they are stored and accessed through this preprocssed.
             ELNELIOOperationSignalDescription osd = (ELNELIOOperationSignalDescription)idsAndRefs[preprocessedID];
 
-            if(ssdXsd.Operation.LeftSignal != null )
+            if(osdXsd.Operation.LeftSignal != null )
             {
-                osd.LeftSignal = idsAndRefs[ssdXsd.Operation.LeftSignal.value];
+                osd.LeftSignal = idsAndRefs[osdXsd.Operation.LeftSignal.value];
             }
 
-            if (ssdXsd.Operation.RightSignal != null)
+            if (osdXsd.Operation.RightSignal != null)
             {
-                osd.RightSignal = idsAndRefs[ssdXsd.Operation.RightSignal.value];
+                osd.RightSignal = idsAndRefs[osdXsd.Operation.RightSignal.value];
             }
 
-            osd.Operation = ConvertOperationType(ssdXsd.Operation.value);
+            osd.Operation = ConvertOperationType(osdXsd.Operation.value);
             return osd;
         }
 

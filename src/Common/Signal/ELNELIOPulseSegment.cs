@@ -54,8 +54,8 @@ namespace ASAM.XIL.Implementation.VeriStand.Testbench.Common.Signal
             }
             set
             {
-                var value2 = value as IConstSymbol;
-                if ((value == null) || ((value2 != null) && ((value2.Value < 0.0) || (value2.Value > 1.0))))
+                var constSymbol = value as IConstSymbol;
+                if ((value == null) || ((constSymbol != null) && ((constSymbol.Value < 0.0) || (constSymbol.Value > 1.0))))
                 {
                     throw TestbenchPortExceptionFactory.Create_eCOMMON_ARGUMENT_OUT_OF_RANGE("DutyCycle", "[0.0, 1.0]");
                 }
@@ -81,8 +81,7 @@ namespace ASAM.XIL.Implementation.VeriStand.Testbench.Common.Signal
             }
             set
             {
-                ISymbol symbol = value;
-                if ((symbol == null) || ((symbol is IConstSymbol iConstSymbol) && (iConstSymbol.Value <= 0.0)))
+                if ((value == null) || ((value is IConstSymbol iConstSymbol) && (iConstSymbol.Value <= 0.0)))
                 {
                     throw TestbenchPortExceptionFactory.Create_eCOMMON_ARGUMENT_OUT_OF_RANGE("Period", "(0, MAX(A_FLOAT64)]");
                 }
@@ -103,8 +102,7 @@ namespace ASAM.XIL.Implementation.VeriStand.Testbench.Common.Signal
             }
             set
             {
-                ISymbol symbol = value;
-                if (symbol == null || (symbol is IConstSymbol iConstSymbol && (iConstSymbol.Value < -1.0 || iConstSymbol.Value > 1.0)))
+                if (value == null || (value is IConstSymbol iConstSymbol && (iConstSymbol.Value < -1.0 || iConstSymbol.Value > 1.0)))
                 {
                     throw TestbenchPortExceptionFactory.Create_eCOMMON_ARGUMENT_OUT_OF_RANGE("Phase", "[-1.0, +1.0]");
                 }
