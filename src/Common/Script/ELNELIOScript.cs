@@ -218,11 +218,11 @@ namespace ASAM.XIL.Implementation.VeriStand.TestBench.Common.Script
         public void Stop()
         {
             ELNELIOTrace.Instance.TraceMsg("Enter Stop");
-            using (ManualResetEvent autoResetEvent = new ManualResetEvent(false))
+            using (ManualResetEvent waitHandle = new ManualResetEvent(false))
             {
                 var waitForScriptStateInfo = new WaitForScriptStateInfo()
                 {
-                    EventWaitHandle = autoResetEvent,
+                    EventWaitHandle = waitHandle,
                     WaitStates = new[] {ScriptState.ScriptStateTerminated, ScriptState.ScriptStateStopped}
                 };
 
@@ -241,7 +241,7 @@ namespace ASAM.XIL.Implementation.VeriStand.TestBench.Common.Script
                 }
 
                 ELNELIOTrace.Instance.TraceMsg($"Wait for state change");
-                if (!autoResetEvent.WaitOne(DefaultStateChangeTimeout))
+                if (!waitHandle.WaitOne(DefaultStateChangeTimeout))
                 {
                     lock (StateLock)
                     {
