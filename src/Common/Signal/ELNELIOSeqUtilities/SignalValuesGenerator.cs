@@ -19,12 +19,12 @@ namespace ASAM.XIL.Implementation.VeriStand.TestBench.Common.Signal.ELNELIOSeqUt
             {
                 signalDescription
             };
-            ISignalGroupValue tmp = CreateSignalGroupValue(descriptionSet, sampleRate);
-            if (tmp == null)
+            ISignalGroupValue signalGroupValue = CreateSignalGroupValue(descriptionSet, sampleRate);
+            if (signalGroupValue == null)
             {
                 throw new NationalInstruments.VeriStand.UnexpectedErrorException();
             }
-            return new SignalValue(tmp.XVector, tmp.GetYVectorByIndex(0));
+            return new SignalValue(signalGroupValue.XVector, signalGroupValue.GetYVectorByIndex(0));
         }
 
         public static ISignalGroupValue CreateSignalGroupValue(ISignalDescriptionSet signalDescriptionSet, double sampleRate)
