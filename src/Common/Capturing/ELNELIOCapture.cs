@@ -85,7 +85,7 @@ namespace ASAM.XIL.Implementation.VeriStand.TestBench.Common.Capturing
 
             // MA-Port specific methods
 
-            _userReqestedStop = false;
+            _userRequestedStop = false;
 
             // Clear here to reinit sensible default values
             ClearConfiguration();
@@ -461,13 +461,13 @@ namespace ASAM.XIL.Implementation.VeriStand.TestBench.Common.Capturing
                 throw TestbenchPortExceptionFactory.Create_eCOMMON_NO_VARIABLE();
             }
 
-            if (writer is ICaptureResultMemoryWriter writerR)
+            if (writer is ICaptureResultMemoryWriter memoryWriter)
             {
-                _captureResultWriter = new ELNELIOCaptureResultMemoryWriter(writerR);
+                _captureResultWriter = new ELNELIOCaptureResultMemoryWriter(memoryWriter);
             }
-            else if (writer is ICaptureResultMDFWriter writerT)
+            else if (writer is ICaptureResultMDFWriter mdfWriter)
             {
-                _captureResultWriter = new ELNELIOCaptureResultMDFWriter(writerT);
+                _captureResultWriter = new ELNELIOCaptureResultMDFWriter(mdfWriter);
             }
             else
             {
@@ -476,7 +476,7 @@ namespace ASAM.XIL.Implementation.VeriStand.TestBench.Common.Capturing
             }
             _captureResultWriter.ChannelDataTypeOverrides = _veristandConfiguration.ChannelDataTypeOverrides;
 
-            _userReqestedStop = false;
+            _userRequestedStop = false;
 
             // Post processing engine
 
@@ -525,7 +525,7 @@ namespace ASAM.XIL.Implementation.VeriStand.TestBench.Common.Capturing
             {
                 // MA-Port requires that Stop should work for all states but disposed
                 _stateManager.CheckCaptureState(ELNELIOCaptureState.eACTIVATED, ELNELIOCaptureState.eFINISHED, ELNELIOCaptureState.eRUNNING, ELNELIOCaptureState.eSTOPPING);
-                _userReqestedStop = true;
+                _userRequestedStop = true;
 
                 if (_stateManager.ELNELIOState == ELNELIOCaptureState.eFINISHED)
                 {
@@ -853,7 +853,7 @@ namespace ASAM.XIL.Implementation.VeriStand.TestBench.Common.Capturing
 
                     _logFilePostProcessor.ErrorEvent -= LogFilePostProcessorErrorEventHandler;
                     _captureResult = _captureResultWriter.CaptureResult;
-                    if (_userReqestedStop)
+                    if (_userRequestedStop)
                     {
                         _stateManager.ELNELIOState = ELNELIOCaptureState.eCONFIGURED;
                     }
@@ -968,17 +968,17 @@ namespace ASAM.XIL.Implementation.VeriStand.TestBench.Common.Capturing
             }
             else
             {
-                var trigger0 = new FormulaTrigger();
+                var formulaTrigger = new FormulaTrigger();
 
                 var conditionString = conditionWatcher.Condition;
-                trigger0.Formula = conditionString;
+                formulaTrigger.Formula = conditionString;
 
                 // Setup variable names in condition
                 foreach (var conditionVariable in GetConditionVariables(conditionWatcher))
                 {
                     if (conditionWatcher.Defines.TryGetValue(conditionVariable, out var channel))
                     {
-                        trigger0.AddVariableMapping(conditionVariable, channel);
+                        formulaTrigger.AddVariableMapping(conditionVariable, channel);
                     }
 
                     // else not needed, ...e.g. 'Time' was used in formulation and so have no corresponding channel
@@ -987,19 +987,19 @@ namespace ASAM.XIL.Implementation.VeriStand.TestBench.Common.Capturing
                 if (conditionWatcher.TimeOut > 0)
                 {
                     var conditionTimeoutSec = UnitsToSeconds(conditionWatcher.TimeOut);
-                    if (trigger0.Formula != string.Empty)
+                    if (formulaTrigger.Formula != string.Empty)
                     {
-                        trigger0.Formula =
-                            $"({trigger0.Formula} || seqtime() > {conditionTimeoutSec.ToString(CultureInfo.InvariantCulture)})";
+                        formulaTrigger.Formula =
+                            $"({formulaTrigger.Formula} || seqtime() > {conditionTimeoutSec.ToString(CultureInfo.InvariantCulture)})";
                     }
                     else
                     {
-                        trigger0.Formula =
+                        formulaTrigger.Formula =
                             $"seqtime() > {conditionTimeoutSec.ToString(CultureInfo.InvariantCulture)}";
                     }
                 }
 
-                trigger = trigger0;
+                trigger = formulaTrigger;
             }
 
             return trigger;
@@ -1031,7 +1031,7 @@ namespace ASAM.XIL.Implementation.VeriStand.TestBench.Common.Capturing
             }
             catch (UnauthorizedAccessException e)
             {
-                throw ELNELIOTestBenchPortExceptionFactory.Create_eCOMMON_INVALID_PORT_SETTING(e, ErrorCode.SuppliedFolderDoesNotHaveWritePermission, KWritePermissionErrror); // e.g. in linux
+                throw ELNELIOTestBenchPortExceptionFactory.Create_eCOMMON_INVALID_PORT_SETTING(e, ErrorCode.SuppliedFolderDoesNotHaveWritePermission, WritePermissionError); // e.g. in linux
             }
             
             var file = new TdmsLogFile(Path.Combine(directory, _sessionName) + ".tdms",  FileConflictOperation.eCREATE_OR_OVERWRITE);
@@ -1103,8 +1103,8 @@ namespace ASAM.XIL.Implementation.VeriStand.TestBench.Common.Capturing
         }
 
         // Cannot be given as input, allocated directly after construction by an internal call.
-        private bool _userReqestedStop;
-        private const string KWritePermissionErrror = "The specified folder does not have write permission.";
+        private bool _userRequestedStop;
+        private const string WritePermissionError = "The specified folder does not have write permission.";
 
         // The base unit to use when calling the capture. When “Ticks” is used, the specified value shall be rounded to an
         // integer multiple of the sample rate from the simulation. When “Seconds” is used, the specified value shall be in
