@@ -496,7 +496,7 @@ namespace ASAM.XIL.Implementation.VeriStand.TestBench.Common.Capturing
                 DataLoggingSessionStopHandler);
 
             var errorCode = _gatewayBindingManager.StartDataLoggingSession(_sessionName, spec);
-            if (errorCode.IsError || _stateManager.WaitForStateActivated(1000) == false)
+            if (errorCode.IsError || _stateManager.WaitForStateActivated(StateManager.DefaultStateChangeTimeoutMS) == false)
             {
                 _gatewayBindingManager.UnregisterDataLoggingEventHandlers(DataLoggingSessionStateChangeHandler, DataLoggingLogFileClosedHandler, DataLoggingSessionStopHandler);
                 if (!errorCode.IsError)
@@ -556,7 +556,7 @@ namespace ASAM.XIL.Implementation.VeriStand.TestBench.Common.Capturing
                 ELNELIOTrace.Instance.TraceMsg("Logging session is now stopped");
             }
 
-            if (wait && _stateManager.WaitForStateConfigured(1000) == false)
+            if (wait && _stateManager.WaitForStateConfigured(StateManager.DefaultStateChangeTimeoutMS) == false)
             {
                 throw TestbenchPortExceptionFactory.Create_eCOMMON_OTHER_FAIL();
             }
@@ -611,7 +611,7 @@ namespace ASAM.XIL.Implementation.VeriStand.TestBench.Common.Capturing
             if (whenFinished)
             {
                 ELNELIOTrace.Instance.TraceMsg("Waiting for capture to finish");
-                _stateManager.WaitForStoppedState(-1);
+                _stateManager.WaitForStoppedState(Timeout.Infinite);
                 ELNELIOTrace.Instance.TraceMsg("Capture has finished");
             }
 

@@ -137,7 +137,7 @@ namespace ASAM.XIL.Implementation.VeriStand.TestBench.Common.Capturing
 
                     var xChannelName = timeVector.Attributes.Name;
                     if (string.IsNullOrEmpty(xChannelName))
-                        xChannelName = "Time";
+                        xChannelName = ELNELIOCapture.TimeChannelName;
 
                     channels.Add(new UsiChannel(xChannelName, tUsiType.USI_DOUBLE, timeVector.Attributes.Unit));
                     foreach (var yVector in signalGroup.YVectors)

@@ -249,7 +249,7 @@ namespace ASAM.XIL.Implementation.VeriStand.TestBench.Common.Capturing
 
                     signalDataVec.Attributes.Name = channel.Key;
                     signalDataVec.Attributes.Unit = channel.Value.Unit;
-                    if (channel.Key == "Time")
+                    if (channel.Key == ELNELIOCapture.TimeChannelName)
                     {
                         captureResult.AddTimeChannel(channelGroup.Key, channel.Key, signalDataVec);
                     }
