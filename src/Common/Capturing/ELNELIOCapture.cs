@@ -743,8 +743,7 @@ namespace ASAM.XIL.Implementation.VeriStand.TestBench.Common.Capturing
             public void CheckCaptureState(params ELNELIOCaptureState[] allowedStates)
             {
                 if (_elnelioState == ELNELIOCaptureState.eDISPOSED) throw new ObjectDisposedException(string.Empty);
-                var iStateOk = Array.Exists(allowedStates, p => p == _elnelioState);
-                if (!iStateOk) throw TestbenchPortExceptionFactory.Create_eCOMMON_INVALID_STATE();
+                if (!Array.Exists(allowedStates, p => p == _elnelioState)) throw TestbenchPortExceptionFactory.Create_eCOMMON_INVALID_STATE();
             }
 
             public void Dispose()
@@ -813,8 +812,7 @@ namespace ASAM.XIL.Implementation.VeriStand.TestBench.Common.Capturing
                     channel = conditionVariable;
                 }
 
-                var isValid = IsChannelName(channel);
-                if (!isValid)
+                if (!IsChannelName(channel))
                 {
                     invalidVariable = conditionVariable;
                     return false;
@@ -941,8 +939,7 @@ namespace ASAM.XIL.Implementation.VeriStand.TestBench.Common.Capturing
                     break;
                 case DurationUnit.eTICKS:
                     // Truncate: Duration should never be less than what the user expects
-                    var units_tmp = (int)units;
-                    retSec = units_tmp * 1.0 / _logRateHz;
+                    retSec = (int)units * 1.0 / _logRateHz;
                     break;
                 default:
                     throw TestbenchPortExceptionFactory.Create_eCOMMON_OTHER_FAIL();
@@ -970,8 +967,7 @@ namespace ASAM.XIL.Implementation.VeriStand.TestBench.Common.Capturing
             {
                 var formulaTrigger = new FormulaTrigger();
 
-                var conditionString = conditionWatcher.Condition;
-                formulaTrigger.Formula = conditionString;
+                formulaTrigger.Formula = conditionWatcher.Condition;
 
                 // Setup variable names in condition
                 foreach (var conditionVariable in GetConditionVariables(conditionWatcher))

@@ -112,8 +112,7 @@ namespace ASAM.XIL.Implementation.VeriStand.TestBench.Common.Capturing
 
             using (UsiFile usiFile = new UsiFile(this.FileName, "MDF4", tUsiOpenMode.cUsiOpenMode_Read))
             {
-                double unixTime = TimeConvertor.LabVIEWTimestampToUnixTimestamp(usiFile.FileTimestamp);
-                elnelioCaptureResult.CaptureStartTime = unixTime;
+                elnelioCaptureResult.CaptureStartTime = TimeConvertor.LabVIEWTimestampToUnixTimestamp(usiFile.FileTimestamp);
 
                 // One channel group = one signal group
                 foreach (UsiChannelGroup channelGroup in usiFile.GetChannelGroups())
