@@ -118,7 +118,7 @@ namespace ASAM.XIL.Implementation.VeriStand.TestBench.Common.Capturing
                 foreach (UsiChannelGroup channelGroup in usiFile.GetChannelGroups())
                 {
                     // Its assumption that the 1st channel is the time channel
-                    bool isTimeChannel = false;
+                    bool timeChannelAdded = false;
                     foreach (UsiChannel usiChannel in channelGroup.GetChannels())
                     {
                         IVectorValue vectorValue;
@@ -156,10 +156,10 @@ namespace ASAM.XIL.Implementation.VeriStand.TestBench.Common.Capturing
                         vectorValue.Attributes.Name = usiChannel.Name;
                         vectorValue.Attributes.Unit = usiChannel.UnitString;
 
-                        if (!isTimeChannel)
+                        if (!timeChannelAdded)
                         {
                             elnelioCaptureResult.AddTimeChannel(channelGroup.Name, usiChannel.Name, vectorValue);
-                            isTimeChannel = true;
+                            timeChannelAdded = true;
                         }
                         else
                         {
