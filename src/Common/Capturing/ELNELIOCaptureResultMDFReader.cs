@@ -112,14 +112,13 @@ namespace ASAM.XIL.Implementation.VeriStand.TestBench.Common.Capturing
 
             using (UsiFile usiFile = new UsiFile(this.FileName, "MDF4", tUsiOpenMode.cUsiOpenMode_Read))
             {
-                double unixTime = TimeConvertor.LabVIEWTimestampToUnixTimestamp(usiFile.FileTimestamp);
-                elnelioCaptureResult.CaptureStartTime = unixTime;
+                elnelioCaptureResult.CaptureStartTime = TimeConvertor.LabVIEWTimestampToUnixTimestamp(usiFile.FileTimestamp);
 
                 // One channel group = one signal group
                 foreach (UsiChannelGroup channelGroup in usiFile.GetChannelGroups())
                 {
                     // Its assumption that the 1st channel is the time channel
-                    bool isTimeChannel = false;
+                    bool timeChannelAdded = false;
                     foreach (UsiChannel usiChannel in channelGroup.GetChannels())
                     {
                         IVectorValue vectorValue;
@@ -157,10 +156,10 @@ namespace ASAM.XIL.Implementation.VeriStand.TestBench.Common.Capturing
                         vectorValue.Attributes.Name = usiChannel.Name;
                         vectorValue.Attributes.Unit = usiChannel.UnitString;
 
-                        if (!isTimeChannel)
+                        if (!timeChannelAdded)
                         {
                             elnelioCaptureResult.AddTimeChannel(channelGroup.Name, usiChannel.Name, vectorValue);
-                            isTimeChannel = true;
+                            timeChannelAdded = true;
                         }
                         else
                         {
