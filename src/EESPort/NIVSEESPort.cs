@@ -634,7 +634,7 @@ namespace ASAM.XIL.Implementation.VeriStand.TestBench.EESPort
             _hardwareNotAccesible = true;
             if (!ignoreException)
             {
-                throw NIVSEESPortExceptionFactory.Create_eEES_HARDWARE_NOT_ACCESSIBLE(innerException, operation, (UInt64)error.Code, error.ResolvedErrorMessage);
+                throw NIVSEESPortExceptionFactory.Create_eEES_HARDWARE_NOT_ACCESSIBLE(innerException, operation, error.Code, error.ResolvedErrorMessage);
             }
         }
 
@@ -645,8 +645,7 @@ namespace ASAM.XIL.Implementation.VeriStand.TestBench.EESPort
             int index = 0;
             foreach (KeyValuePair<string, RealTimeSequence> sequence in sequenceDictionary)
             {
-                SequenceCallInfo info = new SequenceCallInfo(((RootNode)sequence.Value).FilePath, sequence.Key, new SequenceParameterAssignmentInfo[0], false, -1.0);
-                sequenceCallInfos[index] = info;
+                sequenceCallInfos[index] = new SequenceCallInfo(sequence.Value.FilePath, sequence.Key, new SequenceParameterAssignmentInfo[0], false, -1.0);
                 index++;
             }
 
