@@ -439,8 +439,6 @@ namespace ASAM.XIL.Implementation.VeriStand.TestBench.EESPort
             CheckDisposed();
             CheckEESPortState(EESPortState.Downloaded);
 
-            CheckDisposed();
-
             UnloadCore();
         }
 
