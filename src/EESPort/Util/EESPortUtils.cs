@@ -52,7 +52,7 @@ namespace ASAM.XIL.Implementation.VeriStand.TestBench.EESPort.Util
 
             if (channelsDataAndValueGroupedByTarget != null)
             {
-                var itemNotWritable = channelsDataAndValueGroupedByTarget.FirstOrDefault(channelName => channelName.Item1.Writeable == false);
+                var itemNotWritable = channelsDataAndValueGroupedByTarget.FirstOrDefault(channelDataAndValue => channelDataAndValue.Item1.Writeable == false);
 
                 if (itemNotWritable != null)
                 {
