@@ -48,8 +48,6 @@ namespace ASAM.XIL.Implementation.VeriStand.TestBench.EESPort.Util
         /// <returns><see cref="ErrorCode.NoError"/>,<see cref="ErrorCode.VariablePermissionDenied"/></returns>
         public static NationalInstruments.VeriStand.Error AddRtSeqCodeForErrorSetOnTarget(string targetName, IGrouping<string, Tuple<MAPortVariableInfo, double>> channelsDataAndValueGroupedByTarget, int errorSetIndex, TriggerChannelBase trigger, Dictionary<string, RealTimeSequence> realTimetSequenceDictionary)
         {
-            var error = NationalInstruments.VeriStand.Error.NoError;
-
             if (channelsDataAndValueGroupedByTarget != null)
             {
                 var itemNotWritable = channelsDataAndValueGroupedByTarget.FirstOrDefault(channelDataAndValue => channelDataAndValue.Item1.Writeable == false);
@@ -99,7 +97,7 @@ namespace ASAM.XIL.Implementation.VeriStand.TestBench.EESPort.Util
             rtSequence.Code.Main.AddStatement(new Expression(string.Format("{0}++", counter)));
             rtSequence.SaveSequence(rtSequence.FilePath);
 
-            return error;
+            return NationalInstruments.VeriStand.Error.NoError;
         }
 
         /// <summary>
