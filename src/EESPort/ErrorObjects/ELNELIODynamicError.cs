@@ -17,11 +17,11 @@ namespace ASAM.XIL.Implementation.VeriStand.TestBench.EESPort.ErrorObjects
       /// <param name="position">The interrupt position of this error</param>
       /// <param name="loads">List of <see cref="LoadType"/> for each signal in Signal </param>
       /// <param name="potentialType">The potential type of this error</param>
-      /// <param name="signal">List of signals to apply to this error</param>
+      /// <param name="signals">List of signals to apply to this error</param>
       /// <param name="duration">The duration of this error</param>
       internal ELNELIODynamicError(ELNELIOErrorConfiguration ownerErrorConfiguration, ErrorCategory errorCategory,
-         string position, IList<LoadType> loads, long potentialType, IList<string> signal, long duration) :
-         base(ownerErrorConfiguration, errorCategory, position, loads, potentialType, signal)
+         string position, IList<LoadType> loads, long potentialType, IList<string> signals, long duration) :
+         base(ownerErrorConfiguration, errorCategory, position, loads, potentialType, signals)
       {
          Duration = duration;
       }

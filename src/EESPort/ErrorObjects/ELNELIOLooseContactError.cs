@@ -17,14 +17,14 @@ namespace ASAM.XIL.Implementation.VeriStand.TestBench.EESPort.ErrorObjects
       /// <param name="position">The interrupt position of this error</param>
       /// <param name="loads">List of <see cref="LoadType"/> for each signal in Signal </param>
       /// <param name="potentialType">The potential type of this error</param>
-      /// <param name="signal">List of signals to apply to this error</param>
+      /// <param name="signals">List of signals to apply to this error</param>
       /// <param name="duration">The duration of this error</param>
       /// <param name="dutyCycle">Duty cycle of this error</param>
       /// <param name="frequency">Frequency of this error</param>
       internal ELNELIOLooseContactError(ELNELIOErrorConfiguration ownerErrorConfiguration, ErrorCategory errorCategory,
-         string position, IList<LoadType> loads, long potentialType, IList<string> signal, long duration,
+         string position, IList<LoadType> loads, long potentialType, IList<string> signals, long duration,
          double dutyCycle, double frequency) : base(ownerErrorConfiguration, errorCategory, position, loads,
-         potentialType, signal, duration)
+         potentialType, signals, duration)
       {
          DutyCycle = dutyCycle;
          Frequency = frequency;
