@@ -5,34 +5,32 @@ using ASAM.XIL.Interfaces.Testbench.EESPort.ErrorObjects;
 
 namespace ASAM.XIL.Implementation.VeriStand.TestBench.EESPort.ErrorObjects
 {
-   internal class ELNELIOLooseContactError : ELNELIODynamicError, ILooseContactError, IEquatable<ILooseContactError>
+   internal class ELNELIOLooseContactResistorError : ELNELIOLooseContactError, ILooseContactResistorError, IEquatable<ILooseContactResistorError>
    {
-      public override ErrorType ErrorType => ErrorType.DYNAMIC_LOOSE_CONTACT;
+      public override ErrorType ErrorType => ErrorType.DYNAMIC_LOOSE_CONTACT_RESISTOR;
 
       /// <summary>
-      /// Constructor for ELNELIOLooseContactError
+      /// Constructor for ELNELIOLooseContactResistorError
       /// </summary>
       /// <param name="ownerErrorConfiguration">The ELNELIOErrorConfiguration object that created this error</param>
       /// <param name="errorCategory">The <see cref="ErrorCategory"/> of this error</param>
       /// <param name="position">The interrupt position of this error</param>
       /// <param name="loads">List of <see cref="LoadType"/> for each signal in Signal </param>
       /// <param name="potentialType">The potential type of this error</param>
-      /// <param name="signal">List of signals to apply to this error</param>
+      /// <param name="signals">List of signals to apply to this error</param>
       /// <param name="duration">The duration of this error</param>
       /// <param name="dutyCycle">Duty cycle of this error</param>
       /// <param name="frequency">Frequency of this error</param>
-      internal ELNELIOLooseContactError(ELNELIOErrorConfiguration ownerErrorConfiguration, ErrorCategory errorCategory,
-         string position, IList<LoadType> loads, long potentialType, IList<string> signal, long duration,
-         double dutyCycle, double frequency) : base(ownerErrorConfiguration, errorCategory, position, loads,
-         potentialType, signal, duration)
+      /// <param name="resistor">The resistor value of this error</param>
+      internal ELNELIOLooseContactResistorError(ELNELIOErrorConfiguration ownerErrorConfiguration, ErrorCategory errorCategory,
+         string position, IList<LoadType> loads, long potentialType, IList<string> signals, long duration,
+         double dutyCycle, double frequency, double resistor) : base(ownerErrorConfiguration, errorCategory, position, loads,
+         potentialType, signals, duration, dutyCycle, frequency)
       {
-         DutyCycle = dutyCycle;
-         Frequency = frequency;
+         Resistor = resistor;
       }
 
-      public double DutyCycle { get; private set; }
-
-      public double Frequency { get; private set; }
+      public double Resistor { get; private set; }
 
       #region Overrides of object
 
@@ -48,10 +46,10 @@ namespace ASAM.XIL.Implementation.VeriStand.TestBench.EESPort.ErrorObjects
             return true;
          }
 
-         return Equals(obj as ILooseContactError);
+         return Equals(obj as ILooseContactResistorError);
       }
 
-      public bool Equals(ILooseContactError other)
+      public bool Equals(ILooseContactResistorError other)
       {
          if (other == null)
          {
@@ -63,7 +61,7 @@ namespace ASAM.XIL.Implementation.VeriStand.TestBench.EESPort.ErrorObjects
             return true;
          }
 
-         return DutyCycle == other.DutyCycle && Frequency == other.Frequency && base.Equals(other);
+         return Resistor == other.Resistor && base.Equals(other);
       }
 
       /// <summary>

@@ -5,32 +5,28 @@ using ASAM.XIL.Interfaces.Testbench.EESPort.ErrorObjects;
 
 namespace ASAM.XIL.Implementation.VeriStand.TestBench.EESPort.ErrorObjects
 {
-   internal class ELNELIOLooseContactResistorError : ELNELIOLooseContactError, ILooseContactResistorError, IEquatable<ILooseContactResistorError>
+   internal class ELNELIODynamicError : ELNELIOBaseError, IDynamicError, IEquatable<IDynamicError>
    {
-      public override ErrorType ErrorType => ErrorType.DYNAMIC_LOOSE_CONTACT_RESISTOR;
+      public override ErrorType ErrorType => ErrorType.DYNAMIC;
 
       /// <summary>
-      /// Constructor for ELNELIOLooseContactResistorError
+      /// Constructor for ELNELIODynamicError
       /// </summary>
       /// <param name="ownerErrorConfiguration">The ELNELIOErrorConfiguration object that created this error</param>
       /// <param name="errorCategory">The <see cref="ErrorCategory"/> of this error</param>
       /// <param name="position">The interrupt position of this error</param>
       /// <param name="loads">List of <see cref="LoadType"/> for each signal in Signal </param>
       /// <param name="potentialType">The potential type of this error</param>
-      /// <param name="signal">List of signals to apply to this error</param>
+      /// <param name="signals">List of signals to apply to this error</param>
       /// <param name="duration">The duration of this error</param>
-      /// <param name="dutyCycle">Duty cycle of this error</param>
-      /// <param name="frequency">Frequency of this error</param>
-      /// <param name="resistor">The resistor value of this error</param>
-      internal ELNELIOLooseContactResistorError(ELNELIOErrorConfiguration ownerErrorConfiguration, ErrorCategory errorCategory,
-         string position, IList<LoadType> loads, long potentialType, IList<string> signal, long duration,
-         double dutyCycle, double frequency, double resistor) : base(ownerErrorConfiguration, errorCategory, position, loads,
-         potentialType, signal, duration, dutyCycle, frequency)
+      internal ELNELIODynamicError(ELNELIOErrorConfiguration ownerErrorConfiguration, ErrorCategory errorCategory,
+         string position, IList<LoadType> loads, long potentialType, IList<string> signals, long duration) :
+         base(ownerErrorConfiguration, errorCategory, position, loads, potentialType, signals)
       {
-         Resistor = resistor;
+         Duration = duration;
       }
 
-      public double Resistor { get; private set; }
+      public long Duration { get; private set; }
 
       #region Overrides of object
 
@@ -46,10 +42,10 @@ namespace ASAM.XIL.Implementation.VeriStand.TestBench.EESPort.ErrorObjects
             return true;
          }
 
-         return Equals(obj as ILooseContactResistorError);
+         return Equals(obj as IDynamicError);
       }
 
-      public bool Equals(ILooseContactResistorError other)
+      public bool Equals(IDynamicError other)
       {
          if (other == null)
          {
@@ -61,7 +57,7 @@ namespace ASAM.XIL.Implementation.VeriStand.TestBench.EESPort.ErrorObjects
             return true;
          }
 
-         return Resistor == other.Resistor && base.Equals(other);
+         return Duration == other.Duration && base.Equals(other);
       }
 
       /// <summary>

@@ -5,28 +5,34 @@ using ASAM.XIL.Interfaces.Testbench.EESPort.ErrorObjects;
 
 namespace ASAM.XIL.Implementation.VeriStand.TestBench.EESPort.ErrorObjects
 {
-   internal class ELNELIODynamicError : ELNELIOBaseError, IDynamicError, IEquatable<IDynamicError>
+   internal class ELNELIOLooseContactError : ELNELIODynamicError, ILooseContactError, IEquatable<ILooseContactError>
    {
-      public override ErrorType ErrorType => ErrorType.DYNAMIC;
+      public override ErrorType ErrorType => ErrorType.DYNAMIC_LOOSE_CONTACT;
 
       /// <summary>
-      /// Constructor for ELNELIODynamicError
+      /// Constructor for ELNELIOLooseContactError
       /// </summary>
       /// <param name="ownerErrorConfiguration">The ELNELIOErrorConfiguration object that created this error</param>
       /// <param name="errorCategory">The <see cref="ErrorCategory"/> of this error</param>
       /// <param name="position">The interrupt position of this error</param>
       /// <param name="loads">List of <see cref="LoadType"/> for each signal in Signal </param>
       /// <param name="potentialType">The potential type of this error</param>
-      /// <param name="signal">List of signals to apply to this error</param>
+      /// <param name="signals">List of signals to apply to this error</param>
       /// <param name="duration">The duration of this error</param>
-      internal ELNELIODynamicError(ELNELIOErrorConfiguration ownerErrorConfiguration, ErrorCategory errorCategory,
-         string position, IList<LoadType> loads, long potentialType, IList<string> signal, long duration) :
-         base(ownerErrorConfiguration, errorCategory, position, loads, potentialType, signal)
+      /// <param name="dutyCycle">Duty cycle of this error</param>
+      /// <param name="frequency">Frequency of this error</param>
+      internal ELNELIOLooseContactError(ELNELIOErrorConfiguration ownerErrorConfiguration, ErrorCategory errorCategory,
+         string position, IList<LoadType> loads, long potentialType, IList<string> signals, long duration,
+         double dutyCycle, double frequency) : base(ownerErrorConfiguration, errorCategory, position, loads,
+         potentialType, signals, duration)
       {
-         Duration = duration;
+         DutyCycle = dutyCycle;
+         Frequency = frequency;
       }
 
-      public long Duration { get; private set; }
+      public double DutyCycle { get; private set; }
+
+      public double Frequency { get; private set; }
 
       #region Overrides of object
 
@@ -42,10 +48,10 @@ namespace ASAM.XIL.Implementation.VeriStand.TestBench.EESPort.ErrorObjects
             return true;
          }
 
-         return Equals(obj as IDynamicError);
+         return Equals(obj as ILooseContactError);
       }
 
-      public bool Equals(IDynamicError other)
+      public bool Equals(ILooseContactError other)
       {
          if (other == null)
          {
@@ -57,7 +63,7 @@ namespace ASAM.XIL.Implementation.VeriStand.TestBench.EESPort.ErrorObjects
             return true;
          }
 
-         return Duration == other.Duration && base.Equals(other);
+         return DutyCycle == other.DutyCycle && Frequency == other.Frequency && base.Equals(other);
       }
 
       /// <summary>
