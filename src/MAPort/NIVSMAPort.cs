@@ -41,7 +41,7 @@ namespace ASAM.XIL.Implementation.VeriStand.TestBench.MAPort
 		/// <summary>
 		/// Name of the default vendor specific time channel
 		/// </summary>
-		private const string AbsolutTime = "Absolute Time";
+		private const string AbsoluteTime = "Absolute Time";
 		/// <summary>
 		/// String constant representing 'Targets'
 		/// </summary>
@@ -134,7 +134,7 @@ namespace ASAM.XIL.Implementation.VeriStand.TestBench.MAPort
 				{
 					// prepend gateway /Targets
 					string targetName = GatewayBindingManager.GetAllControllerNames()[0];
-					string[] path = { Targets, targetName, SystemChannels, AbsolutTime };
+					string[] path = { Targets, targetName, SystemChannels, AbsoluteTime };
 
 					_timeChannelPath = StringArrayToNodePathUtils.PathArrayToString(path);
 				}
