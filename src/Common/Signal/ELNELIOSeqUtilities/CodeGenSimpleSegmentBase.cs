@@ -46,38 +46,38 @@ namespace ASAM.XIL.Implementation.VeriStand.TestBench.Common.Signal.ELNELIOSeqUt
             CodeGenUtilities.AddDecrement(ifElse.IfTrue, _signalActiveVarName);
             GenerateSpecificActiveCode(_rtseq, ifElse.IfTrue);
             var activationIfElse = CodeGenUtilities.AddIfElse(_block, $"{_signalActiveVarName} == {_activationId - 1}");
-            var parameterAssignements = new Dictionary<string, Expression>();
+            var parameterAssignments = new Dictionary<string, Expression>();
             foreach (var sequenceParameter in BaseSequenceParameterAssignments)
             {
                 if (sequenceParameter.Symbol is IConstSymbol constSymbol)
                 {
-                    parameterAssignements.Add(sequenceParameter.ParameterName,
+                    parameterAssignments.Add(sequenceParameter.ParameterName,
                                               GenerateCodeForParameterDoubleValue(constSymbol.Value));
                 }
                 else if (sequenceParameter.Symbol is ELNELIOConstIntSymbol constIntSymbol)
                 {
-                    parameterAssignements.Add(sequenceParameter.ParameterName,
+                    parameterAssignments.Add(sequenceParameter.ParameterName,
                                               CodeGenUtilities.ToExpression(constIntSymbol.Value));
                 }
                 else if (sequenceParameter.Symbol is ELNELIOConstDoubleArraySymbol constDoubleArraySymbol)
                 {
-                    parameterAssignements.Add(sequenceParameter.ParameterName,
+                    parameterAssignments.Add(sequenceParameter.ParameterName,
                                               CodeGenUtilities.AddLocalVariable(_rtseq, constDoubleArraySymbol.Value,
                                                                           sequenceParameter.ParameterName));
                 }
                 else if (sequenceParameter.Symbol is ELNELIOVariableSymbol variableSymbol)
                 {
-                    parameterAssignements.Add(sequenceParameter.ParameterName, variableSymbol.Value);
+                    parameterAssignments.Add(sequenceParameter.ParameterName, variableSymbol.Value);
                 }
                 else if (sequenceParameter.Symbol is IStringSymbol stringSymbol)
                 {
-                    parameterAssignements.Add(sequenceParameter.ParameterName,
+                    parameterAssignments.Add(sequenceParameter.ParameterName,
                                               CodeGenUtilities.AddChannelReference(_rtseq, stringSymbol.Value));
                 }
                 else if (sequenceParameter.Symbol is ISignalSymbol signalSymbol)
                 {
                     var name = CodeGenUtilities.AddLocalVariable(_rtseq, 0.0, sequenceParameter.ParameterName);
-                    parameterAssignements.Add(sequenceParameter.ParameterName, name);
+                    parameterAssignments.Add(sequenceParameter.ParameterName, name);
                     var codeGen = CodeGenFactory.CreateSignalCodeGen(signalSymbol.Signal, _rtseq, activationIfElse.IfTrue, _startTimeVarName, name);
                     codeGen.GenerateCode();
                     CodeGenUtilities.AddAssignment(ifElse.IfTrue, codeGen.ActiveVarName, "-1");
@@ -101,16 +101,16 @@ namespace ASAM.XIL.Implementation.VeriStand.TestBench.Common.Signal.ELNELIOSeqUt
                 }
             }
 
-            parameterAssignements.Add("Duration", GenerateCodeForParameterDoubleValue(duration));
-            parameterAssignements.Add("Active", _signalActiveVarName);
-            parameterAssignements.Add("ExpectedActive", CodeGenUtilities.ToExpression(_activationId - 1));
-            parameterAssignements.Add("InitialTime", _startTimeVarName);
+            parameterAssignments.Add("Duration", GenerateCodeForParameterDoubleValue(duration));
+            parameterAssignments.Add("Active", _signalActiveVarName);
+            parameterAssignments.Add("ExpectedActive", CodeGenUtilities.ToExpression(_activationId - 1));
+            parameterAssignments.Add("InitialTime", _startTimeVarName);
             if (!string.IsNullOrEmpty(OutputParamName))
             {
-                parameterAssignements.Add(OutputParamName, _outputVarName);
+                parameterAssignments.Add(OutputParamName, _outputVarName);
             }
             CodeGenUtilities.AddSubsequenceCall(_rtseq, activationIfElse.IfTrue, GetBaseSequencePath(),
-                parameterAssignements);
+                parameterAssignments);
         }
 
         private Expression GenerateCodeForParameterDoubleValue(double value)
