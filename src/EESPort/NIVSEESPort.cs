@@ -30,7 +30,7 @@ namespace ASAM.XIL.Implementation.VeriStand.TestBench.EESPort
     {
         private const int InitialActiveErrorSetIndex = -2;
 
-        private bool _hardwareNotAccesible = false;
+        private bool _hardwareNotAccessible = false;
 
         private bool _disposed = false;
 
@@ -202,7 +202,7 @@ namespace ASAM.XIL.Implementation.VeriStand.TestBench.EESPort
         {
             CheckDisposed();
             CheckEESPortState(EESPortState.Initialized);
-            CheckHardwareIsAccesible();
+            CheckHardwareIsAccessible();
 
             if (ErrorConfiguration == null)
             {
@@ -218,7 +218,7 @@ namespace ASAM.XIL.Implementation.VeriStand.TestBench.EESPort
             error = DeployRealTimeSequences(sequenceDictionary, false);
             if (error.IsError)
             {
-                HandleHardwareNotAccesibleError(null, error);
+                HandleHardwareNotAccessibleError(null, error);
             }
 
             _numberOfDeployedErrorSets = (int)ErrorConfiguration.Count;
@@ -239,7 +239,7 @@ namespace ASAM.XIL.Implementation.VeriStand.TestBench.EESPort
         {
             CheckDisposed();
 
-            CheckHardwareIsAccesible();
+            CheckHardwareIsAccessible();
 
             int index = _activeErrorSetIndex;
             if (index >= 0 && index < _numberOfDeployedErrorSets)
@@ -276,7 +276,7 @@ namespace ASAM.XIL.Implementation.VeriStand.TestBench.EESPort
         {
             CheckDisposed();
             CheckEESPortState(EESPortState.Downloaded);
-            CheckHardwareIsAccesible();
+            CheckHardwareIsAccessible();
 
             _counterChannelValueWatcher = GatewayBindingManager.CreateChannelValueWatcher(_counterChannel);
             _counterChannelValueWatcher.ChannelValueChangeEventHandler += CounterChannelValueChangeCallback;
@@ -307,7 +307,7 @@ namespace ASAM.XIL.Implementation.VeriStand.TestBench.EESPort
                 _counterChannelValueWatcher.ChannelValueChangeEventHandler -= CounterChannelValueChangeCallback;
                 _counterChannelValueWatcher.Dispose();
                 _counterChannelValueWatcher = null;
-                HandleHardwareNotAccesibleError(deploymentException, error);
+                HandleHardwareNotAccessibleError(deploymentException, error);
             }
 
             State = EESPortState.Activated;
@@ -320,7 +320,7 @@ namespace ASAM.XIL.Implementation.VeriStand.TestBench.EESPort
         {
             CheckDisposed();
             CheckEESPortState(EESPortState.Activated);
-            CheckHardwareIsAccesible();
+            CheckHardwareIsAccessible();
 
             DeactivateCore();
         }
@@ -338,7 +338,7 @@ namespace ASAM.XIL.Implementation.VeriStand.TestBench.EESPort
         {
             CheckDisposed();
             CheckEESPortState(EESPortState.Activated);
-            CheckHardwareIsAccesible();
+            CheckHardwareIsAccessible();
 
             int nextErrorSetIndex = _activeErrorSetIndex + 1;
             if (nextErrorSetIndex >= _numberOfDeployedErrorSets)
@@ -362,7 +362,7 @@ namespace ASAM.XIL.Implementation.VeriStand.TestBench.EESPort
 
             if (error.IsError)
             {
-                HandleHardwareNotAccesibleError(null, error);
+                HandleHardwareNotAccessibleError(null, error);
             }
         }
 
@@ -377,7 +377,7 @@ namespace ASAM.XIL.Implementation.VeriStand.TestBench.EESPort
         {
             CheckDisposed();
             CheckEESPortState(EESPortState.Activated);
-            CheckHardwareIsAccesible();
+            CheckHardwareIsAccessible();
 
             if (timeout < 0)
             {
@@ -407,7 +407,7 @@ namespace ASAM.XIL.Implementation.VeriStand.TestBench.EESPort
         {
             CheckDisposed();
             CheckEESPortState(new EESPortState[] { EESPortState.Activated, EESPortState.Downloaded });
-            CheckHardwareIsAccesible();
+            CheckHardwareIsAccessible();
 
             NationalInstruments.VeriStand.Error error = CreateRealTimeSequencesForUndeployedErrorSets(out Dictionary<string, RealTimeSequence> sequenceDictionary);
             if (error.IsError)
@@ -418,7 +418,7 @@ namespace ASAM.XIL.Implementation.VeriStand.TestBench.EESPort
             error = DeployRealTimeSequences(sequenceDictionary, State == EESPortState.Activated);
             if (error.IsError)
             {
-                HandleHardwareNotAccesibleError(null, error);
+                HandleHardwareNotAccessibleError(null, error);
             }
 
             _numberOfDeployedErrorSets = (int)ErrorConfiguration.Count;
@@ -507,7 +507,7 @@ namespace ASAM.XIL.Implementation.VeriStand.TestBench.EESPort
             NationalInstruments.VeriStand.Error error = TryUndeployStimulusProfileSessions(out undeploymentException);
             if (error.IsError)
             {
-                HandleHardwareNotAccesibleError(undeploymentException, error, ignoreException);
+                HandleHardwareNotAccessibleError(undeploymentException, error, ignoreException);
             }
 
             _undeployedStimulusProfileSessions.Clear();
@@ -523,7 +523,7 @@ namespace ASAM.XIL.Implementation.VeriStand.TestBench.EESPort
             error = TryUndeployStimulusProfileSessions(out undeploymentException);
             if (error.IsError)
             {
-                HandleHardwareNotAccesibleError(undeploymentException, error, ignoreException);
+                HandleHardwareNotAccessibleError(undeploymentException, error, ignoreException);
             }
 
             // reset counter channels
@@ -534,7 +534,7 @@ namespace ASAM.XIL.Implementation.VeriStand.TestBench.EESPort
 
             if (error.IsError)
             {
-                HandleHardwareNotAccesibleError(undeploymentException, error, ignoreException);
+                HandleHardwareNotAccessibleError(undeploymentException, error, ignoreException);
             }
 
             if (!WaitForErrorSetIndexValue(-1))
@@ -548,7 +548,7 @@ namespace ASAM.XIL.Implementation.VeriStand.TestBench.EESPort
 
             if (error.IsError)
             {
-                HandleHardwareNotAccesibleError(undeploymentException, error, ignoreException);
+                HandleHardwareNotAccessibleError(undeploymentException, error, ignoreException);
             }
 
             _activeErrorSetIndex = -1;
@@ -598,12 +598,12 @@ namespace ASAM.XIL.Implementation.VeriStand.TestBench.EESPort
         * use this methods to propagate errors that are usually cause by hardware
         * disconections or other unrecoverable errors.
         * 
-        * Any exceptions are also propagated to the user in the HandleHardwareNotAccesibleError( ... )
+        * Any exceptions are also propagated to the user in the HandleHardwareNotAccessibleError( ... )
         * function
         */
-        private void CheckHardwareIsAccesible([CallerMemberName] string operation = "")
+        private void CheckHardwareIsAccessible([CallerMemberName] string operation = "")
         {
-            if (this._hardwareNotAccesible)
+            if (this._hardwareNotAccessible)
             {
                 throw NIVSEESPortExceptionFactory.Create_eEES_HARDWARE_NOT_ACCESSIBLE(operation);
             }
@@ -627,9 +627,9 @@ namespace ASAM.XIL.Implementation.VeriStand.TestBench.EESPort
             }
         }
 
-        private void HandleHardwareNotAccesibleError(Exception? innerException, NationalInstruments.VeriStand.Error error, bool ignoreException = false, [CallerMemberName] string operation = "")
+        private void HandleHardwareNotAccessibleError(Exception? innerException, NationalInstruments.VeriStand.Error error, bool ignoreException = false, [CallerMemberName] string operation = "")
         {
-            _hardwareNotAccesible = true;
+            _hardwareNotAccessible = true;
             if (!ignoreException)
             {
                 throw NIVSEESPortExceptionFactory.Create_eEES_HARDWARE_NOT_ACCESSIBLE(innerException, operation, error.Code, error.ResolvedErrorMessage);

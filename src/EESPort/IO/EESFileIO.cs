@@ -73,7 +73,7 @@ namespace ASAM.XIL.Implementation.VeriStand.TestBench.EESPort.IO
 
                 foreach (BaseErrorType baseErrorType in errorSetType.Items)
                 {
-                    IBaseError item = CreateErrorfromErrorType(baseErrorType, errorFactory);
+                    IBaseError item = CreateErrorFromErrorType(baseErrorType, errorFactory);
 
                     errorSet.AddError(item);
                 }
@@ -82,7 +82,7 @@ namespace ASAM.XIL.Implementation.VeriStand.TestBench.EESPort.IO
             }
         }
 
-        private static IBaseError CreateErrorfromErrorType(BaseErrorType baseErrorType, IErrorFactory errorFactory)
+        private static IBaseError CreateErrorFromErrorType(BaseErrorType baseErrorType, IErrorFactory errorFactory)
         {
             switch (baseErrorType.ErrorCategory)
             {
@@ -133,9 +133,9 @@ namespace ASAM.XIL.Implementation.VeriStand.TestBench.EESPort.IO
             }
         }
 
-        private static IBaseError CreateErrorFromSpecificErrorFactory2(BaseErrorType baseErrortype, ASAM.XIL.Interfaces.Testbench.EESPort.ErrorFactory.ISpecificErrorFactory2 specificErrorFactory2)
+        private static IBaseError CreateErrorFromSpecificErrorFactory2(BaseErrorType baseErrorType, ASAM.XIL.Interfaces.Testbench.EESPort.ErrorFactory.ISpecificErrorFactory2 specificErrorFactory2)
         {
-            switch (baseErrortype)
+            switch (baseErrorType)
             {
                 case SimpleErrorType _:
                     return specificErrorFactory2.AsSimple().ToBaseError();
@@ -152,19 +152,19 @@ namespace ASAM.XIL.Implementation.VeriStand.TestBench.EESPort.IO
             }
         }
 
-        private static IBaseError CreateErrorFromSpecificErrorFactory(BaseErrorType baseErrortype, ASAM.XIL.Interfaces.Testbench.EESPort.ErrorFactory.ISpecificErrorFactory specificErrorFactory)
+        private static IBaseError CreateErrorFromSpecificErrorFactory(BaseErrorType baseErrorType, ASAM.XIL.Interfaces.Testbench.EESPort.ErrorFactory.ISpecificErrorFactory specificErrorFactory)
         {
-            switch (baseErrortype)
+            switch (baseErrorType)
             {
                 case SimpleErrorType _:
                     return specificErrorFactory.AsSimple().ToBaseError();
-                case ResistorErrorType resistorErrortype:
+                case ResistorErrorType resistorErrorType:
                     return specificErrorFactory.AsSimple()
-                                               .WithResistor(resistorErrortype.Resistor)
+                                               .WithResistor(resistorErrorType.Resistor)
                                                .ToBaseError();
                 case DynamicErrorType dynamicErrorType:
                     Int64 duration = XConvert.ToInt64(dynamicErrorType.Duration);
-                    if (baseErrortype is DynamicResistorErrorType dynamicResistorErrorType)
+                    if (baseErrorType is DynamicResistorErrorType dynamicResistorErrorType)
                         return specificErrorFactory.AsDynamic(duration)
                                                    .WithResistor(dynamicResistorErrorType.Resistor)
                                                    .ToBaseError();
@@ -194,7 +194,7 @@ namespace ASAM.XIL.Implementation.VeriStand.TestBench.EESPort.IO
 
                 foreach (IBaseError error in errorSet.Errors)
                 {
-                    var baseErrorType = CreateErrorTypefromError(error);
+                    var baseErrorType = CreateErrorTypeFromError(error);
                     errorSetType.Items.Add(baseErrorType);
                 }
                 errorConfigurationType.ErrorSet.Add(errorSetType);
@@ -202,7 +202,7 @@ namespace ASAM.XIL.Implementation.VeriStand.TestBench.EESPort.IO
             return errorConfigurationType;
         }
 
-        private static BaseErrorType CreateErrorTypefromError(IBaseError baseError)
+        private static BaseErrorType CreateErrorTypeFromError(IBaseError baseError)
         {
             BaseErrorType returnBaseErrorType = CreateErrorTypeAndSetSpecificProperties(baseError);
 

@@ -44,9 +44,9 @@ namespace ASAM.XIL.Implementation.VeriStand.TestBench.EESPort.Util
         /// <param name="channelsDataAndValueGroupedByTarget"> Grouped signal data that refer to the same target and their values</param>
         /// <param name="errorSetIndex">index of the error set</param>
         /// <param name="trigger">trigger channel for the error set</param>
-        /// <param name="realTimetSequenceDictionary">maps targetName to RtSequence file</param>
+        /// <param name="realTimeSequenceDictionary">maps targetName to RtSequence file</param>
         /// <returns><see cref="ErrorCode.NoError"/>,<see cref="ErrorCode.VariablePermissionDenied"/></returns>
-        public static NationalInstruments.VeriStand.Error AddRtSeqCodeForErrorSetOnTarget(string targetName, IGrouping<string, Tuple<MAPortVariableInfo, double>> channelsDataAndValueGroupedByTarget, int errorSetIndex, TriggerChannelBase trigger, Dictionary<string, RealTimeSequence> realTimetSequenceDictionary)
+        public static NationalInstruments.VeriStand.Error AddRtSeqCodeForErrorSetOnTarget(string targetName, IGrouping<string, Tuple<MAPortVariableInfo, double>> channelsDataAndValueGroupedByTarget, int errorSetIndex, TriggerChannelBase trigger, Dictionary<string, RealTimeSequence> realTimeSequenceDictionary)
         {
             if (channelsDataAndValueGroupedByTarget != null)
             {
@@ -58,11 +58,11 @@ namespace ASAM.XIL.Implementation.VeriStand.TestBench.EESPort.Util
                 }
             }
 
-            if (!realTimetSequenceDictionary.TryGetValue(targetName, out RealTimeSequence rtSequence))
+            if (!realTimeSequenceDictionary.TryGetValue(targetName, out RealTimeSequence rtSequence))
             {
                 rtSequence = new RealTimeSequence();
                 rtSequence.SaveSequence(GetUniqueTempFileName(Guid.NewGuid().ToString()));
-                realTimetSequenceDictionary.Add(targetName, rtSequence);
+                realTimeSequenceDictionary.Add(targetName, rtSequence);
             }
 
             var counter = CodeGenUtilities.AddChannelReference(rtSequence, string.Format(CounterChannelTemplate, targetName));
