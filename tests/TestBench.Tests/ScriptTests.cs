@@ -122,7 +122,7 @@ namespace TestBench.Tests
             ITargetScript script = _port.CreateTargetScript();
             script.Load(_testBench.TargetScriptFactory.CreateTargetScriptFileReaderByFileName(Path.Combine(DataFolder, "scripts", "Throttle.nivsseq")));
             Task<ScriptState> endless = Task.Factory.StartNew(() => script.WaitForState(new[] { ScriptState.ScriptStateRunning }, -1), TaskCreationOptions.LongRunning);
-            Task.Run(() => { Thread.Sleep(200); script.Dispose(); });
+            Task.Factory.StartNew(() => { Thread.Sleep(200); script.Dispose(); }, TaskCreationOptions.LongRunning);
 
             Assert.IsType<ObjectDisposedException>(Assert.ThrowsAny<TestbenchPortException>(() => script.WaitForState(new[] { ScriptState.ScriptStateRunning }, 1)).InnerException);
             Assert.IsType<ObjectDisposedException>(Assert.Throws<AggregateException>(() => endless.Wait(2000)).InnerException.InnerException);
